@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using UnityEngine;
+using System.Linq;
+
+public class SoundData
+{
+    private static TextAsset soundDataText = null;
+    public static TextAsset SoundDataText
+    {
+        get
+        {
+            if (soundDataText == null)
+            {
+                soundDataText = Resources.Load<TextAsset>(ResourcePathInfo.CREATEROLE_CONFIG_PATH + "SoundData");
+            }
+            return soundDataText;
+        }
+    }
+    public string soundName;
+    public string eventName;
+    public List<string> animationNames;
+    public bool isStart;
+    public static SoundData InitSoundDataByName(string soundName)
+    {
+        SoundData data = new SoundData();
+        // The first two lines are headers; each row is name,event,animations(;-separated),isStart.
+        var dataLineArr = SoundDataText.text.Split('\n');
+        for (int i = 2; i < dataLineArr.Length; ++i)
+        {
+            string[] lines = dataLineArr[i].Split(',');
+            // If no row matches, the returned object has null fields rather than failing.
+            if (lines[0] == soundName)
+            {
+                data.soundName = lines[0];
+                data.eventName = lines[1];
+                data.animationNames = lines[2].Trim().Split(';').ToList();
+                // Only the exact text "TRUE" counts as true; any other value is false.
+                data.isStart = (lines[3].Trim() == "TRUE") ? true : false;
+                break;
+            }
+        }
+        return data;
+    }
+
+    /// <summary>
+    /// isStart is not copied, so a clone always has false.
+    /// </summary>
+    public SoundData DeepClone()
+    {
+        SoundData copyData = new SoundData();
+
+        copyData.soundName = soundName;
+        copyData.eventName = eventName;
+
+        copyData.animationNames = new List<string>();
+        for (int i = 0; i < animationNames.Count; ++i)
+        {
+            copyData.animationNames.Add(animationNames[i]);
+        }
+
+        return copyData;
+    }
+}
