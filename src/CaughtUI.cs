@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using FairyGUI;
 using DG.Tweening;
-using tutorial;
 
 /// <summary>
 /// Lazily created singleton overlay for a caught prize. init must run before load, because load

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using FairyGUI;
-using MultiPlayer;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,7 @@ using FairyGUI;
 using System.Collections.Generic;
 using UnityEngine;
 using Dollmachine;
-using P1;
+using DG.Tweening;
 /// <summary>
 /// 娃娃信息Panel控制
 /// </summary>

@@ -1,8 +1,6 @@
-using SamsaraNet;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using SamsaraNet.Proto;
 
 public class NetworkMessageParser
 {

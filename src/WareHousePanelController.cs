@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using System.Linq;
-using Phantom.Message.Celestial;
 
 public class WareHousePanelController : PanelController
 {
