@@ -1,0 +1,49 @@
+using UnityEngine;
+
+/// <summary>
+/// 触摸操作的状态：选中的娃娃、机器与被操作的相机。具体手势由当前游戏状态处理
+/// </summary>
+public class DollAndMachineHandler : MonoBehaviour
+{
+    public Transform CurrentMachine { get; set; }
+    public Transform handledCameraTrans;
+    public Transform prevObj;
+    public Transform selectedBallAppearanceTrans;
+    public Vector3 preMousePos;
+    public bool isMachineSelected;
+    public bool isHandleMachine;
+    public float dollRotateFactor = 1f;
+
+    void Update()
+    {
+        // 游戏开始后（爪子与娃娃都在）才处理手势
+        if (!GameManager.instance.IsGameStart)
+        {
+            return;
+        }
+        handledCameraTrans = GameManager.instance.CurrentGameState.GetHandledCameraTrans();
+        GameManager.instance.CurrentGameState.HandleGuesture(this);
+    }
+
+    public void ShowSelected()
+    {
+        BallAppearance ball = selectedBallAppearanceTrans.GetComponent<BallAppearance>();
+        ball.ShowSelect();
+        MachineManager.ActiveInstance.SelfCatcher.currentSelectedBall = ball;
+    }
+
+    public void CancelSelected()
+    {
+        // 被抓走的泡泡已没有 BallAppearance
+        if (selectedBallAppearanceTrans && selectedBallAppearanceTrans.GetComponent<BallAppearance>())
+        {
+            selectedBallAppearanceTrans.GetComponent<BallAppearance>().HideSelect();
+        }
+        selectedBallAppearanceTrans = null;
+    }
+
+    public GameObject GetSelectedObj()
+    {
+        return selectedBallAppearanceTrans ? selectedBallAppearanceTrans.gameObject : null;
+    }
+}

@@ -1,0 +1,8 @@
+public enum GameScene
+{
+    None,
+    CatchScene,
+    HatcheryScene,
+    WarehouseScene,
+    HomelandScene
+}

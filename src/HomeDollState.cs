@@ -1,0 +1,8 @@
+public enum HomeDollState
+{
+    Idle,
+    Walk,
+    Rest,
+    Show,
+    Select
+}

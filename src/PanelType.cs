@@ -1,0 +1,10 @@
+public enum PanelType
+{
+    TiShi,
+    Accelerate,
+    DollInfo,
+    CreateRoom,
+    WareHouseDollInfo,
+    DollSkillInfo,
+    BillBoard
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// 爪子移动区域的形状
+/// </summary>
+public enum RangeType
+{
+    Rectangle,
+    Circle
+}
