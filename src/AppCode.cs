@@ -1,0 +1,4 @@
+public enum AppCode
+{
+    CATE_0 = 0
+}

@@ -1,0 +1,4 @@
+public enum MagicCode
+{
+    MC_DOLL = 47
+}
