@@ -64,7 +64,7 @@ public class PersistentMode : MonoBehaviour
         if (instance != null && instance != this)
         {
             Destroy(gameObject);
-            instance.ShowLogin();
+            instance.ReturnToLogin();
             return;
         }
         instance = this;
@@ -109,6 +109,13 @@ public class PersistentMode : MonoBehaviour
     private void ShowLogin()
     {
         LoginUIManager.Instance.ShowPanel();
+    }
+
+    private void ReturnToLogin()
+    {
+        // 喜欢面板返回登录时会丢弃它的实例，新实例要重新拿到喜欢列表；再次登录会重新标记喜欢的娃娃
+        FavourDolls = new FavouriteDolls();
+        ShowLogin();
     }
 
     public void EnterGame()
