@@ -1,0 +1,7 @@
+// Working replacement for FairyGUI's EventDispatcher: the base of everything that owns event listeners.
+namespace FairyGUI
+{
+    public class EventDispatcher
+    {
+    }
+}

@@ -1,0 +1,62 @@
+// Working replacement for FairyGUI's Stage: the root of the display list (screen pixels, y down) with
+// its camera; every frame it runs the timers, transitions and movie clips.
+using UnityEngine;
+
+namespace FairyGUI
+{
+    public class Stage : Container
+    {
+        private static Stage instance;
+
+        private Stage() : base(new GameObject("Stage"))
+        {
+            Object.DontDestroyOnLoad(go);
+            GameObject cameraObject = new GameObject("Stage Camera");
+            Object.DontDestroyOnLoad(cameraObject);
+            cameraObject.transform.position = new Vector3(Screen.width / 2f, -Screen.height / 2f, 0);
+            cameraObject.AddComponent<Camera>().orthographic = true;
+            cameraObject.AddComponent<StageCamera>();
+        }
+
+        public static Stage inst
+        {
+            get
+            {
+                if (instance == null || instance.go == null)
+                {
+                    Reset();
+                    instance = new Stage();
+                }
+                return instance;
+            }
+        }
+
+        public static bool isTouchOnUI { get { return HostInput.touchOnUI; } }
+
+        public override float width { get { return Screen.width; } }
+
+        // One frame of UI time: timers and transitions run in real time, movie clips in game time.
+        internal static void Frame()
+        {
+            if (instance != null && instance.go == null)
+            {
+                Reset();
+                instance = null;
+            }
+            HostInput.frame++;
+            Timers.inst.Update(Time.unscaledDeltaTime);
+            Transition.UpdateAll(Time.unscaledDeltaTime);
+            GMovieClip.UpdateAll(Time.deltaTime);
+        }
+
+        // The engine was reset (its objects are gone): the UI starts afresh.
+        private static void Reset()
+        {
+            Timers.inst.Clear();
+            Transition.Clear();
+            GMovieClip.Clear();
+            UIPanel.panels.Clear();
+            HostInput.Clear();
+        }
+    }
+}
