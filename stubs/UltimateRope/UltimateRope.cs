@@ -1,0 +1,87 @@
+// Asset stand-in for the Ultimate Rope Editor's rope: Regenerate lays out link objects from RopeStart through the
+// RopeNodes; ExtendRope changes the extension within [0, ExtensibleLength] and moves the end node by the same length
+// along the rope. No rope physics.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UltimateRope : MonoBehaviour
+{
+    public enum ERopeExtensionMode { ByRate, LocalLength }
+    public enum EColliderType { None, Capsule, Box }
+
+    [System.Serializable]
+    public class RopeNode
+    {
+        public GameObject goNode;
+        public float fLength;
+        public int nNumLinks;
+        public EColliderType eColliderType;
+    }
+
+    public GameObject RopeStart;
+    public List<RopeNode> RopeNodes = new List<RopeNode>();
+    public float RopeDiameter;
+    public Material RopeMaterial;
+    public Material RopeSectionMaterial;
+    public int LinkSolverIterationCount;
+    public float LinkJointAngularXLimit;
+    public float LinkJointAngularYLimit;
+    public float LinkJointAngularZLimit;
+    public float LinkJointSpringValue;
+    public float LinkJointDamperValue;
+    public float LinkJointMaxForceValue;
+    public bool IsExtensible;
+    public float ExtensibleLength;
+    public float m_fCurrentExtension;
+    readonly List<GameObject> links = new List<GameObject>();
+
+    public bool Regenerate(bool bResetNodePositions = false)
+    {
+        foreach (GameObject l in links)
+            Destroy(l);
+        links.Clear();
+        if (RopeStart == null || RopeNodes == null || RopeNodes.Count == 0)
+            return false;
+        foreach (RopeNode node in RopeNodes)
+        {
+            if (node.goNode == null)
+                return false;
+            for (int i = 0; i < node.nNumLinks; i++)
+            {
+                GameObject link = new GameObject("Link " + links.Count);
+                link.transform.SetParent(transform);
+                links.Add(link);
+            }
+        }
+        m_fCurrentExtension = 0f;
+        Layout();
+        return true;
+    }
+
+    public void ExtendRope(ERopeExtensionMode eRopeExtensionMode, float fIncrement)
+    {
+        if (!IsExtensible || RopeStart == null || RopeNodes.Count == 0)
+            return;
+        float before = m_fCurrentExtension;
+        m_fCurrentExtension = Mathf.Clamp(m_fCurrentExtension + fIncrement, 0f, ExtensibleLength);
+        Transform end = RopeNodes[RopeNodes.Count - 1].goNode.transform;
+        Vector3 along = end.position - RopeStart.transform.position;
+        Vector3 dir = along.sqrMagnitude > 1E-8f ? along.normalized : Vector3.down;
+        end.position += dir * (m_fCurrentExtension - before);
+        Layout();
+    }
+
+    // Spreads the links evenly between the start and each node in turn.
+    void Layout()
+    {
+        int k = 0;
+        Vector3 from = RopeStart.transform.position;
+        foreach (RopeNode node in RopeNodes)
+        {
+            Vector3 to = node.goNode.transform.position;
+            for (int i = 0; i < node.nNumLinks && k < links.Count; i++, k++)
+                links[k].transform.position = Vector3.Lerp(from, to, (i + 0.5f) / node.nNumLinks);
+            from = to;
+        }
+    }
+}

@@ -1,0 +1,56 @@
+// The host's handle on the Unity stand-in (no Unity counterpart):
+//   EngineHost.RegisterScene(index, name, builder)  a scene for SceneManager.LoadScene(index); the builder creates
+//                                                   its objects (they go into that scene).
+//   EngineHost.Step()                                one 1/60 s frame: Start, FixedUpdate steps (0.02 s) with trigger
+//                                                   checks, Update, the Updating hook, coroutines, Animator and
+//                                                   NavMeshAgent, LateUpdate, then Destroy and scene loads.
+//   EngineHost.Updating                              per-frame hook for other stand-in assemblies, run after the
+//                                                   scripts' Update (DOTween advances its tweens there, FairyGUI its
+//                                                   Timers); Time.deltaTime/unscaledDeltaTime are the frame's.
+//   EngineHost.Resetting                             run by Reset, for those assemblies to drop their state.
+//   EngineHost.Reset()                               for tests: destroys every object, forgets scenes (registrations
+//                                                   too), loaded resources, time and input.
+// Input is set with Input.SetTouch before a Step.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class EngineHost
+    {
+        public static event Action Updating;
+        public static event Action Resetting;
+
+        public static void RegisterScene(int buildIndex, string name, Action builder)
+        {
+            Scenes.builders[buildIndex] = new KeyValuePair<string, Action>(name, builder);
+        }
+
+        public static void Step() { Engine.Frame(); }
+
+        internal static void RunUpdating()
+        {
+            if (Updating == null)
+                return;
+            foreach (Action a in Updating.GetInvocationList())
+            {
+                try { a(); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
+        }
+
+        public static void Reset()
+        {
+            Engine.Reset();
+            Coroutines.Reset();
+            Physics.Reset();
+            Scenes.Reset();
+            Scenes.builders.Clear();
+            Resources.Reset();
+            Time.Reset();
+            Input.Reset();
+            if (Resetting != null)
+                Resetting();
+        }
+    }
+}
