@@ -39,6 +39,9 @@ public class PersistentMode : MonoBehaviour
     public bool HasSelectedLikeList { get; set; }
     public bool HasRechosed { get; private set; }
 
+    /// <summary>
+    /// 设备是否支持AR（设备替身还不提供，暂为不支持）
+    /// </summary>
     public bool DeviceIsSupported
     {
         get { return false; }
