@@ -57,7 +57,7 @@ namespace UnityEngine
         // OnEnable/OnDisable on each change; coroutines stop when their object goes inactive.
         internal static void Refresh(GameObject go)
         {
-            if (go.scene == null)
+            if (go.sceneData == null)
                 return;
             bool active = go.activeInHierarchy;
             foreach (Component c in go.components.ToArray())
@@ -137,6 +137,7 @@ namespace UnityEngine
 
         internal static void Frame()
         {
+            Scenes.LoadPending();
             Time.BeginFrame();
             Input.BeginFrame();
             foreach (Component c in components.ToArray())
@@ -172,7 +173,6 @@ namespace UnityEngine
                 toDestroy.RemoveAt(0);
                 DestroyNow(o);
             }
-            Scenes.LoadPending();
         }
 
         internal static void Reset()

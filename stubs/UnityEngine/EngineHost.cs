@@ -1,9 +1,10 @@
 // The host's handle on the Unity stand-in (no Unity counterpart):
 //   EngineHost.RegisterScene(index, name, builder)  a scene for SceneManager.LoadScene(index); the builder creates
 //                                                   its objects (they go into that scene).
-//   EngineHost.Step()                                one 1/60 s frame: Start, FixedUpdate steps (0.02 s) with trigger
+//   EngineHost.Step()                                one 1/60 s frame: scene loads asked for, Start, FixedUpdate steps (0.02 s) with trigger
 //                                                   checks, Update, the Updating hook, coroutines, Animator and
-//                                                   NavMeshAgent, LateUpdate, then Destroy and scene loads.
+//                                                   NavMeshAgent, LateUpdate, then Destroy.
+//   EngineHost.Roots()                               the root objects of every loaded scene (and DontDestroyOnLoad).
 //   EngineHost.Updating                              per-frame hook for other stand-in assemblies, run after the
 //                                                   scripts' Update (DOTween advances its tweens there, FairyGUI its
 //                                                   Timers); Time.deltaTime/unscaledDeltaTime are the frame's.
@@ -27,6 +28,16 @@ namespace UnityEngine
         }
 
         public static void Step() { Engine.Frame(); }
+
+        // Every root object of the loaded scenes and of DontDestroyOnLoad, in creation order.
+        public static List<GameObject> Roots()
+        {
+            List<GameObject> roots = new List<GameObject>();
+            foreach (Component c in Engine.components)
+                if (c is Transform && c.transform.parent == null)
+                    roots.Add(c.gameObject);
+            return roots;
+        }
 
         internal static void RunUpdating()
         {

@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool m_active = true;
-        internal SceneManagement.SceneData scene; // null for assets (loaded prefabs): they get no lifecycle
+        internal SceneManagement.SceneData sceneData; // null for assets (loaded prefabs): they get no lifecycle
         Transform m_transform;
 
         public int layer;
@@ -20,12 +20,13 @@ namespace UnityEngine
         internal GameObject(string name, SceneManagement.SceneData scene)
         {
             this.name = name;
-            this.scene = scene;
+            sceneData = scene;
             m_transform = new Transform();
             Attach(m_transform);
         }
 
         public Transform transform { get { return m_transform; } }
+        public SceneManagement.Scene scene { get { return new SceneManagement.Scene { data = sceneData }; } }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_active; } }
         public bool activeInHierarchy
@@ -60,7 +61,7 @@ namespace UnityEngine
         {
             c.m_gameObject = this;
             components.Add(c);
-            if (scene != null)
+            if (sceneData != null)
                 Engine.components.Add(c);
         }
 

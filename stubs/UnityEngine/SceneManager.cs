@@ -1,5 +1,5 @@
 // Stand-in for Unity's SceneManager: scenes are built by builders that the host registers per build index
-// (EngineHost.RegisterScene); no scene files. LoadScene takes effect at the end of the frame, as in Unity.
+// (EngineHost.RegisterScene); no scene files. LoadScene takes effect at the start of the next frame, as in Unity.
 using System;
 using System.Collections.Generic;
 
@@ -88,9 +88,9 @@ namespace UnityEngine
 
         internal static void Move(GameObject go, SceneData scene)
         {
-            if (go.scene == null || scene == null)
+            if (go.sceneData == null || scene == null)
                 return;
-            go.scene = scene;
+            go.sceneData = scene;
             foreach (Transform t in go.transform.children)
                 Move(t.gameObject, scene);
         }
@@ -106,7 +106,7 @@ namespace UnityEngine
                 if (p.Value == LoadSceneMode.Single)
                 {
                     foreach (Component c in Engine.components.ToArray())
-                        if (c.gameObject.scene != keep && c.transform.parent == null)
+                        if (c.gameObject.sceneData != keep && c.transform.parent == null)
                             Engine.DestroyNow(c.gameObject);
                     loaded.Clear();
                     active = scene;

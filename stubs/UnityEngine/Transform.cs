@@ -72,7 +72,7 @@ namespace UnityEngine
             if (p != null)
             {
                 p.children.Add(this);
-                Scenes.Move(gameObject, p.gameObject.scene);
+                Scenes.Move(gameObject, p.gameObject.sceneData);
             }
             if (worldPositionStays)
             {
