@@ -36,7 +36,7 @@ namespace FairyGUI
             touchFrame = frame;
             pressed = target;
             Touch(target);
-            for (GObject o = target; o != null; o = o.parent)
+            foreach (GObject o in Chain(target))
                 o.onTouchBegin.Call();
             return null;
         }
@@ -53,17 +53,18 @@ namespace FairyGUI
             touchFrame = frame;
             pressed = null;
             Touch(target);
-            for (GObject o = target; o != null; o = o.parent)
+            List<GObject> chain = Chain(target);
+            foreach (GObject o in chain)
                 o.onTouchEnd.Call();
             Stage.inst.onTouchEnd.Call();
             if (begun != target || !TakesTouch(target))
                 return null;
-            for (GObject o = target; o != null; o = o.parent)
+            for (int i = 0; i < chain.Count; i++)
             {
-                o.onClick.Call();
-                GList list = o.parent as GList;
+                chain[i].onClick.Call();
+                GList list = i + 1 < chain.Count ? chain[i + 1] as GList : null;
                 if (list != null)
-                    list.ClickItem(o);
+                    list.ClickItem(chain[i]);
             }
             return null;
         }
@@ -103,6 +104,15 @@ namespace FairyGUI
         private static void Touch(GObject target)
         {
             lastInput = new InputEvent(target.LocalToGlobal(new Vector2(target.width / 2, target.height / 2)));
+        }
+
+        // The object and its ancestors, as the event bubbles.
+        private static List<GObject> Chain(GObject target)
+        {
+            List<GObject> chain = new List<GObject>();
+            for (GObject o = target; o != null; o = o.parent)
+                chain.Add(o);
+            return chain;
         }
 
         private static bool TakesTouch(GObject target)
