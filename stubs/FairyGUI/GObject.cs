@@ -1,5 +1,5 @@
 // Working replacement for FairyGUI's GObject: one node of the UI tree, with its place, size, scale,
-// pivot, rotation, alpha, shown and touch state, its events and DOTween-driven tweens.
+// pivot, rotation, alpha, shown and touch state, its events and DOTween tweens of those properties.
 using DG.Tweening;
 using UnityEngine;
 
@@ -227,7 +227,7 @@ namespace FairyGUI
 
         public Tweener TweenMove(Vector2 endValue, float duration)
         {
-            return TweenPair(() => new Vector2(_x, _y), v => SetXY(v.x, v.y), endValue, duration);
+            return DOTween.To(() => new Vector2(_x, _y), v => SetXY(v.x, v.y), endValue, duration);
         }
 
         public Tweener TweenMoveY(float endValue, float duration)
@@ -237,7 +237,7 @@ namespace FairyGUI
 
         public Tweener TweenScale(Vector2 endValue, float duration)
         {
-            return TweenPair(() => scale, v => SetScale(v.x, v.y), endValue, duration);
+            return DOTween.To(() => scale, v => SetScale(v.x, v.y), endValue, duration);
         }
 
         public Tweener TweenScaleY(float endValue, float duration)
@@ -253,24 +253,6 @@ namespace FairyGUI
         public Tweener TweenRotate(float endValue, float duration)
         {
             return DOTween.To(() => _rotation, v => rotation = v, endValue, duration);
-        }
-
-        // A two-value tween runs a 0..1 progress; the start is read when the tween first moves.
-        private static Tweener TweenPair(System.Func<Vector2> get, System.Action<Vector2> set, Vector2 end, float duration)
-        {
-            Vector2 start = Vector2.zero;
-            bool started = false;
-            float progress = 0;
-            return DOTween.To(() => progress, t =>
-            {
-                if (!started)
-                {
-                    start = get();
-                    started = true;
-                }
-                progress = t;
-                set(new Vector2(start.x + (end.x - start.x) * t, start.y + (end.y - start.y) * t));
-            }, 1f, duration);
         }
 
         public virtual void Dispose()

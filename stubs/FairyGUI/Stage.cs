@@ -7,6 +7,7 @@ namespace FairyGUI
     public class Stage : Container
     {
         private static Stage instance;
+        private static bool hooked;
 
         private Stage() : base(new GameObject("Stage"))
         {
@@ -22,11 +23,9 @@ namespace FairyGUI
         {
             get
             {
-                if (instance == null || instance.go == null)
-                {
-                    Reset();
+                Hook();
+                if (instance == null)
                     instance = new Stage();
-                }
                 return instance;
             }
         }
@@ -35,14 +34,19 @@ namespace FairyGUI
 
         public override float width { get { return Screen.width; } }
 
-        // One frame of UI time: timers and transitions run in real time, movie clips in game time.
-        internal static void Frame()
+        // Frames and engine resets reach the UI through the engine's hooks.
+        internal static void Hook()
         {
-            if (instance != null && instance.go == null)
-            {
-                Reset();
-                instance = null;
-            }
+            if (hooked)
+                return;
+            hooked = true;
+            EngineHost.Updating += Frame;
+            EngineHost.Resetting += Reset;
+        }
+
+        // One frame of UI time: timers and transitions run in real time, movie clips in game time.
+        private static void Frame()
+        {
             HostInput.frame++;
             Timers.inst.Update(Time.unscaledDeltaTime);
             Transition.UpdateAll(Time.unscaledDeltaTime);
@@ -52,6 +56,7 @@ namespace FairyGUI
         // The engine was reset (its objects are gone): the UI starts afresh.
         private static void Reset()
         {
+            instance = null;
             Timers.inst.Clear();
             Transition.Clear();
             GMovieClip.Clear();

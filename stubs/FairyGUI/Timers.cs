@@ -22,6 +22,7 @@ namespace FairyGUI
         {
             get
             {
+                Stage.Hook();
                 if (instance == null)
                     instance = new Timers();
                 return instance;

@@ -33,6 +33,7 @@ namespace FairyGUI
 
         public static UIPackage AddPackage(string descFilePath)
         {
+            Stage.Hook();
             TextAsset asset = Resources.Load(descFilePath) as TextAsset;
             if (asset == null)
                 throw new ArgumentException("UI package not found: " + descFilePath);
