@@ -21,7 +21,7 @@ namespace UnityEngine
         {
             get
             {
-                foreach (Component c in Engine.components.ToArray())
+                foreach (Component c in Engine.components)
                     if (c is Camera && c.live && c.gameObject.CompareTag("MainCamera"))
                         return (Camera)c;
                 return null;

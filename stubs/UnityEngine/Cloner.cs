@@ -31,13 +31,14 @@ namespace UnityEngine
                 root.transform.position = position;
                 root.transform.rotation = rotation;
             }
+            Scenes.Adopt(root, parent != null ? parent.gameObject.sceneData : Scenes.TargetScene);
             Engine.Refresh(root);
             return (Object)map[original];
         }
 
         static GameObject CopyTree(GameObject src, Dictionary<object, object> map)
         {
-            GameObject go = new GameObject(src.name, Scenes.TargetScene);
+            GameObject go = new GameObject(src.name, null); // joins the scene once complete
             go.m_active = src.m_active;
             go.layer = src.layer;
             go.tag = src.tag;

@@ -10,13 +10,15 @@ namespace UnityEngine
     {
         internal static readonly List<Component> components = new List<Component>();
         static readonly List<Object> toDestroy = new List<Object>();
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
         internal static MethodInfo FindMethod(Type type, string name)
         {
-            string key = type.FullName + ":" + name;
+            Dictionary<string, MethodInfo> byName;
+            if (!methods.TryGetValue(type, out byName))
+                methods[type] = byName = new Dictionary<string, MethodInfo>();
             MethodInfo m;
-            if (methods.TryGetValue(key, out m))
+            if (byName.TryGetValue(name, out m))
                 return m;
             for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (MethodInfo c in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -25,8 +27,7 @@ namespace UnityEngine
                         m = c;
                         break;
                     }
-            methods[key] = m;
-            return m;
+            return byName[name] = m;
         }
 
         // Calls a message on a script, as Unity does: an exception is logged and the frame goes on.

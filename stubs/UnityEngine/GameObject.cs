@@ -126,7 +126,7 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            foreach (Component c in Engine.components.ToArray())
+            foreach (Component c in Engine.components)
             {
                 Transform t = c as Transform;
                 if (t != null && !t.destroyed && t.gameObject.activeInHierarchy && Matches(t, name))

@@ -43,7 +43,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (Component c in Engine.components.ToArray())
+            foreach (Component c in Engine.components)
             {
                 T t = c as T;
                 if (t != null && !c.destroyed && c.gameObject.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)c).enabled))

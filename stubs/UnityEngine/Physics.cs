@@ -13,7 +13,7 @@ namespace UnityEngine
         {
             List<RaycastHit> hits = new List<RaycastHit>();
             Vector3 dir = direction.normalized;
-            foreach (Component c in Engine.components.ToArray())
+            foreach (Component c in Engine.components)
             {
                 Collider col = c as Collider;
                 if (col == null || !col.live || ((1 << col.gameObject.layer) & layerMask) == 0)

@@ -95,6 +95,16 @@ namespace UnityEngine
                 Move(t.gameObject, scene);
         }
 
+        // Puts a finished clone (built outside any scene) into a scene, components and all.
+        internal static void Adopt(GameObject go, SceneData scene)
+        {
+            go.sceneData = scene;
+            if (scene != null)
+                Engine.components.AddRange(go.components);
+            foreach (Transform t in go.transform.children)
+                Adopt(t.gameObject, scene);
+        }
+
         internal static void LoadPending()
         {
             while (pending.Count > 0)
