@@ -37,10 +37,18 @@ namespace UnityEngine
                 foreach (AnimatorControllerState s in value.states)
                     foreach (string type in s.behaviours)
                         behaviours.Add(new KeyValuePair<string, StateMachineBehaviour>(s.name, (StateMachineBehaviour)Activator.CreateInstance(Loader.FindType(type))));
-                current = State(value.states.Count > 0 ? value.states[0].name : value.animationClips[0].name);
-                inTransition = entered = false;
-                clipTime = -1f;
+                Restart();
             }
+        }
+
+        // The default state and the clip from their start, as when Unity enables an Animator.
+        internal void Restart()
+        {
+            if (controller == null)
+                return;
+            current = State(controller.states.Count > 0 ? controller.states[0].name : controller.animationClips[0].name);
+            inTransition = entered = false;
+            clipTime = -1f;
         }
 
         public static int StringToHash(string name)

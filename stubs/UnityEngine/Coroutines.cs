@@ -15,7 +15,7 @@ namespace UnityEngine
             Coroutine co = new Coroutine();
             co.owner = owner;
             co.stack.Push(routine);
-            if (!owner.live)
+            if (!owner.gameObject.activeInHierarchy || owner.destroyed)
             {
                 Debug.LogWarningFormat("Coroutine couldn't be started because the game object '{0}' is inactive!", owner.name);
                 co.done = true;

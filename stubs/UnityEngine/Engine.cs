@@ -76,6 +76,8 @@ namespace UnityEngine
                 c.live = live;
                 if (!active)
                     Coroutines.StopAll(c);
+                if (live && c is Animator)
+                    ((Animator)c).Restart();
                 Send(c, live ? "OnEnable" : "OnDisable");
             }
             foreach (Transform t in go.transform.children.ToArray())
