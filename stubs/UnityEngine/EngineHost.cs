@@ -1,9 +1,9 @@
 // The host's handle on the Unity stand-in (no Unity counterpart):
 //   EngineHost.RegisterScene(index, name, builder)  a scene for SceneManager.LoadScene(index); the builder creates
 //                                                   its objects (they go into that scene).
-//   EngineHost.Step()                                one 1/60 s frame: scene loads asked for, Start, FixedUpdate steps (0.02 s) with trigger
-//                                                   checks, Update, the Updating hook, coroutines, Animator and
-//                                                   NavMeshAgent, LateUpdate, then Destroy.
+//   EngineHost.Step()                                one 1/60 s frame: the scene loads asked for, Start, FixedUpdate
+//                                                   steps (0.02 s) with trigger checks, Update, the Updating hook,
+//                                                   coroutines, Animator and NavMeshAgent, LateUpdate, then Destroy.
 //   EngineHost.Roots()                               the root objects of every loaded scene (and DontDestroyOnLoad).
 //   EngineHost.Updating                              per-frame hook for other stand-in assemblies, run after the
 //                                                   scripts' Update (DOTween advances its tweens there, FairyGUI its
