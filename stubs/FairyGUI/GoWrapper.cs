@@ -20,15 +20,8 @@ namespace FairyGUI
             set
             {
                 target = value;
-                if (value == null)
-                    return;
-                Transform t = value.transform;
-                Vector3 p = t.localPosition, s = t.localScale;
-                Quaternion r = t.rotation;
-                t.SetParent(gameObject.transform);
-                t.localPosition = p;
-                t.localScale = s;
-                t.localRotation = r;
+                if (value != null)
+                    value.transform.SetParent(gameObject.transform, false);
             }
         }
     }
