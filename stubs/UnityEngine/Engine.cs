@@ -10,13 +10,15 @@ namespace UnityEngine
     {
         internal static readonly List<Component> components = new List<Component>();
         static readonly List<Object> toDestroy = new List<Object>();
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
         internal static MethodInfo FindMethod(Type type, string name)
         {
-            string key = type.FullName + ":" + name;
+            Dictionary<string, MethodInfo> byName;
+            if (!methods.TryGetValue(type, out byName))
+                methods[type] = byName = new Dictionary<string, MethodInfo>();
             MethodInfo m;
-            if (methods.TryGetValue(key, out m))
+            if (byName.TryGetValue(name, out m))
                 return m;
             for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (MethodInfo c in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -25,8 +27,7 @@ namespace UnityEngine
                         m = c;
                         break;
                     }
-            methods[key] = m;
-            return m;
+            return byName[name] = m;
         }
 
         // Calls a message on a script, as Unity does: an exception is logged and the frame goes on.
@@ -57,7 +58,7 @@ namespace UnityEngine
         // OnEnable/OnDisable on each change; coroutines stop when their object goes inactive.
         internal static void Refresh(GameObject go)
         {
-            if (go.scene == null)
+            if (go.sceneData == null)
                 return;
             bool active = go.activeInHierarchy;
             foreach (Component c in go.components.ToArray())
@@ -137,6 +138,7 @@ namespace UnityEngine
 
         internal static void Frame()
         {
+            Scenes.LoadPending();
             Time.BeginFrame();
             Input.BeginFrame();
             foreach (Component c in components.ToArray())
@@ -172,7 +174,6 @@ namespace UnityEngine
                 toDestroy.RemoveAt(0);
                 DestroyNow(o);
             }
-            Scenes.LoadPending();
         }
 
         internal static void Reset()
