@@ -32,6 +32,7 @@ public static class Program
     public static void Main()
     {
         Scenes.Register();
+        UiCommands.Register(Commands);
         BlockingCollection<string> input = new BlockingCollection<string>();
         Thread reader = new Thread(() =>
         {
