@@ -56,6 +56,8 @@ namespace FairyGUI
         // The engine was reset (its objects are gone): the UI starts afresh.
         private static void Reset()
         {
+            if (instance != null)
+                Object.Destroy(instance.go);
             instance = null;
             Timers.inst.Clear();
             Transition.Clear();
