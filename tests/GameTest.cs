@@ -1,0 +1,89 @@
+extern alias server;
+using System;
+using System.IO;
+using System.Reflection;
+using FairyGUI;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts the game afresh, as a new run of the host would: the engine reset, the game's statics back to
+/// their first values, a new data folder and the host's scenes registered. One server stand-in on the game's port
+/// serves every test, with DOLLMACHINE_SERVER pointing the game at this machine.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected static readonly server::GameServer Server = StartServer();
+    protected readonly string DataFolder = Path.Combine(Path.GetTempPath(), "dollmachine-" + Guid.NewGuid().ToString("N"));
+
+    static server::GameServer StartServer()
+    {
+        Environment.SetEnvironmentVariable("DOLLMACHINE_SERVER", "127.0.0.1");
+        server::GameServer gameServer = new server::GameServer();
+        gameServer.Start(NetworkInfo.PORT);
+        return gameServer;
+    }
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("DOLLMACHINE_DATA", DataFolder);
+        Restart();
+    }
+
+    /// <summary>
+    /// A new start of the program that keeps the data folder (and the server keeps its players).
+    /// </summary>
+    protected void Restart()
+    {
+        NetworkManager.Instance.Disconnect();
+        EngineHost.Reset();
+        foreach (Type type in typeof(PersistentMode).Assembly.GetTypes())
+        {
+            if (type.ContainsGenericParameters)
+                continue;
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!field.IsLiteral && !field.IsInitOnly)
+                    field.SetValue(null, null);
+            if (type.TypeInitializer != null)
+                type.TypeInitializer.Invoke(null, null);
+        }
+        Scenes.Register();
+    }
+
+    protected static void Step(int frames = 1)
+    {
+        for (int i = 0; i < frames; i++)
+            EngineHost.Step();
+    }
+
+    /// <summary>
+    /// Steps frames until the condition holds; a frame gives the server a millisecond to answer.
+    /// </summary>
+    protected static void RunUntil(Func<bool> condition, float seconds = 10f)
+    {
+        for (int i = 0; i < seconds * 60; i++)
+        {
+            if (condition())
+                return;
+            EngineHost.Step();
+            System.Threading.Thread.Sleep(1);
+        }
+        Assert.True(condition(), "still waiting after " + seconds + " s of frames");
+    }
+
+    protected static void Tap(string path)
+    {
+        Assert.Null(HostInput.Tap(path));
+        Step(2);
+    }
+
+    public void Dispose()
+    {
+        NetworkManager.Instance.Disconnect();
+        EngineHost.Reset();
+        if (Directory.Exists(DataFolder))
+            Directory.Delete(DataFolder, true);
+    }
+}
