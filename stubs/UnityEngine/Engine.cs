@@ -10,6 +10,7 @@ namespace UnityEngine
     {
         internal static readonly List<Component> components = new List<Component>();
         static readonly List<Object> toDestroy = new List<Object>();
+        static readonly HashSet<Component> awaking = new HashSet<Component>();
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
         internal static MethodInfo FindMethod(Type type, string name)
@@ -63,12 +64,15 @@ namespace UnityEngine
             bool active = go.activeInHierarchy;
             foreach (Component c in go.components.ToArray())
             {
-                if (c.destroyed || c.m_gameObject != go)
+                // A component whose Awake is running (and adds components) gets its OnEnable after that Awake.
+                if (c.destroyed || c.m_gameObject != go || awaking.Contains(c))
                     continue;
                 if (active && !c.awoken)
                 {
                     c.awoken = true;
+                    awaking.Add(c);
                     Send(c, "Awake");
+                    awaking.Remove(c);
                 }
                 bool live = active && c.IsEnabled && !c.destroyed;
                 if (live == c.live)
