@@ -1,6 +1,7 @@
 // Asset stand-in for the Ultimate Rope Editor's rope: Regenerate lays out link objects from RopeStart through the
-// RopeNodes; ExtendRope changes the extension within [0, ExtensibleLength] and moves the end node by the same length
-// along the rope. No rope physics.
+// RopeNodes; the nodes hang straight down from RopeStart at their lengths, every frame, so a node follows the start
+// as the rope carries it; ExtendRope changes the extension within [0, ExtensibleLength], which lowers the end node
+// by the same length. No swinging.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -62,23 +63,26 @@ public class UltimateRope : MonoBehaviour
     {
         if (!IsExtensible || RopeStart == null || RopeNodes.Count == 0)
             return;
-        float before = m_fCurrentExtension;
         m_fCurrentExtension = Mathf.Clamp(m_fCurrentExtension + fIncrement, 0f, ExtensibleLength);
-        Transform end = RopeNodes[RopeNodes.Count - 1].goNode.transform;
-        Vector3 along = end.position - RopeStart.transform.position;
-        Vector3 dir = along.sqrMagnitude > 1E-8f ? along.normalized : Vector3.down;
-        end.position += dir * (m_fCurrentExtension - before);
         Layout();
     }
 
-    // Spreads the links evenly between the start and each node in turn.
+    void LateUpdate()
+    {
+        if (links.Count > 0 && RopeStart != null)
+            Layout();
+    }
+
+    // Hangs each node below the one before (the last one also by the extension) and spreads the links between them.
     void Layout()
     {
         int k = 0;
         Vector3 from = RopeStart.transform.position;
-        foreach (RopeNode node in RopeNodes)
+        for (int n = 0; n < RopeNodes.Count && RopeNodes[n].goNode != null; n++)
         {
-            Vector3 to = node.goNode.transform.position;
+            RopeNode node = RopeNodes[n];
+            Vector3 to = from + Vector3.down * (node.fLength + (n == RopeNodes.Count - 1 ? m_fCurrentExtension : 0f));
+            node.goNode.transform.position = to;
             for (int i = 0; i < node.nNumLinks && k < links.Count; i++, k++)
                 links[k].transform.position = Vector3.Lerp(from, to, (i + 0.5f) / node.nNumLinks);
             from = to;
