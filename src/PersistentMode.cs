@@ -84,6 +84,8 @@ public class PersistentMode : MonoBehaviour
     void Update()
     {
         NetworkManager.Instance.Update();
+        // 喜欢面板的上下两个列表每帧同步（面板未显示时直接返回）
+        FavouritePanelUI.Instance.SyncTwoLists();
     }
 
     private void LoadData()
