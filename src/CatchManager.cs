@@ -804,7 +804,7 @@ public class CatchManager : AbstractCatchManager
 
                     if (ZhuQintTingTrans.localPosition.x > 0f)
                     {
-                        normal = Vector3.left;
+                        normal = MachineManager.ActiveInstance.transform.rotation * Vector3.left;
                         // (move × normal) × move equals the normal with its component along the
                         // move removed. This slides the body along the wall instead of stopping
                         // it. When pushing straight into the wall the result is zero, so a random
@@ -820,7 +820,7 @@ public class CatchManager : AbstractCatchManager
                     }
                     else
                     {
-                        normal = Vector3.right;
+                        normal = MachineManager.ActiveInstance.transform.rotation * Vector3.right;
                         Vector3 inputTangent = Vector3.Normalize(Vector3.Cross(Vector3.Cross(moveOffset, normal).normalized, moveOffset));
                         if (inputTangent.sqrMagnitude < Mathf.Epsilon)
                         {
@@ -838,7 +838,7 @@ public class CatchManager : AbstractCatchManager
 
                     if (ZhuQintTingTrans.localPosition.z > 0f)
                     {
-                        normal = Vector3.back;
+                        normal = MachineManager.ActiveInstance.transform.rotation * Vector3.back;
                         // This is the same slide rule for the front and back walls. Here the
                         // fallback sideways directions are left and right.
                         Vector3 inputTangent = Vector3.Cross(Vector3.Cross(moveOffset, normal), moveOffset).normalized;
@@ -852,7 +852,7 @@ public class CatchManager : AbstractCatchManager
                     }
                     else
                     {
-                        normal = Vector3.forward;
+                        normal = MachineManager.ActiveInstance.transform.rotation * Vector3.forward;
                         Vector3 inputTangent = Vector3.Cross(Vector3.Cross(moveOffset, normal), moveOffset).normalized;
                         if (inputTangent.sqrMagnitude < Mathf.Epsilon)
                         {
