@@ -215,8 +215,6 @@ public class HatchHouseUIManager
 
 								GRoot.inst.AddChild (HatchCom);
 				
-								PersistentMode.instance.taskManager.EnterPanel (CurrentPanelState.HatchHouse);
-
 								returnButton.touchable = !TaskState.Instance.disableRetrunButton;
 
 								// The same pages CloseDollInfoPanel sets, so the panel always
@@ -242,6 +240,7 @@ public class HatchHouseUIManager
 
 								RefreshDollList ();
 								RefreshHatcheryList ();
+								PersistentMode.instance.taskManager.EnterPanel (CurrentPanelState.HatchHouse);
 
 								ScrollToFinishedHatchery ();
 

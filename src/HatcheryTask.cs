@@ -91,7 +91,7 @@ public class HatcheryTask : BaseTask
         {
             case 0:
                 // The finger is only shown when the list has a first doll to point at.
-                if (HatchHouseUIManager.Instance.dollList.GetChildAt(0) != null)
+                if (HatchHouseUIManager.Instance.dollList.numChildren > 0)
                 {
                     ShowGuide();
                 }
