@@ -209,6 +209,10 @@ public class GameServer
                 if (req.Flag)
                 {
                     player.Unhatched.Add(new Doll(req.Name));
+                    // The caught doll leaves the machine, as it does on the client.
+                    List<string> machine = new List<string>(player.MachineDollList.Split(','));
+                    machine.Remove(req.Name);
+                    player.MachineDollList = string.Join(",", machine);
                 }
                 return new MsgResCatchDoll { Flag = req.Flag, DollName = req.Name };
             }

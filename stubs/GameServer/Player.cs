@@ -7,7 +7,7 @@ internal class Player
 {
     public const int HatcheryCount = 3;
 
-    // The like list and the machine list are the client's own strings, kept and returned unchanged.
+    // The like list and the machine list are the client's own strings, kept and returned (less the dolls caught).
     public string Likelist;
     public string MachineDollList = "";
     public readonly List<Doll> Unhatched = new List<Doll>();
