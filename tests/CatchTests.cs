@@ -1,0 +1,152 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using FairyGUI;
+using UnityEngine;
+using Xunit;
+
+public class CatchTests : GameTest
+{
+    // The dolls in the machine's bubbles, in spawn order.
+    static List<string> MachineDolls()
+    {
+        return GameManager.instance.normalMachine.GetComponentsInChildren<BallAppearance>().Select(b => b.SelfDoll.PlayerDoll.dollData.name).ToList();
+    }
+
+    // Moves the bubble into the hole, standing in for the physics that carries it there (the host's put).
+    static void PutIntoHole(BallAppearance ball)
+    {
+        ball.transform.position = GameManager.instance.normalMachine.GetComponentInChildren<GetDollController>().transform.position;
+        Step(2);
+    }
+
+    static void Hold(string arrow, int frames)
+    {
+        Assert.Null(HostInput.Press("主界面/" + arrow));
+        Step(frames);
+        Assert.Null(HostInput.Release("主界面/" + arrow));
+    }
+
+    // A player past the tutorial, as its last step leaves the save: the guide complete, the return task done.
+    void PastTheGuide()
+    {
+        Directory.CreateDirectory(DataFolder);
+        File.WriteAllText(Path.Combine(DataFolder, "taskState.json"), "{\"isGuideComplete\":true}");
+        File.WriteAllText(Path.Combine(DataFolder, "guide.json"), "{\"taskIDs\":[9],\"taskProcessIndexes\":[1]}");
+    }
+
+    // A new player's first catch, as the tutorial leads it: an arrow, then the catch button (locked until then).
+    [Fact]
+    public void A_bubble_reaching_the_hole_after_a_claw_run_goes_to_the_unhatched_inventory_and_leaves_the_machine()
+    {
+        FavouritesTests.LogIn();
+        FavouritesTests.Choose(0);
+        RunUntil(() => GameManager.instance.IsGameStart, 15f);
+        MachineManager machine = GameManager.instance.normalMachine;
+        List<string> dolls = MachineDolls();
+        BallAppearance ball = machine.GetComponentsInChildren<BallAppearance>()[0];
+        string doll = dolls[0];
+
+        // No claw run yet (CanGetDoll false): the bubble goes back to the spawn point and nothing is sent.
+        PutIntoHole(ball);
+        Assert.Equal(machine.MachineD.spawnPos, ball.transform.localPosition);
+        Assert.False(MessageWaitingUIManager.Instance.IsWaiting);
+
+        Hold("arrowRight", 30);
+        Tap("主界面/pickBtn");
+        RunUntil(() => GameManager.instance.CanGetDoll, 20f);
+        PutIntoHole(ball);
+        RunUntil(() => CaughtUI.Instance.isInCaughtUI);
+        Assert.Equal(dolls.Count - 1, machine.GetManagedDollsNum());
+        Assert.Equal(dolls.Count - 1, PersistentMode.instance.reservedDollsManager.Count);
+        UnhatchedDollData caught = PersistentMode.instance.PlayerData.unhatchedInventoryData.GetUnhatchedPlayerDollByName(doll);
+        Assert.Equal(1, caught.Count);
+        Assert.True(caught.IsNew);
+        RunUntil(() => HostInput.Tap("抓取后界面/confirmBtn") == null);
+        RunUntil(() => !CaughtUI.Instance.isInCaughtUI && MainUI.Instance.hatcheryButton.visible);
+
+        // The server kept both: the next login has the doll unhatched and the machine without it.
+        dolls.RemoveAt(0);
+        Restart();
+        FavouritesTests.LogIn();
+        RunUntil(() => GameManager.instance.IsGameStart, 15f);
+        Assert.Equal(dolls, MachineDolls());
+        Assert.Equal(1, PersistentMode.instance.PlayerData.unhatchedInventoryData.GetUnhatchedPlayerDollByName(doll).Count);
+    }
+
+    [Fact]
+    public void The_refresh_button_rerolls_the_dolls_and_the_next_login_returns_the_new_ones()
+    {
+        PastTheGuide();
+        FavouritesTests.LogIn();
+        // Without the tutorial the submit button shows once the player has browsed to the last doll.
+        RunUntil(() => FavouritePanelUI.Instance.isInFavouritePanel);
+        Tap("xunquwawa1/n5/0/n3");
+        RunUntil(() => HostInput.Tap("xunquwawa1/n12") != null || HostInput.Tap("xunquwawa1/n6") == null);
+        Step();
+        Tap("带动效的弹窗/n0/n0");
+        RunUntil(() => GameManager.instance.IsGameStart, 15f);
+        Tap("主界面/n36");
+        Assert.False(GameManager.instance.IsGameStart);
+        RunUntil(() => GameManager.instance.IsGameStart && !MessageWaitingUIManager.Instance.IsWaiting, 15f);
+        List<string> dolls = MachineDolls();
+        Assert.Equal(PersistentMode.instance.spawnedNum, dolls.Count);
+
+        Restart();
+        FavouritesTests.LogIn();
+        RunUntil(() => GameManager.instance.IsGameStart, 15f);
+        Assert.Equal(dolls, MachineDolls());
+    }
+
+    // Pushing into a wall slides the claw along it; with the camera turned round the machine the arrows push
+    // aslant, and the claw must still stay inside the machine's range.
+    [Fact]
+    public void The_arrows_keep_the_claw_within_the_machine_range_however_the_camera_is_turned()
+    {
+        FavouritesTests.LogIn();
+        FavouritesTests.Choose(0);
+        RunUntil(() => GameManager.instance.IsGameStart, 15f);
+        MachineManager machine = GameManager.instance.normalMachine;
+        Vector2 half = machine.MachineD.moveRange * 0.5f;
+        foreach (float angle in new[] { 0f, 40f, -70f })
+        {
+            Camera.main.transform.RotateAround(machine.transform.position, Vector3.up, angle);
+            foreach (string arrow in new[] { "arrowRight", "arrowUp", "arrowLeft" })
+            {
+                Assert.Null(HostInput.Press("主界面/" + arrow));
+                for (int i = 0; i < 150; i++)
+                {
+                    Step();
+                    Vector3 p = machine.ZhuQingTingTrans.localPosition;
+                    Assert.True(Mathf.Abs(p.x) <= half.x + 0.01f && Mathf.Abs(p.z) <= half.y + 0.01f, angle + "° " + arrow + ": " + p);
+                }
+                Assert.Null(HostInput.Release("主界面/" + arrow));
+            }
+        }
+    }
+
+    // The grip is decided per catch: over many catches the rate stays at the machine's chance while runs are
+    // damped both ways; the tutorial's catch always grips.
+    [Fact]
+    public void The_chance_controller_keeps_the_catch_rate_at_the_chance_and_the_guide_catch_always_grips()
+    {
+        foreach (float chance in new[] { 0.25f, 0.5f, 0.75f })
+        {
+            CatchChanceController controller = new CatchChanceController(chance);
+            int caught = 0;
+            for (int i = 0; i < 20000; i++)
+            {
+                controller.DoRandom();
+                caught += controller.CanCatch ? 1 : 0;
+            }
+            Assert.InRange(caught / 20000f, chance - 0.02f, chance + 0.02f);
+        }
+        TaskState.Instance.canDirectCatch = true;
+        CatchChanceController guided = new CatchChanceController(0.1f);
+        for (int i = 0; i < 100; i++)
+        {
+            guided.DoRandom();
+            Assert.True(guided.CanCatch);
+        }
+    }
+}
