@@ -7,7 +7,8 @@
 // "xy"|"size"|"scale"|"alpha"|"rotation"|"visible": value}]}}.
 // A child: name, type (image|graph|text|button|component|list|loader|movieclip|group) or src (a
 // component of the package), xy, size, pivot [x, y], anchor, text, fontSize, visible, touchable,
-// gear "c1:0,2" (shown on those pages), group (name of a group sibling), filter "color", url;
+// gear "c1:0,2" (shown on those pages), page "c1:1" (a tab: a click selects that page of the component's
+// controller), group (name of a group sibling), filter "color", url;
 // movieclip: frames, interval; list: item (component name), layout (row|column|flow), columns,
 // gap [column, line]; a component or button child may also carry its own controllers, children
 // and transitions.
@@ -172,6 +173,13 @@ namespace FairyGUI
                         string[] parts = gear.Split(':');
                         child.gearController = com.GetController(parts[0]);
                         child.gearPages = Array.ConvertAll(parts[1].Split(','), int.Parse);
+                    }
+                    string page = Str(c, "page");
+                    if (page != null)
+                    {
+                        Controller tabs = com.GetController(page.Split(':')[0]);
+                        int index = int.Parse(page.Split(':')[1]);
+                        child.onClick.Add(() => tabs.selectedIndex = index);
                     }
                 }
                 foreach (JsonElement c in e.EnumerateArray())
