@@ -862,6 +862,9 @@ public class CatchManager : AbstractCatchManager
                         ZhuQintTingTrans.Translate(inputTangent * moveSpeed * Time.deltaTime);
                     }
                 }
+                // A slide is not checked against the other pair of walls, so in a corner it could leave the range.
+                Vector2 range = MachineManager.ActiveInstance.MachineD.moveRange * 0.5f;
+                ZhuQintTingTrans.localPosition = new Vector3(Mathf.Clamp(ZhuQintTingTrans.localPosition.x, -range.x, range.x), ZhuQintTingTrans.localPosition.y, Mathf.Clamp(ZhuQintTingTrans.localPosition.z, -range.y, range.y));
                 break;
             case RangeType.Circle:
                 // This compares squared distance from the local centre with radius squared, so no
