@@ -8,7 +8,7 @@ using Xunit;
 public class CatchTests : GameTest
 {
     // The dolls in the machine's bubbles, in spawn order.
-    static List<string> MachineDolls()
+    internal static List<string> MachineDolls()
     {
         return GameManager.instance.normalMachine.GetComponentsInChildren<BallAppearance>().Select(b => b.SelfDoll.PlayerDoll.dollData.name).ToList();
     }
@@ -20,22 +20,45 @@ public class CatchTests : GameTest
         Step(2);
     }
 
-    static void Hold(string arrow, int frames)
+    // One claw run as the tutorial leads a new player (an arrow, then the catch button, locked until then);
+    // it ends with the claw letting go over the hole, after which a bubble reaching the hole is claimed.
+    internal static void RunClaw()
     {
-        Assert.Null(HostInput.Press("主界面/" + arrow));
-        Step(frames);
-        Assert.Null(HostInput.Release("主界面/" + arrow));
+        Assert.Null(HostInput.Press("主界面/arrowRight"));
+        Step(30);
+        Assert.Null(HostInput.Release("主界面/arrowRight"));
+        Tap("主界面/pickBtn");
+        RunUntil(() => GameManager.instance.CanGetDoll, 20f);
+    }
+
+    // The bubble reaches the hole, CaughtUI shows the doll and its confirm flies it to the hatchery button.
+    internal static void Claim(BallAppearance ball)
+    {
+        PutIntoHole(ball);
+        RunUntil(() => CaughtUI.Instance.isInCaughtUI);
+        RunUntil(() => HostInput.Tap("抓取后界面/confirmBtn") == null);
+        RunUntil(() => !CaughtUI.Instance.isInCaughtUI && MainUI.Instance.hatcheryButton.visible);
     }
 
     // A player past the tutorial, as its last step leaves the save: the guide complete, the return task done.
-    void PastTheGuide()
+    internal static void PastTheGuide(string folder)
     {
-        Directory.CreateDirectory(DataFolder);
-        File.WriteAllText(Path.Combine(DataFolder, "taskState.json"), "{\"isGuideComplete\":true}");
-        File.WriteAllText(Path.Combine(DataFolder, "guide.json"), "{\"taskIDs\":[9],\"taskProcessIndexes\":[1]}");
+        Directory.CreateDirectory(folder);
+        File.WriteAllText(Path.Combine(folder, "taskState.json"), "{\"isGuideComplete\":true}");
+        File.WriteAllText(Path.Combine(folder, "guide.json"), "{\"taskIDs\":[9],\"taskProcessIndexes\":[1]}");
     }
 
-    // A new player's first catch, as the tutorial leads it: an arrow, then the catch button (locked until then).
+    // Without the tutorial the favourites' submit button shows once the player has browsed to the last doll.
+    internal static void ChooseWithoutGuide()
+    {
+        RunUntil(() => FavouritePanelUI.Instance.isInFavouritePanel);
+        Tap("xunquwawa1/n5/0/n3");
+        RunUntil(() => HostInput.Tap("xunquwawa1/n12") != null || HostInput.Tap("xunquwawa1/n6") == null);
+        Step();
+        Tap("带动效的弹窗/n0/n0");
+        RunUntil(() => GameManager.instance.IsGameStart, 15f);
+    }
+
     [Fact]
     public void A_bubble_reaching_the_hole_after_a_claw_run_goes_to_the_unhatched_inventory_and_leaves_the_machine()
     {
@@ -52,18 +75,13 @@ public class CatchTests : GameTest
         Assert.Equal(machine.MachineD.spawnPos, ball.transform.localPosition);
         Assert.False(MessageWaitingUIManager.Instance.IsWaiting);
 
-        Hold("arrowRight", 30);
-        Tap("主界面/pickBtn");
-        RunUntil(() => GameManager.instance.CanGetDoll, 20f);
-        PutIntoHole(ball);
-        RunUntil(() => CaughtUI.Instance.isInCaughtUI);
+        RunClaw();
+        Claim(ball);
         Assert.Equal(dolls.Count - 1, machine.GetManagedDollsNum());
         Assert.Equal(dolls.Count - 1, PersistentMode.instance.reservedDollsManager.Count);
         UnhatchedDollData caught = PersistentMode.instance.PlayerData.unhatchedInventoryData.GetUnhatchedPlayerDollByName(doll);
         Assert.Equal(1, caught.Count);
         Assert.True(caught.IsNew);
-        RunUntil(() => HostInput.Tap("抓取后界面/confirmBtn") == null);
-        RunUntil(() => !CaughtUI.Instance.isInCaughtUI && MainUI.Instance.hatcheryButton.visible);
 
         // The server kept both: the next login has the doll unhatched and the machine without it.
         dolls.RemoveAt(0);
@@ -77,15 +95,9 @@ public class CatchTests : GameTest
     [Fact]
     public void The_refresh_button_rerolls_the_dolls_and_the_next_login_returns_the_new_ones()
     {
-        PastTheGuide();
+        PastTheGuide(DataFolder);
         FavouritesTests.LogIn();
-        // Without the tutorial the submit button shows once the player has browsed to the last doll.
-        RunUntil(() => FavouritePanelUI.Instance.isInFavouritePanel);
-        Tap("xunquwawa1/n5/0/n3");
-        RunUntil(() => HostInput.Tap("xunquwawa1/n12") != null || HostInput.Tap("xunquwawa1/n6") == null);
-        Step();
-        Tap("带动效的弹窗/n0/n0");
-        RunUntil(() => GameManager.instance.IsGameStart, 15f);
+        ChooseWithoutGuide();
         Tap("主界面/n36");
         Assert.False(GameManager.instance.IsGameStart);
         RunUntil(() => GameManager.instance.IsGameStart && !MessageWaitingUIManager.Instance.IsWaiting, 15f);
@@ -98,10 +110,11 @@ public class CatchTests : GameTest
         Assert.Equal(dolls, MachineDolls());
     }
 
-    // Pushing into a wall slides the claw along it; with the camera turned round the machine the arrows push
-    // aslant, and the claw must still stay inside the machine's range.
+    // Pushing into a wall slides the claw along it toward where the arrow points; with the camera turned round the
+    // machine the arrows push aslant, and the claw must still stay inside the machine's range and end on the side
+    // the arrow points to on the screen.
     [Fact]
-    public void The_arrows_keep_the_claw_within_the_machine_range_however_the_camera_is_turned()
+    public void The_arrows_move_the_claw_their_way_within_the_machine_range_however_the_camera_is_turned()
     {
         FavouritesTests.LogIn();
         FavouritesTests.Choose(0);
@@ -111,16 +124,20 @@ public class CatchTests : GameTest
         foreach (float angle in new[] { 0f, 40f, -70f })
         {
             Camera.main.transform.RotateAround(machine.transform.position, Vector3.up, angle);
-            foreach (string arrow in new[] { "arrowRight", "arrowUp", "arrowLeft" })
+            Vector3 ahead = Vector3.ProjectOnPlane(Camera.main.transform.forward, Vector3.up).normalized;
+            Vector3 right = Vector3.Cross(Vector3.up, ahead);
+            foreach (KeyValuePair<string, Vector3> arrow in new Dictionary<string, Vector3> { { "arrowRight", right }, { "arrowUp", ahead }, { "arrowLeft", -right } })
             {
-                Assert.Null(HostInput.Press("主界面/" + arrow));
-                for (int i = 0; i < 150; i++)
+                Assert.Null(HostInput.Press("主界面/" + arrow.Key));
+                for (int i = 0; i < 240; i++)
                 {
                     Step();
                     Vector3 p = machine.ZhuQingTingTrans.localPosition;
-                    Assert.True(Mathf.Abs(p.x) <= half.x + 0.01f && Mathf.Abs(p.z) <= half.y + 0.01f, angle + "° " + arrow + ": " + p);
+                    Assert.True(Mathf.Abs(p.x) <= half.x + 1e-3f && Mathf.Abs(p.z) <= half.y + 1e-3f, angle + "° " + arrow.Key + ": " + p);
                 }
-                Assert.Null(HostInput.Release("主界面/" + arrow));
+                Assert.Null(HostInput.Release("主界面/" + arrow.Key));
+                Vector3 offset = machine.ZhuQingTingTrans.position - machine.transform.position;
+                Assert.True(Vector3.Dot(offset, arrow.Value) > 0.25f, angle + "° " + arrow.Key + " ended at " + offset);
             }
         }
     }
