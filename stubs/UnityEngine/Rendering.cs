@@ -92,7 +92,8 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
 
-        public Material() { }
+        // A material always has a shader, as in Unity: a blank one gets the Standard shader.
+        public Material() { shader = Shader.Find("Standard"); }
         public Material(Material source)
         {
             name = source.name;
