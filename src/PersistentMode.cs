@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.XR.iOS;
 
 /// <summary>
 /// 跨场景保留的全局对象：加载配置表与预制体，保存玩家数据，登录后进入游戏
@@ -40,11 +41,11 @@ public class PersistentMode : MonoBehaviour
     public bool HasRechosed { get; private set; }
 
     /// <summary>
-    /// 设备是否支持AR（设备替身还不提供，暂为不支持）
+    /// 设备是否支持AR（ARKit 世界追踪）
     /// </summary>
     public bool DeviceIsSupported
     {
-        get { return false; }
+        get { return new ARKitWorldTrackingSessionConfiguration().IsSupported; }
     }
 
     private string LoginFilePath

@@ -21,8 +21,8 @@ public static class Scenes
         persistent.AddComponent<PersistentMode>();
     }
 
-    // The catch scene: the normal camera carrying the scene's light, the AR camera rig with its session and plane
-    // objects (handed out by CameraController), and GameManager, which starts the game.
+    // The catch scene: the normal camera carrying the scene's light, the AR camera rig with its session, plane and
+    // plane scan objects (handed out by CameraController), and GameManager, which starts the game.
     static void BuildCatch()
     {
         GameObject normal = new GameObject("Main Camera") { tag = "MainCamera" };
@@ -39,6 +39,7 @@ public static class Scenes
         cameras.arCameraParent = arParent.transform;
         cameras.arCameraManager = new GameObject("ARCameraManager").AddComponent<CustomARCameraManager>();
         cameras.arGeneratePlane = new GameObject("GeneratePlanes").AddComponent<CustomARGeneratePlane>();
+        cameras.arGeneratePlane.gameObject.AddComponent<ScanPlaneManager>();
         arParent.SetActive(false);
         cameras.arCameraManager.gameObject.SetActive(false);
         cameras.arGeneratePlane.gameObject.SetActive(false);
