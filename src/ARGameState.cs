@@ -50,13 +50,14 @@ public class ARGameState : AbstractGameState
 
                 if (hitResults.Count > 0)
                 {
-                    // SpawnMachine is called on every hit; its result is positioned only on the
-                    // first placement.
-                    GameObject gm = machineMaker.SpawnMachine();
+                    // A machine is spawned only when this mode has none yet; a re-placement moves the
+                    // existing one.
+                    bool hasARMachine = GameManager.instance.arMachine != null;
+                    GameObject gm = hasARMachine ? GameManager.instance.arMachine.gameObject : machineMaker.SpawnMachine();
                     var sessionConfig = machineMaker.CancelPlaneconfig;
                     Vector3 Pos = UnityARMatrixOps.GetPosition(hitResults[0].worldTransform);
                     //如果用户没有布置机器则布置机器，否则恢复检测平面
-                    if (!machineMaker.HasArrangeMachine)
+                    if (!hasARMachine)
                     {
                         gm.transform.position = Pos;
                         gm.transform.rotation = Quaternion.Euler(0, 180, 0);

@@ -377,6 +377,12 @@ public class GameManager : MonoBehaviour
 
         //更换相机
         CameraController.Instance.SwitchCamera(toMode, SceneManager.GetActiveScene().name);
+        // 切到AR后按桌面/地面设置缩放，扫描平面摆放AR机器（AR相机已是主相机）
+        if (toMode == GameMode.AR)
+        {
+            machineMaker.scale = isOnTable ? 6.5f : 1f;
+            EnableArrangeMachine();
+        }
     }
     #endregion
 

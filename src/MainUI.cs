@@ -434,7 +434,6 @@ public class MainUI
 		// Start of the play-time measurement that Unload reports.
 		targetDateTime = DateTime.Now;
 		ChangeGameMode.Instance.RegisterSwitchBtnEvent (switchModeCom, ClickNormalButton, ClickARButton);
-		switchModeCom.visible = false;
 	}
 
 	private DateTime targetDateTime = DateTime.MinValue;
