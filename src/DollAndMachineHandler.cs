@@ -16,8 +16,9 @@ public class DollAndMachineHandler : MonoBehaviour
 
     void Update()
     {
-        // 游戏开始后（爪子与娃娃都在）才处理手势
-        if (!GameManager.instance.IsGameStart)
+        // 游戏开始后（当前模式的机器已有爪子与娃娃）才处理手势；刚切到AR时机器还没摆出
+        MachineManager machine = MachineManager.ActiveInstance;
+        if (!GameManager.instance.IsGameStart || machine == null || machine.SelfCatcher == null)
         {
             return;
         }
