@@ -68,6 +68,7 @@ public class SpecialCatchManager : AbstractCatchManager
 	{
 		MainUI.Instance.OnPickBtnClick += OnPickBtnClick1;
 		MainUI.Instance.OnCutBtnClick += OnCutBtnClick1;
+		IsHandleable = true;
 		// These events are built but bound to no button.
 		Button.ButtonClickedEvent a1 = new Button.ButtonClickedEvent();
 		a1.AddListener(AddAmp);
@@ -197,12 +198,12 @@ public class SpecialCatchManager : AbstractCatchManager
 	/// </summary>
 	public void Shot()
 	{
-		// Only fires while handleable and Idle, and only if the handler has a selected doll.
+		// Only fires while handleable and Idle, and only if the handler (else this manager's click) has selected a doll.
 		if (!this.IsHandleable)
 		{
 			return;
 		}
-		selectedObj = this.dollAndMachineHandler.GetSelectedObj();
+		selectedObj = this.dollAndMachineHandler.GetSelectedObj() ?? selectedObj;
 		if (selectedObj != null)
 		{
 			if (currentState == CatchState.Idle)

@@ -33,6 +33,7 @@ public static class Program
     {
         Scenes.Register();
         UiCommands.Register(Commands);
+        SceneCommands.Register(Commands);
         BlockingCollection<string> input = new BlockingCollection<string>();
         Thread reader = new Thread(() =>
         {
@@ -143,7 +144,7 @@ public static class Program
             Print(child, new string(' ', indent.Length - indent.TrimStart().Length + 2));
     }
 
-    static Transform Named(string name)
+    internal static Transform Named(string name)
     {
         Func<Transform, Transform> find = null;
         find = t => t.name == name ? t : t.Cast<Transform>().Select(find).FirstOrDefault(x => x != null);

@@ -8,6 +8,7 @@ public static class Scenes
         EngineHost.RegisterScene(0, "Launch", BuildLaunch);
         EngineHost.RegisterScene(1, "Catch", BuildCatch);
         EngineHost.RegisterScene(5, "Home", BuildHome);
+        TestScenes.Register();
     }
 
     // The launch scene: its camera, and the object kept across scenes that starts the game.

@@ -1,7 +1,8 @@
 // Asset stand-in for the Ultimate Rope Editor's rope: Regenerate lays out link objects from RopeStart through the
-// RopeNodes; the nodes hang straight down from RopeStart at their lengths, every frame, so a node follows the start
-// as the rope carries it; ExtendRope changes the extension within [0, ExtensibleLength], which lowers the end node
-// by the same length. No swinging.
+// RopeNodes, each link jointed to the one before (a node's last link also to the node); the nodes hang straight down
+// from RopeStart at their lengths, every frame, turned as RopeStart has turned since Regenerate (stiff links), so a
+// node follows the start as the rope carries it; ExtendRope changes the extension within [0, ExtensibleLength], which
+// moves the end node by the same length. No swinging.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -35,6 +36,7 @@ public class UltimateRope : MonoBehaviour
     public float ExtensibleLength;
     public float m_fCurrentExtension;
     readonly List<GameObject> links = new List<GameObject>();
+    Quaternion startRotation;
 
     public bool Regenerate(bool bResetNodePositions = false)
     {
@@ -51,9 +53,13 @@ public class UltimateRope : MonoBehaviour
             {
                 GameObject link = new GameObject("Link " + links.Count);
                 link.transform.SetParent(transform);
+                link.AddComponent<ConfigurableJoint>();
                 links.Add(link);
             }
+            if (node.nNumLinks > 0)
+                links[links.Count - 1].AddComponent<ConfigurableJoint>().connectedBody = node.goNode.GetComponent<Rigidbody>();
         }
+        startRotation = RopeStart.transform.rotation;
         m_fCurrentExtension = 0f;
         Layout();
         return true;
@@ -77,14 +83,15 @@ public class UltimateRope : MonoBehaviour
     void Layout()
     {
         int k = 0;
-        Vector3 from = RopeStart.transform.position;
+        Vector3 from = RopeStart.transform.position, down = RopeStart.transform.rotation * Quaternion.Inverse(startRotation) * Vector3.down;
         for (int n = 0; n < RopeNodes.Count && RopeNodes[n].goNode != null; n++)
         {
             RopeNode node = RopeNodes[n];
-            Vector3 to = from + Vector3.down * (node.fLength + (n == RopeNodes.Count - 1 ? m_fCurrentExtension : 0f));
-            node.goNode.transform.position = to;
+            Vector3 to = from + down * (node.fLength + (n == RopeNodes.Count - 1 ? m_fCurrentExtension : 0f));
             for (int i = 0; i < node.nNumLinks && k < links.Count; i++, k++)
                 links[k].transform.position = Vector3.Lerp(from, to, (i + 0.5f) / node.nNumLinks);
+            // After the links: a node may hang under its last link.
+            node.goNode.transform.position = to;
             from = to;
         }
     }

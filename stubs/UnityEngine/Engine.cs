@@ -101,8 +101,11 @@ namespace UnityEngine
                 return;
             if (go == null)
             {
-                Component c = (Component)o;
-                if (c is Transform)
+                // An asset (a texture) is only marked destroyed.
+                Component c = o as Component;
+                if (c == null)
+                    o.destroyed = true;
+                if (c == null || c is Transform)
                     return;
                 DestroyComponent(c);
                 c.m_gameObject.components.Remove(c);

@@ -9,6 +9,8 @@
 //                                                   scripts' Update (DOTween advances its tweens there, FairyGUI its
 //                                                   Timers); Time.deltaTime/unscaledDeltaTime are the frame's.
 //   EngineHost.Resetting                             run by Reset, for those assemblies to drop their state.
+//   EngineHost.DrawGizmos()                         the scene view's drawing: each live script's OnDrawGizmos; returns
+//                                                   the shapes drawn, one line each, after the script's name.
 //   EngineHost.Reset()                               for tests: destroys every object, forgets scenes (registrations
 //                                                   too), loaded resources, time and input.
 // Input is set with Input.SetTouch before a Step.
@@ -37,6 +39,21 @@ namespace UnityEngine
                 if (c is Transform && c.transform.parent == null)
                     roots.Add(c.gameObject);
             return roots;
+        }
+
+        public static List<string> DrawGizmos()
+        {
+            List<string> shapes = new List<string>();
+            foreach (Component c in Engine.components.ToArray())
+            {
+                if (!c.live)
+                    continue;
+                Gizmos.drawn.Clear();
+                Gizmos.Reset();
+                Engine.Send(c, "OnDrawGizmos");
+                shapes.AddRange(Gizmos.drawn.ConvertAll(s => c.GetType().Name + ": " + s));
+            }
+            return shapes;
         }
 
         internal static void RunUpdating()

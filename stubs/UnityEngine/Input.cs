@@ -1,6 +1,7 @@
 // Stand-in for Unity's Input: one touch, set by the host, also seen as mouse button 0 (as on a phone).
 // The host calls Input.SetTouch(position, phase) before a frame; a Began or Moved touch that the host does not
-// update stays Stationary, an Ended touch is gone the frame after.
+// update stays Stationary, an Ended touch is gone the frame after. The right mouse button (1) is held from the
+// frame after SetRightButton(true) until the frame after SetRightButton(false).
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -17,7 +18,10 @@ namespace UnityEngine
     {
         static Touch current, pending;
         static bool touching, hasPending;
+        static bool right, rightBefore, rightPending;
         static Vector3 mouse;
+
+        public static void SetRightButton(bool down) { rightPending = down; }
 
         public static void SetTouch(Vector2 position, TouchPhase phase)
         {
@@ -30,6 +34,8 @@ namespace UnityEngine
         {
             if (touching && (current.phase == TouchPhase.Ended || current.phase == TouchPhase.Canceled))
                 touching = false;
+            rightBefore = right;
+            right = rightPending;
             Vector2 last = touching ? current.position : pending.position;
             if (hasPending)
             {
@@ -46,15 +52,15 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            touching = hasPending = false;
+            touching = hasPending = right = rightBefore = rightPending = false;
             mouse = Vector3.zero;
         }
 
         public static int touchCount { get { return touching ? 1 : 0; } }
         public static Touch GetTouch(int index) { return current; }
         public static Vector3 mousePosition { get { return mouse; } }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && touching && current.phase == TouchPhase.Began; }
+        public static bool GetMouseButtonDown(int button) { return button == 1 ? right && !rightBefore : button == 0 && touching && current.phase == TouchPhase.Began; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && touching && (current.phase == TouchPhase.Ended || current.phase == TouchPhase.Canceled); }
-        public static bool GetMouseButton(int button) { return button == 0 && touching && current.phase != TouchPhase.Ended && current.phase != TouchPhase.Canceled; }
+        public static bool GetMouseButton(int button) { return button == 1 ? right : button == 0 && touching && current.phase != TouchPhase.Ended && current.phase != TouchPhase.Canceled; }
     }
 }
