@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 把泡泡的可见状态告诉所在的机器（没有渲染剔除，启用中即视为可见）
+/// 把泡泡的可见状态告诉所在的机器（没有渲染剔除，启用中即视为可见；测试机器没有 MachineManager）
 /// </summary>
 public class BallVisibleController : MonoBehaviour
 {
@@ -12,7 +12,7 @@ public class BallVisibleController : MonoBehaviour
     {
         machine = transform.parent.GetComponent<MachineManager>();
         doll = GetComponent<BallAppearance>().SelfDoll;
-        if (machine.OnDollIsVisible != null)
+        if (machine != null && machine.OnDollIsVisible != null)
         {
             machine.OnDollIsVisible(doll);
         }

@@ -12,7 +12,7 @@ public static class TestScenes
         EngineHost.RegisterScene(2, "ShelfTest", BuildShelf);
         EngineHost.RegisterScene(3, "SpecialCatch", BuildSpecialCatch);
         EngineHost.RegisterScene(4, "SpecialCatchCylinder", BuildSpecialCatchCylinder);
-        EngineHost.RegisterScene(6, "TestTransition", () => new GameObject("TestTransition").AddComponent<TestTransition>());
+        EngineHost.RegisterScene(6, "TestTransition", BuildTestTransition);
         EngineHost.RegisterScene(7, "MachineTest", BuildMachineTest);
     }
 
@@ -95,6 +95,12 @@ public static class TestScenes
         catcher.SetActive(true);
         manager.InitRope(top, LoadMachineData());
         return manager;
+    }
+
+    static void BuildTestTransition()
+    {
+        MainCamera(Vector3.zero);
+        new GameObject("TestTransition").AddComponent<TestTransition>();
     }
 
     // The test machine: the machine model with MachineForTest, whose dolls (DollManager with their bubble prefab and
