@@ -28,8 +28,19 @@ public abstract class GameTest : IDisposable
     {
         Environment.SetEnvironmentVariable("DOLLMACHINE_SERVER", "127.0.0.1");
         server::GameServer gameServer = new server::GameServer();
-        gameServer.Start(NetworkInfo.PORT);
-        return gameServer;
+        // Another run holding the game's port (a test run or a server started by hand) is waited for.
+        for (int attempt = 0; ; attempt++)
+        {
+            try
+            {
+                gameServer.Start(NetworkInfo.PORT);
+                return gameServer;
+            }
+            catch (System.Net.Sockets.SocketException) when (attempt < 600)
+            {
+                System.Threading.Thread.Sleep(1000);
+            }
+        }
     }
 
     protected GameTest()
