@@ -18,6 +18,9 @@ public class AkSoundEngine
 
     public static AKRESULT LoadBank(string in_pszString, int in_memPoolId, out uint out_bankID)
     {
+        out_bankID = 0;
+        if (string.IsNullOrEmpty(in_pszString))
+            return AKRESULT.AK_Fail;
         out_bankID = (uint)Animator.StringToHash(in_pszString);
         Debug.Log("Wwise bank loaded: " + in_pszString);
         return AKRESULT.AK_Success;
