@@ -2,6 +2,7 @@ extern alias server;
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using FairyGUI;
 using UnityEngine;
 using Xunit;
@@ -17,6 +18,11 @@ public abstract class GameTest : IDisposable
 {
     protected static readonly server::GameServer Server = StartServer();
     protected readonly string DataFolder = Path.Combine(Path.GetTempPath(), "dollmachine-" + Guid.NewGuid().ToString("N"));
+
+    // Explicit, so the server starts (and DOLLMACHINE_SERVER is set) before the first test, not at a first use of Server.
+    static GameTest()
+    {
+    }
 
     static server::GameServer StartServer()
     {
@@ -47,9 +53,19 @@ public abstract class GameTest : IDisposable
                 if (!field.IsLiteral && !field.IsInitOnly)
                     field.SetValue(null, null);
             if (type.TypeInitializer != null)
-                type.TypeInitializer.Invoke(null, null);
+                RunTypeInitializer(type);
         }
         Scenes.Register();
+    }
+
+    // Runs a type's static initializer again: reflection's TypeInitializer.Invoke does not, once it has run.
+    static void RunTypeInitializer(Type type)
+    {
+        DynamicMethod rerun = new DynamicMethod("rerun", null, Type.EmptyTypes, type.Module, true);
+        ILGenerator il = rerun.GetILGenerator();
+        il.Emit(OpCodes.Call, type.TypeInitializer);
+        il.Emit(OpCodes.Ret);
+        rerun.Invoke(null, null);
     }
 
     protected static void Step(int frames = 1)
