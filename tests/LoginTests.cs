@@ -36,7 +36,7 @@ public class LoginTests : GameTest
         RunUntil(() => sceneOneLoads() > before);
     }
 
-    internal static void Send<T>(int id, T message) where T : IMessage<T>
+    static void Send<T>(int id, T message) where T : IMessage<T>
     {
         NetworkManager.Instance.SendMessage(new HeadStruct { cFlag = 47, cCate = 0, dwID = id }, message);
     }
