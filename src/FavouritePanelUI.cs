@@ -280,6 +280,22 @@ public class FavouritePanelUI
     }
 
     /// <summary>
+    /// 回到登录界面时（也从重连提示回来时）像返回按钮那样关掉面板，并丢弃实例：它的娃娃随场景销毁了
+    /// </summary>
+    public static void OnReturnToLogin()
+    {
+        if (instance != null && instance.isInFavouritePanel)
+        {
+            instance.isInFavouritePanel = false;
+            if (instance.isInResultPanel)
+                instance.CloseResultPanel();
+            else
+                instance.ClosePanel();
+        }
+        instance = null;
+    }
+
+    /// <summary>
     /// renderImages is static, so images outlive a panel instance until this is called.
     /// </summary>
     public void DisposeRenderImages()

@@ -118,7 +118,8 @@ public class PersistentMode : MonoBehaviour
 
     private void ReturnToLogin()
     {
-        // 喜欢面板返回登录时会丢弃它的实例，新实例要重新拿到喜欢列表；再次登录会重新标记喜欢的娃娃
+        // 喜欢面板的新实例要重新拿到喜欢列表；再次登录会重新标记喜欢的娃娃
+        FavouritePanelUI.OnReturnToLogin();
         FavourDolls = new FavouriteDolls();
         // 从登录界面返回（连接失败的提示）时，先关掉还显示着的登录界面
         LoginUIManager.Instance.ClosePanel();
