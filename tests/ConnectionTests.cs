@@ -1,4 +1,3 @@
-using System;
 using FairyGUI;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -18,9 +17,9 @@ public class ConnectionTests : GameTest
     [Fact]
     public void A_dropped_connection_opens_the_reconnect_prompt_whose_button_returns_to_the_login_screen()
     {
-        Func<int> sceneOneLoads = LoginTests.StartGame();
-        LoginTests.LogIn(sceneOneLoads);
+        FavouritesTests.LogIn();
         string guid = PersistentMode.instance.Guid;
+        RunUntil(() => FavouritePanelUI.Instance.isInFavouritePanel);
         bool heartbeatAnswered = false;
         NetworkManager.Instance.RegisterMessageProcessor((int)MessageId.RES_HEART_BEAT, (id, sequence, offset) => heartbeatAnswered = true);
         RunUntil(() => heartbeatAnswered, 13f);
@@ -32,6 +31,7 @@ public class ConnectionTests : GameTest
             Tap("弹框/tishi/n10");
             Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
             Assert.Equal(1, LoginTests.LoginPanels());
+            Assert.Null(GRoot.inst.GetChild("xunquwawa1"));
 
             // Tried again while the server is still down: the prompt again, and its button leaves one login screen.
             Tap("登录/n1");
@@ -44,10 +44,17 @@ public class ConnectionTests : GameTest
             Server.Start(NetworkInfo.PORT);
         }
 
-        LoginTests.LogIn(sceneOneLoads);
+        Tap("登录/n1");
+        RunUntil(() => GameManager.instance != null);
         Assert.Equal(guid, PersistentMode.instance.Guid);
         Assert.Equal(0, LoginTests.LoginPanels());
         Assert.False(TipUIManager.Instance.HasActivePanel);
         Assert.False(MessageWaitingUIManager.Instance.IsWaiting);
+
+        // The favourites panel opens afresh: once its dolls have settled, browsing moves its index.
+        RunUntil(() => FavouritePanelUI.Instance.isInFavouritePanel);
+        Step(120);
+        Tap("xunquwawa1/n12");
+        RunUntil(() => FavouritePanelUI.Instance.PanelCom.GetChild("n0").asCom.GetChild("n4").text == "2/6", 2f);
     }
 }

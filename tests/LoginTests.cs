@@ -10,30 +10,29 @@ using Xunit;
 
 public class LoginTests : GameTest
 {
-    /// <summary>
-    /// Starts the game at scene 0; scene 1 (the catch scene, another job's) here only counts the game's requests for it.
-    /// </summary>
-    internal static Func<int> StartGame()
+    internal static int LoginPanels()
     {
-        int sceneOneLoads = 0;
-        EngineHost.RegisterScene(1, "Catch", () =>
-        {
-            sceneOneLoads++;
-            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-        });
-        SceneManager.LoadScene(0);
-        Step();
-        return () => sceneOneLoads;
+        return Enumerable.Range(0, GRoot.inst.numChildren).Count(i => GRoot.inst.GetChildAt(i).name == "登录");
     }
 
     /// <summary>
-    /// Taps the login button: the login is done when the game asks for scene 1.
+    /// The test's own connection. With no scene loaded nothing calls NetworkManager.Update, so the waits call it.
     /// </summary>
-    internal static void LogIn(Func<int> sceneOneLoads)
+    static void Connect()
     {
-        int before = sceneOneLoads();
-        Tap("登录/n1");
-        RunUntil(() => sceneOneLoads() > before);
+        bool connected = false;
+        NetworkManager.Instance.RegisterNetworkStatusProcessor(status => connected = status == (byte)EConnectionState.CONNECTED);
+        NetworkManager.Instance.Connect(NetworkInfo.REMOTE, NetworkInfo.PORT, string.Empty, string.Empty);
+        RunNetworkUntil(() => connected);
+    }
+
+    static void RunNetworkUntil(Func<bool> condition)
+    {
+        RunUntil(() =>
+        {
+            NetworkManager.Instance.Update();
+            return condition();
+        });
     }
 
     static void Send<T>(int id, T message) where T : IMessage<T>
@@ -41,15 +40,10 @@ public class LoginTests : GameTest
         NetworkManager.Instance.SendMessage(new HeadStruct { cFlag = 47, cCate = 0, dwID = id }, message);
     }
 
-    internal static int LoginPanels()
-    {
-        return Enumerable.Range(0, GRoot.inst.numChildren).Count(i => GRoot.inst.GetChildAt(i).name == "登录");
-    }
-
     [Fact]
     public void Login_fills_the_player_data_and_a_second_start_keeps_the_player_id()
     {
-        LogIn(StartGame());
+        FavouritesTests.LogIn();
 
         string guid = PersistentMode.instance.Guid;
         Assert.Equal(guid, File.ReadAllText(Path.Combine(DataFolder, "login.txt")));
@@ -59,7 +53,10 @@ public class LoginTests : GameTest
         Assert.Equal(0, data.warehouseInventoryData.Count + data.homelandInventoryData.GetHomeDollDict.Count);
         Assert.Equal(0, LoginPanels());
 
-        // The player catches six dolls, hatches three, two hatch out, one goes home, the machine gets its dolls.
+        // Between two runs of the game the player catches six dolls, hatches three (two hatch out, one of those
+        // goes home) and the machine gets its dolls.
+        Restart();
+        Connect();
         bool refreshed = false;
         NetworkManager.Instance.RegisterMessageProcessor(1020, (id, sequence, offset) => refreshed = true);
         foreach (string name in new[] { "仓鼠", "仓鼠", "小鹿", "熊猫", "熊猫", "小猪" })
@@ -71,10 +68,10 @@ public class LoginTests : GameTest
         Send(1009, new MsgReqHatchEnd { Uid = guid, DollName = "小猪", DollID = -1 });
         Send(1013, new MsgReqLayToHomeland { Uid = guid, DollName = "小猪", DollID = -1 });
         Send(1019, new MsgReqRefreshMachineDoll { Uid = guid, DollList = "仓鼠,小鹿,企鹅" });
-        RunUntil(() => refreshed);
+        RunNetworkUntil(() => refreshed);
 
         Restart();
-        LogIn(StartGame());
+        FavouritesTests.LogIn();
 
         Assert.Equal(guid, PersistentMode.instance.Guid);
         data = PersistentMode.instance.PlayerData;
@@ -99,10 +96,10 @@ public class LoginTests : GameTest
     [Fact]
     public void A_refused_login_leaves_the_game_at_the_login_screen_and_a_retry_logs_in()
     {
-        Func<int> sceneOneLoads = StartGame();
+        SceneManager.LoadScene(0);
+        Step();
         Assert.Equal("v" + Application.version, GRoot.inst.GetChild("登录").asCom.GetChild("n4").text);
-        NetworkManager.Instance.Connect(NetworkInfo.REMOTE, NetworkInfo.PORT, string.Empty, string.Empty);
-        RunUntil(() => NetworkStatusManager.instance.ConnectionState == EConnectionState.CONNECTED);
+        Connect();
         bool replied = false;
         NetworkManager.Instance.RegisterMessageProcessor(3, (id, sequence, offset) => replied = true);
 
@@ -112,22 +109,23 @@ public class LoginTests : GameTest
         Step(2);
 
         Assert.Equal(1, LoginPanels());
-        Assert.Equal(0, sceneOneLoads());
+        Assert.True(GameManager.instance == null);
         Assert.False(File.Exists(Path.Combine(DataFolder, "login.txt")));
         Assert.False(MessageWaitingUIManager.Instance.IsWaiting);
 
-        LogIn(sceneOneLoads);
+        Tap("登录/n1");
+        RunUntil(() => GameManager.instance != null);
         Assert.NotEqual(string.Empty, PersistentMode.instance.Guid);
     }
 
     [Fact]
     public void A_frame_over_the_client_limit_is_not_sent_and_one_at_the_limit_is()
     {
-        StartGame();
-        NetworkManager.Instance.Connect(NetworkInfo.REMOTE, NetworkInfo.PORT, string.Empty, string.Empty);
-        RunUntil(() => NetworkStatusManager.instance.ConnectionState == EConnectionState.CONNECTED);
+        Connect();
         int replies = 0;
         NetworkManager.Instance.RegisterMessageProcessor(1020, (id, sequence, offset) => replies++);
+        bool dropped = false;
+        NetworkManager.Instance.RegisterNetworkStatusProcessor(status => dropped = true);
 
         foreach (int frameLength in new[] { ProtoPackageLength.MAX_CLIENT_PACKET_LENGTH + 1, ProtoPackageLength.MAX_CLIENT_PACKET_LENGTH })
         {
@@ -136,10 +134,11 @@ public class LoginTests : GameTest
             Assert.Equal(frameLength, 10 + message.CalculateSize());
             Send(1019, message);
         }
-        RunUntil(() => replies == 1);
+        RunNetworkUntil(() => replies == 1);
         Step(30);
+        NetworkManager.Instance.Update();
 
         Assert.Equal(1, replies);
-        Assert.Equal(EConnectionState.CONNECTED, NetworkStatusManager.instance.ConnectionState);
+        Assert.False(dropped);
     }
 }
