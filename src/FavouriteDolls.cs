@@ -60,8 +60,7 @@ public class FavouriteDolls
     }
 
     /// <summary>
-    /// Marks named dolls as liked without changing their weight, so the random pick is not affected
-    /// by these. Unknown names are ignored.
+    /// Marks named dolls as liked with their liked weight, as SetLiked does. Unknown names are ignored.
     /// </summary>
     public void ParseLikedDollNamesBy(string names)
     {
@@ -76,6 +75,7 @@ public class FavouriteDolls
             if (findData != null)
             {
                 findData.isLiked = true;
+                findData.weight = likedWeight;
             }
         }
     }

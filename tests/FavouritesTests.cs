@@ -46,9 +46,7 @@ public class FavouritesTests : GameTest
         List<string> chosen = Liked();
         Assert.Equal(new[] { "仓鼠", "小鹿" }, chosen);
 
-        // Liked dolls weigh 300 against 100: 2 of 6 dolls take 600 of 1000.
-        int liked = Enumerable.Range(0, 3000).Count(i => chosen.Contains(PersistentMode.instance.FavourDolls.GetRandomDollData().name));
-        Assert.InRange(liked / 3000f, 0.5f, 0.7f);
+        AssertLikedWeighPick(chosen);
 
         Restart();
         LogIn();
@@ -56,6 +54,14 @@ public class FavouritesTests : GameTest
         Assert.True(PersistentMode.instance.HasSelectedLikeList);
         Assert.False(FavouritePanelUI.Instance.isInFavouritePanel);
         Assert.Equal(new[] { "仓鼠", "小鹿" }, Liked());
+        AssertLikedWeighPick(chosen);
+    }
+
+    // Liked dolls weigh 300 against 100: 2 of 6 dolls take 600 of 1000.
+    static void AssertLikedWeighPick(List<string> liked)
+    {
+        int picked = Enumerable.Range(0, 3000).Count(i => liked.Contains(PersistentMode.instance.FavourDolls.GetRandomDollData().name));
+        Assert.InRange(picked / 3000f, 0.5f, 0.7f);
     }
 
     // The arrows' page: 1 (next only) at the first doll, 2 (both) between, 0 (previous only) at the last.
