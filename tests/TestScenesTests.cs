@@ -40,6 +40,8 @@ public class TestScenesTests : GameTest
         SceneManager.LoadScene(2);
         Step(2);
         Assert.Equal(129, Shelf.Instance.models.transform.childCount);
+        // The 124 dolls added at random come from all three of ShelfTest's prefabs.
+        Assert.Equal(3, Enumerable.Range(5, 124).Select(i => Shelf.Instance.models.transform.GetChild(i).name).Distinct().Count());
         Assert.Equal(new[] { 0 }, PagesInView());
         // Dragging left shows the next page, up to the last (129 items: pages 0 to 14); dragging right the previous.
         for (int page = 1; page <= 15; page++)
