@@ -20,21 +20,13 @@ public class ARTests : GameTest
         Step(30);
     }
 
-    static void TouchScreen(float x, float y)
-    {
-        Input.SetTouch(new Vector2(x, y), TouchPhase.Began);
-        Step();
-        Input.SetTouch(new Vector2(x, y), TouchPhase.Ended);
-        Step();
-    }
-
     // Switches to AR: the scan tip shows and a tap finds no plane until the device has found it (the tap tip).
     static void SwitchToAR(string button, string scanTip)
     {
         ChooseMode(button);
         Assert.Equal(GameMode.AR, GameManager.instance.GMode);
         Assert.True(MainUIChild(scanTip).visible);
-        TouchScreen(Screen.width / 2f, Screen.height / 2f);
+        Touch(Screen.width / 2f, Screen.height / 2f);
         Assert.True(GameManager.instance.arMachine == null);
         RunUntil(() => MainUIChild("n27").visible, 3f);
         Assert.False(MainUIChild(scanTip).visible);
@@ -42,7 +34,7 @@ public class ARTests : GameTest
 
     static void PlaceInMiddle()
     {
-        TouchScreen(Screen.width / 2f, Screen.height / 2f);
+        Touch(Screen.width / 2f, Screen.height / 2f);
         Assert.True(Vector3.Distance(ScreenMiddleOnPlane, GameManager.instance.arMachine.transform.position) < 1e-3f);
     }
 

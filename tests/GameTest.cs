@@ -106,6 +106,15 @@ public abstract class GameTest : IDisposable
         Step(2);
     }
 
+    // A touch on the screen (pixels, origin bottom-left) that begins and ends over two frames, as the host's `touch`.
+    protected static void Touch(float x, float y)
+    {
+        Input.SetTouch(new Vector2(x, y), TouchPhase.Began);
+        Step();
+        Input.SetTouch(new Vector2(x, y), TouchPhase.Ended);
+        Step();
+    }
+
     public void Dispose()
     {
         NetworkManager.Instance.Disconnect();

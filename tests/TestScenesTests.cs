@@ -16,14 +16,6 @@ public class TestScenesTests : GameTest
         Step(15);
     }
 
-    static void Touch(float x, float y)
-    {
-        Input.SetTouch(new Vector2(x, y), TouchPhase.Began);
-        Step();
-        Input.SetTouch(new Vector2(x, y), TouchPhase.Ended);
-        Step();
-    }
-
     // The pages whose dolls are in the orthographic camera's view (item i of the shelf is on page i / 9).
     static int[] PagesInView()
     {
