@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.XR.iOS;
 
 /// <summary>
 /// 跨场景保留的全局对象：加载配置表与预制体，保存玩家数据，登录后进入游戏
@@ -40,11 +41,11 @@ public class PersistentMode : MonoBehaviour
     public bool HasRechosed { get; private set; }
 
     /// <summary>
-    /// 设备是否支持AR（设备替身还不提供，暂为不支持）
+    /// 设备是否支持AR（ARKit 世界追踪）
     /// </summary>
     public bool DeviceIsSupported
     {
-        get { return false; }
+        get { return new ARKitWorldTrackingSessionConfiguration().IsSupported; }
     }
 
     private string LoginFilePath
@@ -118,8 +119,11 @@ public class PersistentMode : MonoBehaviour
 
     private void ReturnToLogin()
     {
-        // 喜欢面板返回登录时会丢弃它的实例，新实例要重新拿到喜欢列表；再次登录会重新标记喜欢的娃娃
+        // 喜欢面板的新实例要重新拿到喜欢列表；再次登录会重新标记喜欢的娃娃
+        FavouritePanelUI.OnReturnToLogin();
         FavourDolls = new FavouriteDolls();
+        // 从登录界面返回（连接失败的提示）时，先关掉还显示着的登录界面
+        LoginUIManager.Instance.ClosePanel();
         ShowLogin();
     }
 

@@ -8,6 +8,7 @@ public static class Scenes
         EngineHost.RegisterScene(0, "Launch", BuildLaunch);
         EngineHost.RegisterScene(1, "Catch", BuildCatch);
         EngineHost.RegisterScene(5, "Home", BuildHome);
+        TestScenes.Register();
     }
 
     // The launch scene: its camera, and the object kept across scenes that starts the game.
@@ -21,8 +22,8 @@ public static class Scenes
         persistent.AddComponent<PersistentMode>();
     }
 
-    // The catch scene: the normal camera carrying the scene's light, the AR camera rig with its session and plane
-    // objects (handed out by CameraController), and GameManager, which starts the game.
+    // The catch scene: the normal camera carrying the scene's light, the AR camera rig with its session, plane and
+    // plane scan objects (handed out by CameraController), and GameManager, which starts the game.
     static void BuildCatch()
     {
         GameObject normal = new GameObject("Main Camera") { tag = "MainCamera" };
@@ -39,6 +40,7 @@ public static class Scenes
         cameras.arCameraParent = arParent.transform;
         cameras.arCameraManager = new GameObject("ARCameraManager").AddComponent<CustomARCameraManager>();
         cameras.arGeneratePlane = new GameObject("GeneratePlanes").AddComponent<CustomARGeneratePlane>();
+        cameras.arGeneratePlane.gameObject.AddComponent<ScanPlaneManager>();
         arParent.SetActive(false);
         cameras.arCameraManager.gameObject.SetActive(false);
         cameras.arGeneratePlane.gameObject.SetActive(false);
