@@ -4,6 +4,7 @@
 //   press PATH    touch begin on it (held until release)
 //   release PATH  touch end on it (and a click when it is the pressed object)
 //   ui            prints the shown UI tree: names, types, texts, controller pages, list items
+//   where PATH    prints the object's rectangle on the screen and its centre (e.g. where the guide's finger is)
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,6 +18,7 @@ public static class UiCommands
         commands["press"] = args => Report(HostInput.Press(args[0]));
         commands["release"] = args => Report(HostInput.Release(args[0]));
         commands["ui"] = args => Report(HostInput.Dump());
+        commands["where"] = args => Report(HostInput.Where(args[0]));
     }
 
     static IEnumerable Report(string text)

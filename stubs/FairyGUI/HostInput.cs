@@ -1,7 +1,8 @@
 // The host's way into this replacement's input (not a FairyGUI class): taps, presses and releases on UI
 // objects named by path (names from GRoot down, e.g. "登录/n1"; a list item also by its index; a first
 // name may also be a component put straight on the stage or a UI panel's component), and a print of the
-// shown UI tree. Stage.isTouchOnUI is true while a UI touch is held and in the frames of its release.
+// shown UI tree and of where an object is on the screen. Stage.isTouchOnUI is true while a UI touch is held
+// and in the frames of its release.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -93,6 +94,18 @@ namespace FairyGUI
                 }
             }
             return sb.ToString();
+        }
+
+        // The object's rectangle on the screen (UI coordinates, origin top-left) and its centre.
+        public static string Where(string path)
+        {
+            string error;
+            GObject target = Find(path, out error);
+            if (target == null)
+                return error;
+            Vector2 a = target.LocalToGlobal(Vector2.zero), b = target.LocalToGlobal(new Vector2(target.width, target.height));
+            Vector2 c = target.LocalToGlobal(new Vector2(target.width / 2, target.height / 2));
+            return string.Format("{0}: ({1:0},{2:0})-({3:0},{4:0}) centre ({5:0},{6:0})", path, a.x, a.y, b.x, b.y, c.x, c.y);
         }
 
         internal static void Clear()
