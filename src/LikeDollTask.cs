@@ -65,8 +65,12 @@ public class LikeDollTask : BaseTask
         {
             case 0:
             default:
-                // The hint object is created each time step 0 runs; an earlier one is not released
-                // before the field is overwritten.
+                // The hint object is created each time step 0 runs (again when the panel is shown
+                // after a return to the login screen), so an earlier one is released first.
+                if (hintComp != null)
+                {
+                    hintComp.Dispose();
+                }
                 hintComp = UIPackage.CreateObject("娃娃机", "提示按钮").asCom;
                 GRoot.inst.AddChild(hintComp);
                 hintComp.position = new Vector2(GRoot.inst.width / 2, GRoot.inst.height / 2);
