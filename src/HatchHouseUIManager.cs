@@ -373,7 +373,7 @@ public class HatchHouseUIManager
 								if (message.Errcode == 0) {
 												PlayerDollData playerDoll = new PlayerDollData (message.DollID);
 					
-												playerDoll.dollData = PersistentMode.instance.AllDollsData.GetDollDataByName (message.DollName);
+												playerDoll.dollData = PersistentMode.instance.AllDollsData.GetDollDataByName (message.DollName).CopySelf ();
 												playerDoll.dollData.isNew = true;
 												PersistentMode.instance.taskManager.DispatchEvent (TaskEventType.LobbyEvent, new object[] {"hatchEnd"});
 												
