@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using Dollmachine;
 using FairyGUI;
 using UnityEngine;
 
@@ -18,6 +19,11 @@ public class WareHouseUIManager
     /// 当前打开面板的娃娃名字，没有为 null
     /// </summary>
     private string selectedDollName;
+
+    private WareHouseUIManager()
+    {
+        NetworkManager.Instance.RegisterMessageProcessor(1026, OnMsgResGetDollTypeListReceived);
+    }
 
     public static WareHouseUIManager Instance
     {
@@ -90,7 +96,32 @@ public class WareHouseUIManager
         }
         selectedDollName = dollNames[dollList.GetChildIndex((GObject)context.data)];
         SoundManager.Instance.PlaySfxEvent(SoundInfo.UI_ANJIAN1);
-        TipUIManager.Instance.ShowSubPanel(true, PanelType.WareHouseDollInfo, warehouseDollDict[selectedDollName].PlayerDolls);
+        if (!warehouseDollDict[selectedDollName].NeedSyncData)
+        {
+            TipUIManager.Instance.ShowSubPanel(true, PanelType.WareHouseDollInfo, warehouseDollDict[selectedDollName].PlayerDolls);
+            return;
+        }
+        // 登录时的仓库列表没有娃娃ID，第一次打开先向服务器要这种娃娃每只的ID和是否为新
+        MessageWaitingUIManager.Instance.ShowPanel(true);
+        MsgReqGetDollTypeListAtWarehouse msg = new MsgReqGetDollTypeListAtWarehouse();
+        msg.Uid = PersistentMode.instance.Guid;
+        msg.DollName = selectedDollName;
+        NetworkManager.Instance.SendMessage(new HeadStruct { cFlag = 47, cCate = 0, dwID = 1025 }, msg);
+    }
+
+    private void OnMsgResGetDollTypeListReceived(int id, byte[] sequence, int offset)
+    {
+        MsgResGetDollTypeListAtWarehouse message = NetworkManager.Instance.ParseMessage<MsgResGetDollTypeListAtWarehouse>(sequence);
+        MessageWaitingUIManager.Instance.ClosePanel();
+        if (message.Errcode != 0)
+        {
+            SetBtnStateNull();
+            return;
+        }
+        WarehouseDollData data = warehouseDollDict[selectedDollName];
+        data.ParsePlayerDollsStr(message.TypeList);
+        data.NeedSyncData = false;
+        TipUIManager.Instance.ShowSubPanel(true, PanelType.WareHouseDollInfo, data.PlayerDolls);
     }
 
     /// <summary>

@@ -4,6 +4,7 @@
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -32,7 +33,8 @@ public class GameServer
         { 1013, MsgReqLayToHomeland.Parser },
         { 1019, MsgReqRefreshMachineDoll.Parser },
         { 1021, MsgReqClickDollAtHatchery.Parser },
-        { 1023, MsgReqClickDollAtWarehouse.Parser }
+        { 1023, MsgReqClickDollAtWarehouse.Parser },
+        { 1025, MsgReqGetDollTypeListAtWarehouse.Parser }
     };
 
     private readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
@@ -261,6 +263,16 @@ public class GameServer
                 List<Doll> dolls = player.Unhatched.FindAll(d => d.Name == req.DollName);
                 dolls.ForEach(d => d.IsNew = false);
                 return dolls.Count == 0 ? Error(request) : new MsgResClickDollAtHatchery { DollName = req.DollName };
+            }
+            case 1025:
+            {
+                // "name,id,isNew,id,isNew...": each warehouse copy of the name.
+                string name = ((MsgReqGetDollTypeListAtWarehouse)request).DollName;
+                List<Doll> dolls = player.Warehouse.FindAll(d => d.Name == name);
+                return dolls.Count == 0 ? Error(request) : new MsgResGetDollTypeListAtWarehouse
+                {
+                    TypeList = name + string.Concat(dolls.Select(d => "," + d.Id + "," + (d.IsNew ? 1 : 0)))
+                };
             }
             default:
             {
