@@ -6,7 +6,7 @@ public class HatcheryTests : GameTest
     static PlayerData Player { get { return PersistentMode.instance.PlayerData; } }
 
     // Taps the doll first in the unhatched list (a new one goes through 1021 first) and its hatch button.
-    static void HatchFirstDoll()
+    internal static void HatchFirstDoll()
     {
         Tap("孵化仓/dollList/0");
         RunUntil(() => TipUIManager.Instance.CurrentPanelController is DollInfoPanelController);
