@@ -139,6 +139,7 @@ public class HatcheryTask : BaseTask
                 }
                 break;
             case 4:
+                GuideMaskManager.Instance.HideFinger();
                 break;
         }
     }
