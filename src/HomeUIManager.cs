@@ -101,7 +101,7 @@ public class HomeUIManager{
 		//homeCom的基本UI
 		homeBackBtn = homeCom.GetChild ("n3").asButton;
 		gBtnCom = homeCom.GetChild ("n18").asCom;
-		gBtnCom.visible = false;
+		ChangeGameMode.Instance.RegisterSwitchBtnEvent (gBtnCom, HomeNormalMode, HomeARMode);
 		tipsCom = homeCom.GetChild ("n21").asCom;
 		tipsCom.visible = false;
 		bgImage = homeCom.GetChild ("n24").asGraph;
