@@ -16,9 +16,9 @@ public class DollAndMachineHandler : MonoBehaviour
 
     void Update()
     {
-        // 游戏开始后（当前模式的机器已有爪子与娃娃）才处理手势；刚切到AR时机器还没摆出
+        // 游戏开始后（当前模式的机器已有爪子与娃娃）且在抓娃娃场景时才处理手势；刚切到AR时机器还没摆出，家园里的娃娃不是泡泡
         MachineManager machine = MachineManager.ActiveInstance;
-        if (!GameManager.instance.IsGameStart || machine == null || machine.SelfCatcher == null)
+        if (!GameManager.instance.IsGameStart || GameManager.instance.CurrentGameScene != GameScene.CatchScene || machine == null || machine.SelfCatcher == null)
         {
             return;
         }
