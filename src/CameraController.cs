@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 管理普通相机与AR相机组。切换场景时记住上一个场景的普通相机位置，回到该场景时还原
+/// 管理普通相机与AR相机组。切换场景时记住上一个场景的普通相机位置和视野，回到该场景时还原
 /// </summary>
 public class CameraController : MonoBehaviour
 {
@@ -22,6 +22,7 @@ public class CameraController : MonoBehaviour
     private string currentSceneName;
     private Dictionary<string, Vector3> scenePositions = new Dictionary<string, Vector3>();
     private Dictionary<string, Quaternion> sceneRotations = new Dictionary<string, Quaternion>();
+    private Dictionary<string, float> sceneFieldOfViews = new Dictionary<string, float>();
 
     private void Awake()
     {
@@ -41,11 +42,13 @@ public class CameraController : MonoBehaviour
             {
                 scenePositions[currentSceneName] = normalCamera.position;
                 sceneRotations[currentSceneName] = normalCamera.rotation;
+                sceneFieldOfViews[currentSceneName] = normalCamera.GetComponent<Camera>().fieldOfView;
             }
             if (scenePositions.ContainsKey(sceneName))
             {
                 normalCamera.position = scenePositions[sceneName];
                 normalCamera.rotation = sceneRotations[sceneName];
+                normalCamera.GetComponent<Camera>().fieldOfView = sceneFieldOfViews[sceneName];
             }
             currentSceneName = sceneName;
         }

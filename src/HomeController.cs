@@ -73,6 +73,7 @@ public class HomeController : MonoBehaviour
     {
         Camera.main.transform.position = homeData.cameraInitialPosition;
         Camera.main.transform.rotation = Quaternion.Euler(homeData.cameraInitialEulerAngles);
+        Camera.main.fieldOfView = homeData.homeInitialFov;
     }
 
     private void CreateDoll(PlayerDollData pdd)
