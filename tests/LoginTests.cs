@@ -18,7 +18,7 @@ public class LoginTests : GameTest
     /// <summary>
     /// The test's own connection. With no scene loaded nothing calls NetworkManager.Update, so the waits call it.
     /// </summary>
-    static void Connect()
+    internal static void Connect()
     {
         bool connected = false;
         NetworkManager.Instance.RegisterNetworkStatusProcessor(status => connected = status == (byte)EConnectionState.CONNECTED);
@@ -26,7 +26,7 @@ public class LoginTests : GameTest
         RunNetworkUntil(() => connected);
     }
 
-    static void RunNetworkUntil(Func<bool> condition)
+    internal static void RunNetworkUntil(Func<bool> condition)
     {
         RunUntil(() =>
         {
@@ -35,7 +35,7 @@ public class LoginTests : GameTest
         });
     }
 
-    static void Send<T>(int id, T message) where T : IMessage<T>
+    internal static void Send<T>(int id, T message) where T : IMessage<T>
     {
         NetworkManager.Instance.SendMessage(new HeadStruct { cFlag = 47, cCate = 0, dwID = id }, message);
     }
