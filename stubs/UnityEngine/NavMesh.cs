@@ -1,5 +1,5 @@
 // Stand-in for Unity's navigation: an agent walks straight to its destination at its speed, facing its way; the
-// nav mesh is the top of the colliders below a point.
+// nav mesh is the top of the colliders below a point, the agents' own left out.
 namespace UnityEngine.AI
 {
     public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
@@ -15,13 +15,26 @@ namespace UnityEngine.AI
 
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            RaycastHit ground;
             hit = new NavMeshHit();
-            if (!Physics.Raycast(sourcePosition + Vector3.up * maxDistance, Vector3.down, out ground, maxDistance * 2f, ~(1 << 2))
-                || (ground.point - sourcePosition).magnitude > maxDistance)
-                return false;
-            hit.position = ground.point;
-            return true;
+            // RaycastAll gives the hits nearest first; the agents themselves are not part of the nav mesh.
+            foreach (RaycastHit ground in Physics.RaycastAll(sourcePosition + Vector3.up * maxDistance, Vector3.down, maxDistance * 2f, ~(1 << 2)))
+            {
+                if (OnAgent(ground.transform))
+                    continue;
+                if ((ground.point - sourcePosition).magnitude > maxDistance)
+                    return false;
+                hit.position = ground.point;
+                return true;
+            }
+            return false;
+        }
+
+        static bool OnAgent(Transform t)
+        {
+            for (; t != null; t = t.parent)
+                if (t.GetComponent<NavMeshAgent>() != null)
+                    return true;
+            return false;
         }
     }
 
