@@ -368,6 +368,7 @@ public class GameManager : MonoBehaviour
                 PersistentMode.instance.gameMode = toMode;
 
                 EnableArrangeMachine();
+                MainUI.Instance.ShowControlledButtons();
             }
 
         }

@@ -60,10 +60,15 @@ public class ARTests : GameTest
         Assert.Equal(Vector3.one, rig.localScale);
         Assert.False(MainUIChild("n27").visible);
         RunUntilDropped(GameManager.instance.arMachine);
+        Controller pack = MainUI.Instance.MainUIComp.GetController("c1"), layout = MainUI.Instance.MainUIComp.GetController("c2");
+        Assert.Equal(1, pack.selectedIndex);
 
         ChooseMode("n20");
         Assert.Equal(GameMode.Normal, GameManager.instance.GMode);
         Step();
+        Assert.Equal(2, pack.selectedIndex);
+        Assert.Equal(1, layout.selectedIndex);
+        Assert.False(MainUIChild("n37").visible);
         Assert.True(normal.gameObject.activeSelf);
         Assert.True(GameManager.instance.arMachine == null);
         Assert.Equal(normal, MachineManager.ActiveInstance);
