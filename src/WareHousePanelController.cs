@@ -241,6 +241,7 @@ public class WareHousePanelController : PanelController
 
     void ShowSkillInfo(GButton btn, DollSkillData dollSkillData)
     {
+        TipUIManager.Instance.ShowSubPanel(true, PanelType.DollSkillInfo, dollSkillData);
     }
 
     private void OnClickPutOrRecovery(int index, bool isPut)

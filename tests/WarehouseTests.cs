@@ -142,4 +142,25 @@ public class WarehouseTests : GameTest
         OpenRow(1, false);
         Assert.False(NewMark);
     }
+
+    // A long press on an opened row's skill icon shows that skill over the doll's panel; the mask goes back to it.
+    [Fact]
+    public void A_long_press_on_a_skill_icon_shows_the_skill_and_a_tap_on_the_mask_returns_to_the_doll_panel()
+    {
+        CatchAndHatch(DataFolder, 1);
+        SpeedUp(0);
+        OpenCopies();
+        OpenRow(0, false);
+        Assert.Null(HostInput.Press("弹框/n7/n8/0/n36"));
+        Step(2 * 60);
+        Assert.Null(HostInput.Release("弹框/n7/n8/0/n36"));
+        Step(2);
+        GComponent skill = TipUIManager.Instance.TipComp.GetChild("n8").asCom;
+        Assert.True(skill.visible);
+        Assert.Equal("技能1", skill.GetChild("n9").text);
+        Assert.Equal("这是技能1的描述", skill.GetChild("n10").text);
+        Tap("弹框/mask");
+        Assert.True(TipUIManager.Instance.CurrentPanelController is WareHousePanelController);
+        Assert.True(TipUIManager.Instance.TipComp.GetChild("n7").visible);
+    }
 }
