@@ -142,6 +142,40 @@ public class CatchTests : GameTest
         }
     }
 
+    // The catch scene's gestures: a drag across the machine turns the camera about it, a touch on a bubble selects it
+    // and a touch on empty screen clears the selection.
+    [Fact]
+    public void A_drag_turns_the_camera_about_the_machine_and_a_touch_selects_a_bubble_or_clears_the_selection()
+    {
+        PastTheGuide(DataFolder);
+        FavouritesTests.LogIn();
+        ChooseWithoutGuide();
+        MachineManager machine = GameManager.instance.normalMachine;
+        Transform cam = Camera.main.transform;
+        Vector3 cameraAt = cam.position;
+        float distance = Vector3.Distance(cameraAt, machine.transform.position);
+        Input.SetTouch(new Vector2(540f, 700f), TouchPhase.Began);
+        Step();
+        for (int i = 1; i <= 10; i++)
+        {
+            Input.SetTouch(new Vector2(540f + 26f * i, 700f), TouchPhase.Moved);
+            Step();
+        }
+        Input.SetTouch(new Vector2(800f, 700f), TouchPhase.Ended);
+        Step();
+        Assert.True(Vector3.Distance(cameraAt, cam.position) > 0.1f);
+        Assert.Equal(distance, Vector3.Distance(cam.position, machine.transform.position), 3);
+
+        DollAndMachineHandler handler = GameManager.instance.GetComponent<DollAndMachineHandler>();
+        BallAppearance ball = machine.GetComponentInChildren<BallAppearance>();
+        Vector2 at = ScreenPoint(ball.transform.position);
+        Touch(at.x, at.y);
+        Assert.Same(ball.gameObject, handler.GetSelectedObj());
+        Assert.Same(ball, machine.SelfCatcher.currentSelectedBall);
+        Touch(Screen.width / 2f, Screen.height - 10f);
+        Assert.Null(handler.GetSelectedObj());
+    }
+
     // The grip is decided per catch: over many catches the rate stays at the machine's chance while runs are
     // damped both ways; the tutorial's catch always grips.
     [Fact]

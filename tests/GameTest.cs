@@ -115,6 +115,15 @@ public abstract class GameTest : IDisposable
         Step();
     }
 
+    // The screen point of a world point through the main camera (pixels, origin bottom-left).
+    protected static Vector2 ScreenPoint(Vector3 world)
+    {
+        Camera cam = Camera.main;
+        Vector3 p = Quaternion.Inverse(cam.transform.rotation) * (world - cam.transform.position);
+        float h = Mathf.Tan(cam.fieldOfView * 0.5f * Mathf.Deg2Rad) * p.z;
+        return new Vector2((p.x / (h * Screen.width / Screen.height) + 1f) * 0.5f * Screen.width, (p.y / h + 1f) * 0.5f * Screen.height);
+    }
+
     public void Dispose()
     {
         NetworkManager.Instance.Disconnect();

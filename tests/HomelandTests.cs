@@ -33,15 +33,6 @@ public class HomelandTests : GameTest
         CatchTests.ChooseWithoutGuide();
     }
 
-    // The screen point of a doll's collider centre, through the main camera (screen origin bottom-left).
-    static Vector2 ScreenPoint(GameObject doll)
-    {
-        Camera cam = Camera.main;
-        Vector3 p = Quaternion.Inverse(cam.transform.rotation) * (doll.transform.TransformPoint(doll.GetComponent<BoxCollider>().center) - cam.transform.position);
-        float h = Mathf.Tan(cam.fieldOfView * 0.5f * Mathf.Deg2Rad) * p.z;
-        return new Vector2((p.x / (h * Screen.width / Screen.height) + 1f) * 0.5f * Screen.width, (p.y / h + 1f) * 0.5f * Screen.height);
-    }
-
     [Fact]
     public void Entering_the_homeland_sets_the_home_dolls_about_and_back_returns_to_the_hatchery_with_the_machine_shown()
     {
@@ -95,7 +86,7 @@ public class HomelandTests : GameTest
         Tap("仓库/homeBtn");
         GameObject doll = HomeController.Instance.dollObjList[0];
         DollBehaviourController behaviour = doll.GetComponent<DollBehaviourController>();
-        Vector2 at = ScreenPoint(doll);
+        Vector2 at = ScreenPoint(doll.transform.TransformPoint(doll.GetComponent<BoxCollider>().center));
         Touch(at.x, at.y);
         Assert.True(Home.GetChild("n21").visible);
         Assert.Equal("熊猫", Home.GetChild("n21").asCom.GetChild("name").text);
