@@ -369,6 +369,9 @@ public class GameManager : MonoBehaviour
 
                 EnableArrangeMachine();
                 MainUI.Instance.ShowControlledButtons();
+                // 手势围绕普通机器转动；AR机器收起时暂停的游戏恢复
+                GetComponent<DollAndMachineHandler>().CurrentMachine = normalMachine.transform;
+                IsGameStart = true;
             }
 
         }

@@ -48,9 +48,9 @@ public class ARTests : GameTest
     [Fact]
     public void Switching_to_AR_and_tapping_the_plane_places_the_machine_there_and_switching_back_shows_the_normal_one()
     {
+        CatchTests.PastTheGuide(DataFolder);
         FavouritesTests.LogIn();
-        FavouritesTests.Choose(0);
-        RunUntil(() => GameManager.instance.IsGameStart, 15f);
+        CatchTests.ChooseWithoutGuide();
         MachineManager normal = GameManager.instance.normalMachine;
         SwitchToAR("n18", "n25");
         Assert.False(normal.gameObject.activeSelf);
@@ -62,17 +62,20 @@ public class ARTests : GameTest
         RunUntilDropped(GameManager.instance.arMachine);
         Controller pack = MainUI.Instance.MainUIComp.GetController("c1"), layout = MainUI.Instance.MainUIComp.GetController("c2");
         Assert.Equal(1, pack.selectedIndex);
+        Tap("主界面/n37");
+        Step(4 * 60);
 
         ChooseMode("n20");
         Assert.Equal(GameMode.Normal, GameManager.instance.GMode);
         Step();
         Assert.Equal(2, pack.selectedIndex);
         Assert.Equal(1, layout.selectedIndex);
-        Assert.False(MainUIChild("n37").visible);
+        Assert.DoesNotContain("n37 GButton \"收起\"", HostInput.Dump());
         Assert.True(normal.gameObject.activeSelf);
         Assert.True(GameManager.instance.arMachine == null);
         Assert.Equal(normal, MachineManager.ActiveInstance);
         Assert.Null(Camera.main.transform.parent);
+        CatchTests.DragTurnsTheCamera(normal);
 
         // On a table: the scan tip for tables, a new AR machine, and the camera rig moved out and scaled by 6.5 about
         // the machine, so the machine looks 6.5 times smaller.

@@ -142,15 +142,9 @@ public class CatchTests : GameTest
         }
     }
 
-    // The catch scene's gestures: a drag across the machine turns the camera about it, a touch on a bubble selects it
-    // and a touch on empty screen clears the selection.
-    [Fact]
-    public void A_drag_turns_the_camera_about_the_machine_and_a_touch_selects_a_bubble_or_clears_the_selection()
+    // A drag across the screen turns the camera about the machine, at the same distance.
+    internal static void DragTurnsTheCamera(MachineManager machine)
     {
-        PastTheGuide(DataFolder);
-        FavouritesTests.LogIn();
-        ChooseWithoutGuide();
-        MachineManager machine = GameManager.instance.normalMachine;
         Transform cam = Camera.main.transform;
         Vector3 cameraAt = cam.position;
         float distance = Vector3.Distance(cameraAt, machine.transform.position);
@@ -165,6 +159,18 @@ public class CatchTests : GameTest
         Step();
         Assert.True(Vector3.Distance(cameraAt, cam.position) > 0.1f);
         Assert.Equal(distance, Vector3.Distance(cam.position, machine.transform.position), 3);
+    }
+
+    // The catch scene's gestures: a drag across the machine turns the camera about it, a touch on a bubble selects it
+    // and a touch on empty screen clears the selection.
+    [Fact]
+    public void A_drag_turns_the_camera_about_the_machine_and_a_touch_selects_a_bubble_or_clears_the_selection()
+    {
+        PastTheGuide(DataFolder);
+        FavouritesTests.LogIn();
+        ChooseWithoutGuide();
+        MachineManager machine = GameManager.instance.normalMachine;
+        DragTurnsTheCamera(machine);
 
         DollAndMachineHandler handler = GameManager.instance.GetComponent<DollAndMachineHandler>();
         BallAppearance ball = machine.GetComponentInChildren<BallAppearance>();
