@@ -11,7 +11,7 @@ public class ScreenShot
         // does not render is left out.
         Rect rect = new Rect(Vector2.zero, new Vector2(Screen.width, Screen.height));
         // 创建一个RenderTexture对象
-        RenderTexture rt = new RenderTexture((int)rect.width, (int)rect.height, 0);
+        RenderTexture rt = new RenderTexture((int)rect.width, (int)rect.height, 24);
         // 临时设置相关相机的targetTexture为rt, 并手动渲染相关相机
         Camera.main.targetTexture = rt;
         Camera.main.Render();
