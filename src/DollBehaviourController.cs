@@ -163,9 +163,12 @@ public class DollBehaviourController : MonoBehaviour
         // transitions would.
         anim.CrossFade("走路", 0f);
         // Waits a quarter second so the walk animation is playing before the turn toward the new
-        // point starts.
+        // point starts; a pet selected, shown, resting or idle by then stays where it is.
         yield return new WaitForSeconds(0.25f);
-        GetNextRandomPos(isJudgePos);
+        if (curDollState == HomeDollState.Walk)
+        {
+            GetNextRandomPos(isJudgePos);
+        }
     }
     /// <summary>
     /// 选择宠物的状态
