@@ -43,7 +43,7 @@ public class SoundData
     }
 
     /// <summary>
-    /// isStart is not copied, so a clone always has false.
+    /// Data of a name that matched no row (no animation names) clones with an empty list.
     /// </summary>
     public SoundData DeepClone()
     {
@@ -51,11 +51,15 @@ public class SoundData
 
         copyData.soundName = soundName;
         copyData.eventName = eventName;
+        copyData.isStart = isStart;
 
         copyData.animationNames = new List<string>();
-        for (int i = 0; i < animationNames.Count; ++i)
+        if (animationNames != null)
         {
-            copyData.animationNames.Add(animationNames[i]);
+            for (int i = 0; i < animationNames.Count; ++i)
+            {
+                copyData.animationNames.Add(animationNames[i]);
+            }
         }
 
         return copyData;
