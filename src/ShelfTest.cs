@@ -96,8 +96,11 @@ public class ShelfTest : MonoBehaviour
                 Vector3 pos = Shelf.Instance.models.transform.position;
                 pos.x = Camera.main.ScreenToWorldPoint(Input.mousePosition).x + offset;
                 Shelf.Instance.models.transform.position = pos;
-                // The capsules follow the same position so they stay lined up with the models.
-                Shelf.Instance.capsules.transform.position = pos;
+                // The capsules follow the same x so they stay lined up with the models, one unit
+                // nearer the camera.
+                Vector3 capsulesPos = Shelf.Instance.capsules.transform.position;
+                capsulesPos.x = pos.x;
+                Shelf.Instance.capsules.transform.position = capsulesPos;
             }
         }
         else
