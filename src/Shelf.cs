@@ -32,7 +32,7 @@ public class Shelf
 
     public GameObject models { get; private set; }
 
-    public int maxPage { get { return Mathf.CeilToInt(itemList.Count / (rowCount * columnCount)); } private set { maxPage = value; } }
+    public int maxPage { get { return Mathf.CeilToInt((itemList.Count - 1) / (rowCount * columnCount)); } private set { maxPage = value; } }
 
     public void init(List<ShelfItem> itemList)
     {
