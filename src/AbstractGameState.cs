@@ -126,9 +126,9 @@ public abstract class AbstractGameState
                 Vector3 lastDir = (lastHit.point - dollAndMachineHandler.selectedBallAppearanceTrans.GetChild(0).position).normalized;
                 Vector3 currDir = (currHit.point - dollAndMachineHandler.selectedBallAppearanceTrans.GetChild(0).position).normalized;
                 Vector3 axis = Vector3.Cross(lastDir, currDir);
-                // Dot can drift just outside [-1, 1] for nearly equal directions; Acos then gives
-                // NaN and the rotation for that frame goes bad.
-                float angle = Mathf.Acos(Vector3.Dot(lastDir, currDir)) * Mathf.Rad2Deg;
+                // Dot can drift just outside [-1, 1] for nearly equal directions, so it is clamped
+                // before Acos, which would give NaN.
+                float angle = Mathf.Acos(Mathf.Clamp(Vector3.Dot(lastDir, currDir), -1f, 1f)) * Mathf.Rad2Deg;
                 dollAndMachineHandler.selectedBallAppearanceTrans.GetChild(0).RotateAround(
                                                                                            dollAndMachineHandler.selectedBallAppearanceTrans.GetChild(0).position,
                                                                                            axis,

@@ -178,6 +178,11 @@ public class CatchTests : GameTest
         Touch(at.x, at.y);
         Assert.Same(ball.gameObject, handler.GetSelectedObj());
         Assert.Same(ball, machine.SelfCatcher.currentSelectedBall);
+        // A touch that does not move on the selected bubble turns its doll by nothing, also where the dot of the two
+        // equal directions rounds just above 1 (as it does at this point).
+        Quaternion turn = ball.transform.GetChild(0).rotation;
+        Touch(at.x - 40f, at.y - 30f);
+        Assert.Equal(turn, ball.transform.GetChild(0).rotation);
         Touch(Screen.width / 2f, Screen.height - 10f);
         Assert.Null(handler.GetSelectedObj());
     }
