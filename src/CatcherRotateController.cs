@@ -7,7 +7,7 @@ public class CatcherRotateController : MonoBehaviour
     private List<Vector3> targetDirections = new List<Vector3> { new Vector3(1,0,0.52f), new Vector3(-1,0,-120), new Vector3(-1, 0, 0.52f) };
 
     [SerializeField]
-    private float targetLength = Constants.CATCHER_RADIUS - GameManager.instance.CurrentMachineData.radius;
+    private float targetLength;
 
     [SerializeField]
     private float rotateSpeed = 60;
@@ -21,6 +21,14 @@ public class CatcherRotateController : MonoBehaviour
         {
             Gizmos.DrawLine(transform.position, transform.TransformPoint(targetDirections[i].normalized * targetLength));
         }
+    }
+
+    void Start()
+    {
+        // Set here, not where the field is declared: the component can be built before the game
+        // manager exists (in the editor, or as a scene loads), and a serialized value would
+        // replace one set there.
+        targetLength = Constants.CATCHER_RADIUS - GameManager.instance.CurrentMachineData.radius;
     }
 
     void Update()
