@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -66,15 +67,15 @@ public class MachineUtility : MonoBehaviour {
         string[] shrinkPosStrArr = dataArr[6].Split(',')[1].Split('|');
         string[] enlargePosStrArr = dataArr[7].Split(',')[1].Split('|');
 
-        // float.Parse uses the current culture, so files written with '.' decimals can fail where
-        // ',' is the decimal mark.
-        startEndPos = new Vector3(float.Parse(startEndPosStrArr[0]), float.Parse(startEndPosStrArr[1]), float.Parse(startEndPosStrArr[2]));
-        moveRange = new Vector2(float.Parse(moveRangeStrArr[0]), float.Parse(moveRangeStrArr[1]));
-        originPos = new Vector2(float.Parse(originPosStrArr[0]), float.Parse(originPosStrArr[1]));
-        spawnPos = new Vector3(float.Parse(spawnPosStrArr[0]), float.Parse(spawnPosStrArr[1]), float.Parse(spawnPosStrArr[2]));
-        originLength = float.Parse(originLengthStr[0]);
-        extensibleLength = float.Parse(extensibledLengthStr[0]);
-        shrinkPos = new Vector3(float.Parse(shrinkPosStrArr[0]), float.Parse(shrinkPosStrArr[1]), float.Parse(shrinkPosStrArr[2]));
-        enlargePos = new Vector3(float.Parse(enlargePosStrArr[0]), float.Parse(enlargePosStrArr[1]), float.Parse(enlargePosStrArr[2]));
+        // The table is written with '.' decimals, so it is read in the invariant culture, not the
+        // system's, whose decimal mark may be ','.
+        startEndPos = new Vector3(float.Parse(startEndPosStrArr[0], CultureInfo.InvariantCulture), float.Parse(startEndPosStrArr[1], CultureInfo.InvariantCulture), float.Parse(startEndPosStrArr[2], CultureInfo.InvariantCulture));
+        moveRange = new Vector2(float.Parse(moveRangeStrArr[0], CultureInfo.InvariantCulture), float.Parse(moveRangeStrArr[1], CultureInfo.InvariantCulture));
+        originPos = new Vector2(float.Parse(originPosStrArr[0], CultureInfo.InvariantCulture), float.Parse(originPosStrArr[1], CultureInfo.InvariantCulture));
+        spawnPos = new Vector3(float.Parse(spawnPosStrArr[0], CultureInfo.InvariantCulture), float.Parse(spawnPosStrArr[1], CultureInfo.InvariantCulture), float.Parse(spawnPosStrArr[2], CultureInfo.InvariantCulture));
+        originLength = float.Parse(originLengthStr[0], CultureInfo.InvariantCulture);
+        extensibleLength = float.Parse(extensibledLengthStr[0], CultureInfo.InvariantCulture);
+        shrinkPos = new Vector3(float.Parse(shrinkPosStrArr[0], CultureInfo.InvariantCulture), float.Parse(shrinkPosStrArr[1], CultureInfo.InvariantCulture), float.Parse(shrinkPosStrArr[2], CultureInfo.InvariantCulture));
+        enlargePos = new Vector3(float.Parse(enlargePosStrArr[0], CultureInfo.InvariantCulture), float.Parse(enlargePosStrArr[1], CultureInfo.InvariantCulture), float.Parse(enlargePosStrArr[2], CultureInfo.InvariantCulture));
     }
 }

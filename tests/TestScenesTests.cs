@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -72,7 +73,20 @@ public class TestScenesTests : GameTest
         Assert.All(balls, b => Assert.True(b.SelfDoll.transform.IsChildOf(b.transform)));
 
         MachineUtility utility = Object.FindObjectOfType<MachineUtility>();
-        utility.LoadData();
+        // On a system whose decimal mark is a comma (as in de-DE), the table's dot decimals read the same.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            utility.LoadData();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         Assert.Equal(new Vector3(0, 1.2f, 0), utility.startEndPos);
         Assert.Equal(new Vector2(0.6f, 0.6f), utility.moveRange);
         Assert.Equal(new Vector2(0.2f, 0.2f), utility.originPos);
