@@ -10,6 +10,7 @@ public class PickAndDropMachine : MonoBehaviour
     Queue<Color> originMainColors = new Queue<Color>();
     Queue<Color> originRimColors = new Queue<Color>();
     Queue<int> originRenderQueue = new Queue<int>();
+    Queue<Shader> originShaders = new Queue<Shader>();
 
     HashSet<Transform> glasses = new HashSet<Transform>();
 
@@ -120,7 +121,9 @@ public class PickAndDropMachine : MonoBehaviour
 
             for (int j = 0; j < mats.Length; j++)
             {
-                if (glasses.Contains(skin.transform))
+                // Only a material that had the rim shader gave a rim color, though its skin may
+                // hold others.
+                if (originShaders.Dequeue().name == "zendenix/Reflective/Specular_Color/alpha_rim")
                 {
                     mats[j].shader = Shader.Find("zendenix/Reflective/Specular_Color/alpha_rim");
                     mats[j].DOColor(originRimColors.Dequeue(), "_RimColor", totalTime);
@@ -148,6 +151,7 @@ public class PickAndDropMachine : MonoBehaviour
         originMainColors.Clear();
         originRenderQueue.Clear();
         originRimColors.Clear();
+        originShaders.Clear();
     }
 
     void ResetParticles(bool isPickingUp)
@@ -234,7 +238,7 @@ public class PickAndDropMachine : MonoBehaviour
 
             for (int j = 0; j < mats.Length; j++)
             {
-                if (glasses.Contains(skin.transform))
+                if (originShaders.Dequeue().name == "zendenix/Reflective/Specular_Color/alpha_rim")
                 {
                     mats[j].shader = Shader.Find("zendenix/Reflective/Specular_Color/alpha_rim");
                     mats[j].SetColor("_RimColor", originRimColors.Dequeue());
@@ -283,6 +287,7 @@ public class PickAndDropMachine : MonoBehaviour
                 // them.
                 originMainColors.Enqueue(mats[j].GetColor("_Color"));
                 originRenderQueue.Enqueue(mats[j].renderQueue);
+                originShaders.Enqueue(mats[j].shader);
 
                 if (mats[j].shader.name == "zendenix/Reflective/Specular_Color/alpha_rim")
                 {                    

@@ -117,6 +117,12 @@ public class ARTests : GameTest
         Controller pack = MainUI.Instance.MainUIComp.GetController("c1");
         Assert.Equal(1, pack.selectedIndex);
         Color color = BodyColor(machine);
+        // The glass holds a plain material and one with the rim shader, whose rim color comes back after the move.
+        SkinnedMeshRenderer glass = machine.transform.GetChild(0).Find("WWJ_wawaji_001_glass").GetComponent<SkinnedMeshRenderer>();
+        Material rim = new Material();
+        rim.shader = Shader.Find("zendenix/Reflective/Specular_Color/alpha_rim");
+        rim.SetColor("_RimColor", Color.cyan);
+        glass.materials = new[] { new Material(), rim };
 
         // About 7 s: the fade (2.8 s), 15 trails 0.2 s apart flying into the button, then 0.8 s.
         Tap("主界面/n37");
@@ -131,6 +137,7 @@ public class ARTests : GameTest
         Assert.All(Parts(machine), r => Assert.True(r.enabled));
         Assert.Equal(1, pack.selectedIndex);
         Assert.Equal(color, BodyColor(machine));
+        Assert.Equal(Color.cyan, glass.materials[1].GetColor("_RimColor"));
         Assert.True(Vector3.Distance(ScreenMiddleOnPlane, machine.transform.position) < 1e-3f);
     }
 }
