@@ -7,7 +7,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Rope-based grabber: shoots toward the selected doll, reels it in, swings it with a damped sine,
-/// and cuts it loose. States go Idle, Shooting, Scrolling, Handling, then back to Idle.
+/// and cuts it loose. States go Idle, Shooting, Scrolling, Handling, Scrolling while the cut reels
+/// in, then back to Idle.
 /// </summary>
 public class SpecialCatchManager : AbstractCatchManager
 {
@@ -302,9 +303,11 @@ public class SpecialCatchManager : AbstractCatchManager
 
 	public void Cut()
 	{
-		// Cut is only allowed while Handling.
+		// Cut is only allowed while Handling, which it leaves at once, so a second tap during the
+		// reel-in starts no second cut.
 		if (currentState == CatchState.Handling)
 		{
+			currentState = CatchState.Scrolling;
 			StartCoroutine(CutE());
 		}
 	}

@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.Linq;
+using FairyGUI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -126,9 +127,11 @@ public class TestScenesTests : GameTest
         float[] xs = Enumerable.Range(0, 60).Select(i => { Step(); return catcher.ropeEnd.transform.position.x; }).ToArray();
         Assert.True(xs.Min() < -0.02f && xs.Max() > 0.02f);
 
+        // A second tap while the cut reels in cuts nothing more: the buttons switch back once.
+        Assert.Null(HostInput.Tap("主界面/cutBtn"));
         Tap("主界面/cutBtn");
         RunUntil(() => catcher.currentState == CatchState.Idle);
         Assert.Null(ball.GetComponent<ConfigurableJoint>());
-        Assert.True(MainUI.Instance.pickBtn.visible);
+        Assert.True(MainUI.Instance.pickBtn.visible && !MainUI.Instance.MainUIComp.GetChild("cutBtn").visible);
     }
 }
