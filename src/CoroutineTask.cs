@@ -11,6 +11,9 @@ public class CoroutineTask
     public CoroutineTask() { }
     // 协程ID
     protected Coroutine selfCoroutine;
+    // The task's own coroutine, which selfCoroutine waits on
+    protected Coroutine innerCoroutine;
+    private bool isEnded;
     private IEnumerator coroutine;
     private InitialCoroutineTask initialCoroutineTask;
     public InitialCoroutineTask InitialTask
@@ -98,7 +101,19 @@ public class CoroutineTask
     /// </summary>
     public void StopTask()
     {
+        if (isEnded)
+        {
+            return;
+        }
+        // The inner coroutine runs apart from the wrapper, so it is stopped too, and the stopped
+        // task counts as ended so the end callbacks still fire.
         Owner.StopCoroutine(selfCoroutine);
+        if (innerCoroutine != null)
+        {
+            Owner.StopCoroutine(innerCoroutine);
+        }
+        isEnded = true;
+        SubCount();
     }
     protected virtual void DoConcreteTask()
     {
@@ -109,6 +124,7 @@ public class CoroutineTask
     /// </summary>
     protected void CompleteTask()
     {
+        isEnded = true;
         // The next task is started, and so counted, before this one is subtracted. The counter
         // therefore stays above zero across the handoff.
         if (nextCoroutineTask != null) {
@@ -118,7 +134,7 @@ public class CoroutineTask
     }
     private IEnumerator NormalTask()
     {
-        yield return Owner.StartCoroutine(EnumCoroutine);
+        yield return innerCoroutine = Owner.StartCoroutine(EnumCoroutine);
         CompleteTask();
     }
     private void AddCount()

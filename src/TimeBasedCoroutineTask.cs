@@ -31,7 +31,7 @@ public class TimeBasedCoroutineTask : CoroutineTask
     {
         yield return new WaitForSeconds(timeFromStart);
         // The original's coroutine runs on the original owner, so disabling that owner stops both.
-        yield return originTask.Owner.StartCoroutine(originTask.EnumCoroutine);
+        yield return innerCoroutine = originTask.Owner.StartCoroutine(originTask.EnumCoroutine);
         CompleteTask();
     }
 }

@@ -22,9 +22,13 @@ public class CoroutineTaskTests : GameTest
         CoroutineTask delayed = new TimeBasedCoroutineTask(new CoroutineTask(owner, Work("first", 0.2f), root.InitialTask), 1f);
         delayed.SetNextTask(new TimeBasedCoroutineTask(new CoroutineTask(owner, Work("second", 0.3f), root.InitialTask), 0.5f));
         delayed.DoTask();
+        // Stopped while its work runs: the work stops with it, and it counts as ended.
+        CoroutineTask stopped = new TimeBasedCoroutineTask(new CoroutineTask(owner, Work("stopped", 1f), root.InitialTask), 0.5f).DoTask();
         root.AddOnAllTaskEnd(() => log.Add("end"));
 
-        Step(180);
+        Step(60);
+        stopped.StopTask();
+        Step(120);
 
         Assert.Equal(new[] { "root@0.5", "first@1.2", "second@2", "end" }, log);
     }
