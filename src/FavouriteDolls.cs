@@ -101,9 +101,9 @@ public class FavouriteDolls
         for (int i = 0; i < favouriteDollDatas.Count; i++)
         {
             curSumPivot += favouriteDollDatas[i].weight;
-            // Uses >=, so a roll equal to a running sum picks the earlier entry. Index 0 receives
-            // one extra value of the roll range.
-            if (curSumPivot >= randomWeight)
+            // Uses >, so a roll equal to a running sum picks the next entry and each entry gets
+            // as many values of the roll range as its weight.
+            if (curSumPivot > randomWeight)
             {
                 tragetIndex = i;
                 break;
