@@ -343,9 +343,8 @@ public class MachineManager : MonoBehaviour
             zhuQingTingGo.transform.position = Vector3.MoveTowards(zhuQingTingGo.transform.position, targetPos, differ * Time.deltaTime);
             yield return null;
         }
-        // This takes the first CatchManager in the scene, which may not be selfCatcher when more
-        // than one exists.
-        var catcherManager = FindObjectOfType<CatchManager>();
+        // This machine's own claw, not the first CatchManager in the scene.
+        var catcherManager = selfCatcher;
         catcherManager.SetBackMaterial();
         yield return new WaitForSeconds(1);
         havePlayedStartAnim = true;
