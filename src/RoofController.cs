@@ -102,9 +102,9 @@ public abstract class RoofController
                 // geometry behind it.
                 material.renderQueue = 3004;
 
-                // Only the first material's tween disables the renderers when done; all tweens
-                // share one duration, so the rest finish together.
-                if (i == 0 && j == 0)
+                // Only the first tween, on the first roof that has a skinned mesh, disables the
+                // renderers when done; all tweens share one duration, so the rest finish together.
+                if (occludeTweeners.Count == 0)
                 {
                     occludeTweeners.Add(material.DOColor(new Color(color.r, color.g, color.b, targetAlpha), targetTime).OnComplete(() =>
                     {
