@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.Linq;
+using FairyGUI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -72,7 +74,20 @@ public class TestScenesTests : GameTest
         Assert.All(balls, b => Assert.True(b.SelfDoll.transform.IsChildOf(b.transform)));
 
         MachineUtility utility = Object.FindObjectOfType<MachineUtility>();
-        utility.LoadData();
+        // On a system whose decimal mark is a comma (as in de-DE), the table's dot decimals read the same.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            utility.LoadData();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         Assert.Equal(new Vector3(0, 1.2f, 0), utility.startEndPos);
         Assert.Equal(new Vector2(0.6f, 0.6f), utility.moveRange);
         Assert.Equal(new Vector2(0.2f, 0.2f), utility.originPos);
@@ -112,9 +127,11 @@ public class TestScenesTests : GameTest
         float[] xs = Enumerable.Range(0, 60).Select(i => { Step(); return catcher.ropeEnd.transform.position.x; }).ToArray();
         Assert.True(xs.Min() < -0.02f && xs.Max() > 0.02f);
 
+        // A second tap while the cut reels in cuts nothing more: the buttons switch back once.
+        Assert.Null(HostInput.Tap("主界面/cutBtn"));
         Tap("主界面/cutBtn");
         RunUntil(() => catcher.currentState == CatchState.Idle);
         Assert.Null(ball.GetComponent<ConfigurableJoint>());
-        Assert.True(MainUI.Instance.pickBtn.visible);
+        Assert.True(MainUI.Instance.pickBtn.visible && !MainUI.Instance.MainUIComp.GetChild("cutBtn").visible);
     }
 }
