@@ -265,8 +265,7 @@ public class WareHousePanelController : PanelController
             TipUIManager.Instance.ShowSubPanel(true, PanelType.TiShi, datas.ToArray());
             return;
         }
-        // Closing and clicking stay blocked until the server answers. isCanClose is set back only
-        // on success, so a failure reply leaves the panel unable to close.
+        // Closing and clicking stay blocked until the server answers; a failure reply sets them back.
         isCanClose = false;
         isOpenComplete = false;
         isCanOnclick = false;
@@ -367,6 +366,9 @@ public class WareHousePanelController : PanelController
         else
         {
             Debug.Log("put home failure");
+            isCanClose = true;
+            isCanOnclick = true;
+            isOpenComplete = true;
         }
         MessageWaitingUIManager.Instance.ClosePanel();
     }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Dollmachine;
 using FairyGUI;
 using Xunit;
 
@@ -119,6 +120,26 @@ public class WarehouseTests : GameTest
         Assert.False(MessageWaitingUIManager.Instance.IsWaiting);
         Assert.Equal(new[] { doll }, Player.warehouseInventoryData.DollNameList);
         Assert.Empty(Player.homelandInventoryData.GetHomeDollDict);
+    }
+
+    // The server refuses a put of a doll that has left its warehouse (put home from another device first): the doll
+    // stays, and the panel closes again.
+    [Fact]
+    public void A_put_the_server_refuses_keeps_the_doll_in_the_warehouse_and_the_panel_closes_again()
+    {
+        string doll = CatchAndHatch(DataFolder, 1);
+        SpeedUp(0);
+        OpenCopies();
+        bool elsewhere = false;
+        NetworkManager.Instance.RegisterMessageProcessor(1014, (id, sequence, offset) => elsewhere = true);
+        LoginTests.Send(1013, new MsgReqLayToHomeland { Uid = PersistentMode.instance.Guid, DollName = doll, DollID = -1 });
+        RunUntil(() => elsewhere);
+        OpenRow(0, true);
+        RunUntil(() => !MessageWaitingUIManager.Instance.IsWaiting);
+        Assert.Equal(new[] { doll }, Player.warehouseInventoryData.DollNameList);
+        Assert.Empty(Player.homelandInventoryData.GetHomeDollDict);
+        Tap("弹框/n7/n6");
+        Assert.False(TipUIManager.Instance.HasActivePanel);
     }
 
     // The list marks a doll new until every copy of it is seen, copies hatched after the warehouse loaded the doll's
