@@ -160,6 +160,10 @@ public class WareHousePanelController : PanelController
         {
             OnClickItemBtn(item, index);
         });
+        put_recover_btn.onTouchBegin.Set(() =>
+        {
+            isLongPress = false;
+        });
 
         gcom.GetChild("n5").asButton.onClick.Set(() =>
             {
@@ -199,8 +203,8 @@ public class WareHousePanelController : PanelController
             {
                 OnClickItemBtn(item, index);
             });
-            // Each touch clears the long-press flag, so a tap that follows an earlier long press
-            // still gets through OnClickItemBtn.
+            // Each touch here or on the row's button clears the long-press flag, so a tap that
+            // follows an earlier long press still gets through OnClickItemBtn.
             longPressBtnList[q].onTouchBegin.Set(() =>
             {
                 isLongPress = false;

@@ -164,12 +164,14 @@ public class WarehouseTests : GameTest
         Assert.False(NewMark);
     }
 
-    // A long press on an opened row's skill icon shows that skill over the doll's panel; the mask goes back to it.
+    // A long press on an opened row's skill icon shows that skill over the doll's panel; the mask goes back to it, and
+    // a tap on another row opens that one.
     [Fact]
     public void A_long_press_on_a_skill_icon_shows_the_skill_and_a_tap_on_the_mask_returns_to_the_doll_panel()
     {
-        CatchAndHatch(DataFolder, 1);
+        CatchAndHatch(DataFolder, 2);
         SpeedUp(0);
+        SpeedUp(1);
         OpenCopies();
         OpenRow(0, false);
         Assert.Null(HostInput.Press("弹框/n7/n8/0/n36"));
@@ -183,5 +185,7 @@ public class WarehouseTests : GameTest
         Tap("弹框/mask");
         Assert.True(TipUIManager.Instance.CurrentPanelController is WareHousePanelController);
         Assert.True(TipUIManager.Instance.TipComp.GetChild("n7").visible);
+        OpenRow(1, false);
+        Assert.Equal(1, Copies.GetChildAt(1).asCom.GetController("c1").selectedIndex);
     }
 }
