@@ -505,9 +505,9 @@ public class WareHousePanelController : PanelController
         {
             PersistentMode.instance.StopCoroutine(curCoroutine);
         }
-        // Counts up while disposing. This relies on GetChildAt(i) still finding the i-th child
-        // after earlier ones are disposed.
-        for (int i = 0; i < dollListpanel.numItems; i++)
+        // Walks backwards, as ShowPanel does, so disposing a row does not shift the ones still to
+        // visit.
+        for (int i = dollListpanel.numItems - 1; i >= 0; i--)
         {
             GObject G = dollListpanel.GetChildAt(i);
             G.Dispose();
