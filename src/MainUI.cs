@@ -396,10 +396,19 @@ public class MainUI
 
 	IEnumerator SkipToShowAnimE(){
 		IsSkiping = true;
+		// The start animation can end while the transition still plays; the skip then ends at once.
+		bool startAnimEnded = false;
+		System.Action onStartAnimEnd = () => startAnimEnded = true;
+		GameManager.instance.CurrentGameState.OnMachineStartAnimEnd += onStartAnimEnd;
 		TransitionAnimController.Instance.ShowTransition ();
 		// Time is sped up only after the previous transition has finished.
 		while (TransitionAnimController.Instance.isPrevTransitionPlaying ()) {
 			yield return null;
+		}
+		GameManager.instance.CurrentGameState.OnMachineStartAnimEnd -= onStartAnimEnd;
+		if (startAnimEnded) {
+			EndSkip ();
+			yield break;
 		}
 		if(PersistentMode.instance.reservedDollsManager.Count>0){
 			TransitionAnimController.Instance.SetLoadingCompVisible (true);

@@ -49,5 +49,15 @@ public class MachineTests : GameTest
         Assert.True(Time.unscaledTime - start < 5f);
         Assert.Equal(1f, Time.timeScale);
         AssertGameStarted();
+
+        // Skipped in the intro's last moment (it ends nine seconds after the machine is placed, when its wind stops),
+        // the game still goes on at normal speed.
+        Restart();
+        FavouritesTests.LogIn();
+        RunUntil(() => GameManager.instance.normalMachine != null);
+        Step(9 * 60 - 10);
+        Tap("主界面/n24");
+        RunUntil(() => GameManager.instance.IsGameStart && !MainUI.Instance.IsSkiping, 15f);
+        Assert.Equal(1f, Time.timeScale);
     }
 }
