@@ -274,7 +274,7 @@ public class MainUI
 		}
 
 		// Once OnStartAnimEnd has run it is set to null, so each subscription fires at most once.
-		Timers.inst.Add (1f, 0, (object x)=>{
+		Timers.inst.Add (1f, 1, (object x)=>{
 			if(OnStartAnimEnd!=null){
 				OnStartAnimEnd();
 				OnStartAnimEnd=null;

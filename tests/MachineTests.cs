@@ -30,6 +30,12 @@ public class MachineTests : GameTest
         // A new player's machine list is empty: a random pick of spawnedNum dolls, which the server keeps.
         List<string> dolls = AssertGameStarted();
         Assert.Equal(PersistentMode.instance.spawnedNum, dolls.Count);
+        // The start animation's end is told once, a second after the controls show: a handler added later is not called.
+        Step(61);
+        bool told = false;
+        MainUI.Instance.OnStartAnimEnd += () => told = true;
+        Step(2 * 60);
+        Assert.False(told);
 
         Restart();
         FavouritesTests.LogIn();
