@@ -294,8 +294,8 @@ public class MainUI
 	}
 	public void ShowBackButton(){
 	
-		backBtnBg.visible = false;
-		backBtn.visible = false;
+		backBtnBg.visible = true;
+		backBtn.visible = true;
 
 	}
 
