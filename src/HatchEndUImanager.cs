@@ -154,6 +154,7 @@ public class HatchEndUImanager
     }
     private void ClickConfirmButton()
     {
+        confirmButton.touchable = false;
         // Warehouse centre in the panel's coordinates, the space holder moves in.
         Vector2 targetPos = warehouseObj.TransformPoint(new Vector2(warehouseObj.width * 0.5f, warehouseObj.height * 0.5f), hatchEndCom);
 
