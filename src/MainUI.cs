@@ -274,7 +274,7 @@ public class MainUI
 		}
 
 		// Once OnStartAnimEnd has run it is set to null, so each subscription fires at most once.
-		Timers.inst.Add (1f, 0, (object x)=>{
+		Timers.inst.Add (1f, 1, (object x)=>{
 			if(OnStartAnimEnd!=null){
 				OnStartAnimEnd();
 				OnStartAnimEnd=null;
@@ -294,8 +294,8 @@ public class MainUI
 	}
 	public void ShowBackButton(){
 	
-		backBtnBg.visible = false;
-		backBtn.visible = false;
+		backBtnBg.visible = true;
+		backBtn.visible = true;
 
 	}
 
@@ -396,10 +396,19 @@ public class MainUI
 
 	IEnumerator SkipToShowAnimE(){
 		IsSkiping = true;
+		// The start animation can end while the transition still plays; the skip then ends at once.
+		bool startAnimEnded = false;
+		System.Action onStartAnimEnd = () => startAnimEnded = true;
+		GameManager.instance.CurrentGameState.OnMachineStartAnimEnd += onStartAnimEnd;
 		TransitionAnimController.Instance.ShowTransition ();
 		// Time is sped up only after the previous transition has finished.
 		while (TransitionAnimController.Instance.isPrevTransitionPlaying ()) {
 			yield return null;
+		}
+		GameManager.instance.CurrentGameState.OnMachineStartAnimEnd -= onStartAnimEnd;
+		if (startAnimEnded) {
+			EndSkip ();
+			yield break;
 		}
 		if(PersistentMode.instance.reservedDollsManager.Count>0){
 			TransitionAnimController.Instance.SetLoadingCompVisible (true);

@@ -160,6 +160,10 @@ public class WareHousePanelController : PanelController
         {
             OnClickItemBtn(item, index);
         });
+        put_recover_btn.onTouchBegin.Set(() =>
+        {
+            isLongPress = false;
+        });
 
         gcom.GetChild("n5").asButton.onClick.Set(() =>
             {
@@ -199,8 +203,8 @@ public class WareHousePanelController : PanelController
             {
                 OnClickItemBtn(item, index);
             });
-            // Each touch clears the long-press flag, so a tap that follows an earlier long press
-            // still gets through OnClickItemBtn.
+            // Each touch here or on the row's button clears the long-press flag, so a tap that
+            // follows an earlier long press still gets through OnClickItemBtn.
             longPressBtnList[q].onTouchBegin.Set(() =>
             {
                 isLongPress = false;
@@ -265,8 +269,7 @@ public class WareHousePanelController : PanelController
             TipUIManager.Instance.ShowSubPanel(true, PanelType.TiShi, datas.ToArray());
             return;
         }
-        // Closing and clicking stay blocked until the server answers. isCanClose is set back only
-        // on success, so a failure reply leaves the panel unable to close.
+        // Closing and clicking stay blocked until the server answers; a failure reply sets them back.
         isCanClose = false;
         isOpenComplete = false;
         isCanOnclick = false;
@@ -367,6 +370,9 @@ public class WareHousePanelController : PanelController
         else
         {
             Debug.Log("put home failure");
+            isCanClose = true;
+            isCanOnclick = true;
+            isOpenComplete = true;
         }
         MessageWaitingUIManager.Instance.ClosePanel();
     }
@@ -499,9 +505,9 @@ public class WareHousePanelController : PanelController
         {
             PersistentMode.instance.StopCoroutine(curCoroutine);
         }
-        // Counts up while disposing. This relies on GetChildAt(i) still finding the i-th child
-        // after earlier ones are disposed.
-        for (int i = 0; i < dollListpanel.numItems; i++)
+        // Walks backwards, as ShowPanel does, so disposing a row does not shift the ones still to
+        // visit.
+        for (int i = dollListpanel.numItems - 1; i >= 0; i--)
         {
             GObject G = dollListpanel.GetChildAt(i);
             G.Dispose();

@@ -30,6 +30,12 @@ public class MachineTests : GameTest
         // A new player's machine list is empty: a random pick of spawnedNum dolls, which the server keeps.
         List<string> dolls = AssertGameStarted();
         Assert.Equal(PersistentMode.instance.spawnedNum, dolls.Count);
+        // The start animation's end is told once, a second after the controls show: a handler added later is not called.
+        Step(61);
+        bool told = false;
+        MainUI.Instance.OnStartAnimEnd += () => told = true;
+        Step(2 * 60);
+        Assert.False(told);
 
         Restart();
         FavouritesTests.LogIn();
@@ -49,5 +55,15 @@ public class MachineTests : GameTest
         Assert.True(Time.unscaledTime - start < 5f);
         Assert.Equal(1f, Time.timeScale);
         AssertGameStarted();
+
+        // Skipped in the intro's last moment (it ends nine seconds after the machine is placed, when its wind stops),
+        // the game still goes on at normal speed.
+        Restart();
+        FavouritesTests.LogIn();
+        RunUntil(() => GameManager.instance.normalMachine != null);
+        Step(9 * 60 - 10);
+        Tap("主界面/n24");
+        RunUntil(() => GameManager.instance.IsGameStart && !MainUI.Instance.IsSkiping, 15f);
+        Assert.Equal(1f, Time.timeScale);
     }
 }

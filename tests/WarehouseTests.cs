@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Dollmachine;
 using FairyGUI;
 using Xunit;
 
@@ -121,6 +122,26 @@ public class WarehouseTests : GameTest
         Assert.Empty(Player.homelandInventoryData.GetHomeDollDict);
     }
 
+    // The server refuses a put of a doll that has left its warehouse (put home from another device first): the doll
+    // stays, and the panel closes again.
+    [Fact]
+    public void A_put_the_server_refuses_keeps_the_doll_in_the_warehouse_and_the_panel_closes_again()
+    {
+        string doll = CatchAndHatch(DataFolder, 1);
+        SpeedUp(0);
+        OpenCopies();
+        bool elsewhere = false;
+        NetworkManager.Instance.RegisterMessageProcessor(1014, (id, sequence, offset) => elsewhere = true);
+        LoginTests.Send(1013, new MsgReqLayToHomeland { Uid = PersistentMode.instance.Guid, DollName = doll, DollID = -1 });
+        RunUntil(() => elsewhere);
+        OpenRow(0, true);
+        RunUntil(() => !MessageWaitingUIManager.Instance.IsWaiting);
+        Assert.Equal(new[] { doll }, Player.warehouseInventoryData.DollNameList);
+        Assert.Empty(Player.homelandInventoryData.GetHomeDollDict);
+        Tap("弹框/n7/n6");
+        Assert.False(TipUIManager.Instance.HasActivePanel);
+    }
+
     // The list marks a doll new until every copy of it is seen, copies hatched after the warehouse loaded the doll's
     // copies too.
     [Fact]
@@ -143,12 +164,14 @@ public class WarehouseTests : GameTest
         Assert.False(NewMark);
     }
 
-    // A long press on an opened row's skill icon shows that skill over the doll's panel; the mask goes back to it.
+    // A long press on an opened row's skill icon shows that skill over the doll's panel; the mask goes back to it, and
+    // a tap on another row opens that one.
     [Fact]
     public void A_long_press_on_a_skill_icon_shows_the_skill_and_a_tap_on_the_mask_returns_to_the_doll_panel()
     {
-        CatchAndHatch(DataFolder, 1);
+        CatchAndHatch(DataFolder, 2);
         SpeedUp(0);
+        SpeedUp(1);
         OpenCopies();
         OpenRow(0, false);
         Assert.Null(HostInput.Press("弹框/n7/n8/0/n36"));
@@ -162,5 +185,7 @@ public class WarehouseTests : GameTest
         Tap("弹框/mask");
         Assert.True(TipUIManager.Instance.CurrentPanelController is WareHousePanelController);
         Assert.True(TipUIManager.Instance.TipComp.GetChild("n7").visible);
+        OpenRow(1, false);
+        Assert.Equal(1, Copies.GetChildAt(1).asCom.GetController("c1").selectedIndex);
     }
 }
