@@ -75,7 +75,7 @@ public class LoginUIManager
 			NetworkMessageParser.Instance.UpdateWarehouseDollList(msgRes.WarehouseDollList);
 			NetworkMessageParser.Instance.UpdateHomeDollList(msgRes.HomeDollList);
 
-			// The waiting panel opened at the end of Login is closed only here, on Errcode 0.
+			// NetworkStatusManager already closed the waiting panel that Login opened, right after Login ran.
 			MessageWaitingUIManager.Instance.ClosePanel();
 		}
 		else
