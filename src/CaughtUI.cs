@@ -127,7 +127,7 @@ public class CaughtUI
         // closes the overlay.
         NetworkStatusManager.instance.OnNeedReloginOrReconnect += this.unload;
         // 当回到大厅重载mainScene时会调用ui.Destory()然后进入caughtScene的ui.Dispose()。。。
-        if (caughtUI == null && caughtUIObj != null)
+        if (caughtUI.isDisposed && caughtUIObj != null)
         {
             GameObject.Destroy(caughtUIObj);
             InitUI();

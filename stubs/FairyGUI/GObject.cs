@@ -89,6 +89,8 @@ namespace FairyGUI
             set { _alpha = value; }
         }
 
+        public bool isDisposed { get { return disposed; } }
+
         public bool visible
         {
             get { return _visible; }
