@@ -994,7 +994,7 @@ public class CatchManager : AbstractCatchManager
         // tilt over slopAngle.
         while (!isCrashed && Mathf.Abs(rope.m_fCurrentExtension - rope.ExtensibleLength) > ropeSectionLength * 1.1f)
         {
-            rope.ExtendRope(UltimateRope.ERopeExtensionMode.ByRate, moveSpeed * Time.fixedDeltaTime);//rope下降
+            rope.ExtendRope(UltimateRope.ERopeExtensionMode.LinearExtensionIncrement, moveSpeed * Time.fixedDeltaTime);//rope下降
             RaycastHit hit;
             if (Physics.Raycast(transform.position, -transform.up, out hit, catchRayLength, dollMask))
             {
@@ -1089,7 +1089,7 @@ public class CatchManager : AbstractCatchManager
         // The rope retracts until it is within 0.04 of zero extension.
         while (Mathf.Abs(rope.m_fCurrentExtension) > 0.04f)
         {
-            rope.ExtendRope(UltimateRope.ERopeExtensionMode.ByRate, -moveSpeed * Time.fixedDeltaTime);//rope上升
+            rope.ExtendRope(UltimateRope.ERopeExtensionMode.LinearExtensionIncrement, -moveSpeed * Time.fixedDeltaTime);//rope上升
             RaycastHit hit;
             if (Physics.Raycast(transform.position, Vector3.down, out hit, maxDistance, dollMask))
             {

@@ -43,7 +43,7 @@ public class Shelf
         panel1.componentName = "柜子太空舱层";
         panel1.container.renderMode = RenderMode.WorldSpace;
         panel1.container.renderCamera = Camera.main;
-        panel1.fitScreen = FitScreen.FitHeight;
+        panel1.fitScreen = FitScreen.FitHeightAndSetCenter;
         panel1.sortingOrder = 1;
         panel1.CreateUI();
         capsulesUI = panel1.ui;
@@ -57,7 +57,7 @@ public class Shelf
         panel.container.renderMode = RenderMode.WorldSpace;
         panel.container.renderCamera = Camera.main;
         panel.sortingOrder = 0;
-        panel.fitScreen = FitScreen.FitHeight;
+        panel.fitScreen = FitScreen.FitHeightAndSetCenter;
         panel.CreateUI();
         panel.ui.scale = new Vector2(0.25f, 0.25f);
 

@@ -226,7 +226,7 @@ public class SpecialCatchManager : AbstractCatchManager
 		while (currentState == CatchState.Shooting)
 		{
 			// Extends by 2 per second until something changes the state away from Shooting.
-			rope.ExtendRope(UltimateRope.ERopeExtensionMode.LocalLength, 2.0f * Time.deltaTime);
+			rope.ExtendRope(UltimateRope.ERopeExtensionMode.LinearExtensionIncrement, 2.0f * Time.deltaTime);
 			yield return null;
 		}
 	}
@@ -267,7 +267,7 @@ public class SpecialCatchManager : AbstractCatchManager
 		while (rope.m_fCurrentExtension > 0.1f)
 		{
 			ropeEnd.GetComponent<Rigidbody>().isKinematic = false;
-			rope.ExtendRope(UltimateRope.ERopeExtensionMode.LocalLength, -0.1f * Time.deltaTime);
+			rope.ExtendRope(UltimateRope.ERopeExtensionMode.LinearExtensionIncrement, -0.1f * Time.deltaTime);
 			yield return null;
 		}
 		while (isRotating)
@@ -320,7 +320,7 @@ public class SpecialCatchManager : AbstractCatchManager
 		while (rope.m_fCurrentExtension > 0.01f)
 		{
 			ropeEnd.GetComponent<Rigidbody>().isKinematic = false;
-			rope.ExtendRope(UltimateRope.ERopeExtensionMode.LocalLength, -10f * Time.deltaTime);
+			rope.ExtendRope(UltimateRope.ERopeExtensionMode.LinearExtensionIncrement, -10f * Time.deltaTime);
 			yield return null;
 		}
 		selectedObj = null;

@@ -5,6 +5,6 @@ namespace FairyGUI
     public enum FitScreen
     {
         None,
-        FitHeight
+        FitHeightAndSetCenter
     }
 }

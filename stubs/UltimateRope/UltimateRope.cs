@@ -8,7 +8,7 @@ using UnityEngine;
 
 public class UltimateRope : MonoBehaviour
 {
-    public enum ERopeExtensionMode { ByRate, LocalLength }
+    public enum ERopeExtensionMode { LinearExtensionIncrement }
     public enum EColliderType { None, Capsule, Box }
 
     [System.Serializable]
