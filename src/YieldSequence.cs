@@ -31,7 +31,7 @@ public class YieldSequence : MonoBehaviour
     }
 
     //自定义同异步的协程，方便顺序队列中添加任务协程
-    public CustomCoroutine SyncCoroutine(CoroutineMethod01 method)
+    public CustomCoroutine SyncCoroutine(CoroutineMethod method)
     {
         // method() is called here, so the enumerator is built now, but its body only runs when the
         // sequence starts it.
@@ -42,7 +42,7 @@ public class YieldSequence : MonoBehaviour
         };
     }
 
-    public CustomCoroutine SyncCoroutine(CoroutineMethod02 method, float time)
+    public CustomCoroutine SyncCoroutine(TimedCoroutineMethod method, float time)
     {
         return new CustomCoroutine
         {
@@ -52,7 +52,7 @@ public class YieldSequence : MonoBehaviour
     }
 
 
-    public CustomCoroutine AsyncCoroutine(CoroutineMethod01 method)
+    public CustomCoroutine AsyncCoroutine(CoroutineMethod method)
     {
         return new CustomCoroutine
         {

@@ -1,3 +1,0 @@
-using System.Collections;
-
-public delegate IEnumerator CoroutineMethod02(float time);
