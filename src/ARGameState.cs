@@ -143,7 +143,7 @@ public class ARGameState : AbstractGameState
             Touch touch = Input.GetTouch(0);
             if (touch.phase == TouchPhase.Began)
             {
-                LayerMask layer = 1 << 10;
+                LayerMask layer = 1 << LayerInfo.MACHINE_LAYER;
                 Ray ray = Camera.main.ScreenPointToRay(touch.position);
                 RaycastHit hit = new RaycastHit();
                 if (Physics.Raycast(ray, out hit, 1000, layer) &&

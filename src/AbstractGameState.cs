@@ -147,8 +147,8 @@ public abstract class AbstractGameState
     {
         if (Input.touchCount == 1) {
             Touch touch = Input.GetTouch(0);
-            // The machine is hit-tested on layer 10 only.
-            LayerMask layer = 1 << 10;
+            // The machine is hit-tested on its own layer only.
+            LayerMask layer = 1 << LayerInfo.MACHINE_LAYER;
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit = new RaycastHit();
             if (Physics.Raycast(ray, out hit, 1000, layer) && !dollAndMachineHandler.selectedBallAppearanceTrans) {
@@ -206,7 +206,7 @@ public abstract class AbstractGameState
                 if (touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Stationary) {
                     return;
                 }
-                LayerMask layer = 1 << 10;
+                LayerMask layer = 1 << LayerInfo.MACHINE_LAYER;
                 // The previous touch point comes from position minus delta; both it and the
                 // current point must hit the machine.
                 Ray ref_ray = Camera.main.ScreenPointToRay(touch.position - touch.deltaPosition);

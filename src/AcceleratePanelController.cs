@@ -53,8 +53,8 @@ public class AcceleratePanelController : PanelController
         // Points the hatch house UI at this hatchery's component before the request goes out.
         HatchHouseUIManager.Instance.SetHatcheryID(HatchHouseUIManager.Instance.GetHatcheryCom(hatcheryID));
         HeadStruct head = new HeadStruct();
-        head.cFlag = 47;
-        head.cCate = 0;
+        head.cFlag = (int)MagicCode.MC_DOLL;
+        head.cCate = (int)AppCode.CATE_0;
         head.dwID = 1009;
         // Both buttons reach this send, so either price sends the same finish-now request.
         NetworkManager.Instance.SendMessage<MsgReqHatchEnd>(head, msg);

@@ -442,7 +442,7 @@ public class CatchManager : AbstractCatchManager
     /// </summary>
     private void OnPickBtnClick1()
     {
-        PersistentMode.instance.taskManager.DispatchEvent(2,
+        PersistentMode.instance.taskManager.DispatchEvent(TaskEvent.GetDoll,
 
         new object[1]
         {
@@ -458,7 +458,7 @@ public class CatchManager : AbstractCatchManager
     private void OnPressUp()
     {
 
-        PersistentMode.instance.taskManager.DispatchEvent(2,
+        PersistentMode.instance.taskManager.DispatchEvent(TaskEvent.GetDoll,
 
     new object[1]
     {
@@ -477,7 +477,7 @@ public class CatchManager : AbstractCatchManager
     private void OnPressDown()
     {
 
-        PersistentMode.instance.taskManager.DispatchEvent(2,
+        PersistentMode.instance.taskManager.DispatchEvent(TaskEvent.GetDoll,
 
     new object[1]
     {
@@ -497,7 +497,7 @@ public class CatchManager : AbstractCatchManager
     private void OnPressLeft()
     {
 
-        PersistentMode.instance.taskManager.DispatchEvent(2,
+        PersistentMode.instance.taskManager.DispatchEvent(TaskEvent.GetDoll,
 
     new object[1]
     {
@@ -517,7 +517,7 @@ public class CatchManager : AbstractCatchManager
     private void OnPressRight()
     {
 
-        PersistentMode.instance.taskManager.DispatchEvent(2,
+        PersistentMode.instance.taskManager.DispatchEvent(TaskEvent.GetDoll,
 
    new object[1]
    {

@@ -153,7 +153,7 @@ public class DollInfoPanelController : PanelController
             req.DollName = hatcheryData.currentPlayerDoll.dollData.name;
             req.DollID = hatcheryData.currentPlayerDoll.identifier;
             HatchHouseUIManager.Instance.SetHatcheryID(HatchHouseUIManager.Instance.GetHatcheryCom(hatcheryID));
-            NetworkManager.Instance.SendMessage( new HeadStruct() { cFlag=47,cCate=0, dwID=1009 },req);
+            NetworkManager.Instance.SendMessage( new HeadStruct() { cFlag=(int)MagicCode.MC_DOLL,cCate=(int)AppCode.CATE_0, dwID=1009 },req);
         }
     }
 
@@ -193,7 +193,7 @@ public class DollInfoPanelController : PanelController
             req.Uid = PersistentMode.instance.Guid;
             req.Name = doll.PlayerDoll.dollData.name;
             req.Time = doll.PlayerDoll.dollData.totalHatchTimeInSecond;
-            NetworkManager.Instance.SendMessage(new HeadStruct() { cFlag = 47, cCate = 0, dwID = 1007 }, req);
+            NetworkManager.Instance.SendMessage(new HeadStruct() { cFlag = (int)MagicCode.MC_DOLL, cCate = (int)AppCode.CATE_0, dwID = 1007 }, req);
         }
         else
         {
@@ -208,7 +208,7 @@ public class DollInfoPanelController : PanelController
         // is treated as all hatcheries being occupied.
         if (res.Errcode == 0)
         {
-            PersistentMode.instance.taskManager.DispatchEvent(3, new object[] { "hatchDoll" });
+            PersistentMode.instance.taskManager.DispatchEvent(TaskEventType.LobbyEvent, new object[] { "hatchDoll" });
             //add new playerDoll
             PlayerDollData newPlayerDoll = new PlayerDollData(res.DollID);
             newPlayerDoll.dollData = PersistentMode.instance.AllDollsData.GetDollDataByName(res.DollName).CopySelf();

@@ -73,8 +73,7 @@ public static class DollUtility
         {
             for (int j = 0; j < renderers[i].materials.Length; j++)
             {
-                // 3 = CompareFunction.Equal
-                renderers[i].materials[j].SetFloat("_StencilComp", 3f);
+                renderers[i].materials[j].SetFloat("_StencilComp", (float)UnityEngine.Rendering.CompareFunction.Equal);
                 renderers[i].materials[j].SetFloat("_Stencil", 1f);
             }
         }

@@ -48,7 +48,7 @@ public class GetDollController : MonoBehaviour
                 {"娃娃名称",msg.Name }
             });
 
-            NetworkManager.Instance.SendMessage(new HeadStruct() { cFlag = 47, cCate = 0, dwID = (int)MessageId.REQ_CATCH_DOLL }, msg);
+            NetworkManager.Instance.SendMessage(new HeadStruct() { cFlag = (int)MagicCode.MC_DOLL, cCate = (int)AppCode.CATE_0, dwID = (int)MessageId.REQ_CATCH_DOLL }, msg);
             // The waiting panel stays open until a response arrives and closes it.
             MessageWaitingUIManager.Instance.ShowPanel(true);
         }

@@ -169,7 +169,7 @@ public class GuideUIManager
         ExpandTask();
         // Fires once after 5 seconds. If AutoFold is skipped then, this panel will not fold by
         // itself.
-        Timers.inst.Add(5f, 1, AutoFold);
+        Timers.inst.Add(waitTime, 1, AutoFold);
     }
 
     /// <summary>

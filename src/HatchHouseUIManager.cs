@@ -359,7 +359,7 @@ public class HatchHouseUIManager
 												message.Uid = PersistentMode.instance.Guid;
 												message.DollName = PersistentMode.instance.PlayerData.hatcheryInventoryData.GetHatcheryData (hatcheryID).currentPlayerDoll.dollData.name;
 												message.DollID = PersistentMode.instance.PlayerData.hatcheryInventoryData.GetHatcheryData (hatcheryID).currentPlayerDoll.identifier;
-												NetworkManager.Instance.SendMessage<MsgReqHatchEnd> (new HeadStruct (){ cFlag = 47, cCate = 0, dwID = 1009}, message);
+												NetworkManager.Instance.SendMessage<MsgReqHatchEnd> (new HeadStruct (){ cFlag = (int)MagicCode.MC_DOLL, cCate = (int)AppCode.CATE_0, dwID = 1009}, message);
 								}
 				}
 				//孵化完成的回包处理
@@ -670,7 +670,7 @@ public class HatchHouseUIManager
 												MsgReqClickDollAtHatchery message = new MsgReqClickDollAtHatchery ();
 												message.Uid = PersistentMode.instance.Guid;
 												message.DollName = doll.DollName;
-												NetworkManager.Instance.SendMessage<MsgReqClickDollAtHatchery> (new HeadStruct (){ cFlag = 47, cCate = 0, dwID = 1021}, message);
+												NetworkManager.Instance.SendMessage<MsgReqClickDollAtHatchery> (new HeadStruct (){ cFlag = (int)MagicCode.MC_DOLL, cCate = (int)AppCode.CATE_0, dwID = 1021}, message);
 								} else {
 												RefreshDollList ();
 												ShowDollInfoPanelFromDolls (doll.PlayerDollData);

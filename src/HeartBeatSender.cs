@@ -30,7 +30,7 @@ public class HeartBeatSender : MonoBehaviour
         {
             // The send happens on the frame after the interval is reached, so the actual period is
             // slightly over 10 seconds.
-            NetworkManager.Instance.SendHeartBeatMessage(new HeadStruct() { cFlag = 47, cCate = 1, dwID = (int)MessageId.REQ_HEART_BEAT });
+            NetworkManager.Instance.SendHeartBeatMessage(new HeadStruct() { cFlag = (int)MagicCode.MC_DOLL, cCate = 1, dwID = (int)MessageId.REQ_HEART_BEAT });
             elapsedTime = 0f;
         }
     }

@@ -137,7 +137,7 @@ public class LoginUIManager
 			msgReq.Uid = guid;
 			msgReq.Pwd = string.Empty;
 
-			HeadStruct headStruct = new HeadStruct() {cFlag = 47, cCate = 0, dwID = 22};
+			HeadStruct headStruct = new HeadStruct() {cFlag = (int)MagicCode.MC_DOLL, cCate = (int)AppCode.CATE_0, dwID = 22};
 			Debug.LogFormat("Send Message...");
 			NetworkManager.Instance.SendMessage(headStruct, msgReq);
 		}
@@ -152,7 +152,7 @@ public class LoginUIManager
 			msgReq.Uid = guid;
 			msgReq.Pwd = string.Empty;
 
-			HeadStruct headStruct = new HeadStruct() {cFlag = 47, cCate = 0, dwID = 22};
+			HeadStruct headStruct = new HeadStruct() {cFlag = (int)MagicCode.MC_DOLL, cCate = (int)AppCode.CATE_0, dwID = 22};
 			Debug.LogFormat("Send Message...");
 			NetworkManager.Instance.SendMessage(headStruct, msgReq);
 		}

@@ -120,12 +120,12 @@ public class MachineMaker : MonoBehaviour {
         for(int i = 0; i < renderers.Length; i++)
         {
             // Only renderers without a collider get one. Each new collider uses the skinned shared
-            // mesh and is moved to layer 10.
+            // mesh and is moved to the machine layer.
             if (!renderers[i].GetComponent<MeshCollider>())
             {
                 renderers[i].gameObject.AddComponent<MeshCollider>();
                 renderers[i].GetComponent<MeshCollider>().sharedMesh = renderers[i].sharedMesh;
-                renderers[i].gameObject.layer = 10;
+                renderers[i].gameObject.layer = LayerInfo.MACHINE_LAYER;
             }
         }
         return Machine;
@@ -145,7 +145,7 @@ public class MachineMaker : MonoBehaviour {
             {
                 renderers[i].gameObject.AddComponent<MeshCollider>();
                 renderers[i].GetComponent<MeshCollider>().sharedMesh = renderers[i].sharedMesh;
-                renderers[i].gameObject.layer = 10;
+                renderers[i].gameObject.layer = LayerInfo.MACHINE_LAYER;
             }
         }
     }

@@ -217,7 +217,7 @@ public class MainUI
 
 	private void OnHatchButtonClick(){
 		SoundManager.Instance.PlaySfxEvent (SoundInfo.UI_ANJIAN4);
-		PersistentMode.instance.taskManager.DispatchEvent (2, "clickHatcheryButton");
+		PersistentMode.instance.taskManager.DispatchEvent (TaskEvent.GetDoll, "clickHatcheryButton");
 		GameManager.instance.StopCatchSceneMusic ();
 		HatchHouseUIManager.Instance.ShowPanel ();
 		// Runs last so the play time is reported and the main UI is removed after the hatchery

@@ -88,8 +88,8 @@ public class ReservedDollsManager
 
         NetworkManager.Instance.SendMessage(new HeadStruct()
         {
-            cFlag = 47,
-            cCate = 0,
+            cFlag = (int)MagicCode.MC_DOLL,
+            cCate = (int)AppCode.CATE_0,
             dwID = 1019
         }, msg);
 

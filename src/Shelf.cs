@@ -166,10 +166,10 @@ public class Shelf
     {
         // Slots fill row by row, nine per page. At Count 13 the new item goes to page 1, row 1,
         // column 1.
-        int page = itemList.Count / 9;
-        int indexInPage = itemList.Count % 9;
-        int tierI = indexInPage / 3;
-        int stageJ = indexInPage % 3;
+        int page = itemList.Count / (rowCount * columnCount);
+        int indexInPage = itemList.Count % (rowCount * columnCount);
+        int tierI = indexInPage / columnCount;
+        int stageJ = indexInPage % columnCount;
         ShelfItem item = new ShelfItem(name, prefab, page, tierI, stageJ);
         itemList.Add(item);
         addItem(item);

@@ -289,8 +289,8 @@ public class WareHousePanelController : PanelController
             MessageWaitingUIManager.Instance.ShowPanel(true);
             HeadStruct head = new HeadStruct
             {
-                cFlag = 47,
-                cCate = 0,
+                cFlag = (int)MagicCode.MC_DOLL,
+                cCate = (int)AppCode.CATE_0,
                 dwID = 1013,
             };
             Dollmachine.MsgReqLayToHomeland msg = new Dollmachine.MsgReqLayToHomeland();
@@ -575,8 +575,8 @@ public class WareHousePanelController : PanelController
         {
             HeadStruct head = new HeadStruct
             {
-                cFlag = 47,
-                cCate = 0,
+                cFlag = (int)MagicCode.MC_DOLL,
+                cCate = (int)AppCode.CATE_0,
                 dwID = 1023,
             };
             Dollmachine.MsgReqClickDollAtWarehouse msg = new Dollmachine.MsgReqClickDollAtWarehouse();

@@ -106,7 +106,7 @@ public class WareHouseUIManager
         MsgReqGetDollTypeListAtWarehouse msg = new MsgReqGetDollTypeListAtWarehouse();
         msg.Uid = PersistentMode.instance.Guid;
         msg.DollName = selectedDollName;
-        NetworkManager.Instance.SendMessage(new HeadStruct { cFlag = 47, cCate = 0, dwID = 1025 }, msg);
+        NetworkManager.Instance.SendMessage(new HeadStruct { cFlag = (int)MagicCode.MC_DOLL, cCate = (int)AppCode.CATE_0, dwID = 1025 }, msg);
     }
 
     private void OnMsgResGetDollTypeListReceived(int id, byte[] sequence, int offset)
