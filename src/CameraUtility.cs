@@ -7,13 +7,11 @@ public class CameraUtility
         // Horizontal axis at right angles to the view direction; pitching about it turns the
         // camera up or down.
         Vector3 rotationAxis = Vector3.Cross(Camera.main.transform.forward, Vector3.down);
-        Vector3 axis1 = Vector3.Cross(Vector3.down, rotationAxis);
         Vector3 cameraPos = Vector3.up * Camera.main.transform.position.y;
         Vector3 startProjectPos = Vector3.ProjectOnPlane(cameraPos, rotationAxis);
-        // Same pivot formula as MoveCameraUpDown; axis1 is computed but not returned.
-        Vector3 axisCenter1 = startProjectPos - Vector3.up * Vector3.Distance(Camera.main.transform.position, startProjectPos) * Mathf.Tan(Camera.main.transform.rotation.eulerAngles.x * Mathf.Deg2Rad);
+        // Same pivot formula as MoveCameraUpDown.
+        axisCenter = startProjectPos - Vector3.up * Vector3.Distance(Camera.main.transform.position, startProjectPos) * Mathf.Tan(Camera.main.transform.rotation.eulerAngles.x * Mathf.Deg2Rad);
 
         axis = rotationAxis;
-        axisCenter = axisCenter1;
     }
 }

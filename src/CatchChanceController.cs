@@ -59,7 +59,7 @@ public class CatchChanceController
             // more likely the larger pool and the longer the run.
             if (step > length)
             {
-                if (Random.Range(0f, 1f) < Mathf.Clamp(pool * CatchChance * Mathf.CeilToInt((float)(step - length) * 0.5f), minChance * 0.33f, 1f))
+                if (Random.Range(0f, 1f) < Mathf.Clamp(pool * CatchChance * Mathf.CeilToInt((step - length) * 0.5f), minChance * 0.33f, 1f))
                 {
                     CanCatch = false;
                     // Spending a forced failure lowers pool, which feeds the opposite branch with
@@ -85,7 +85,7 @@ public class CatchChanceController
             {
                 // Only a negative pool, left by earlier forced failures, pushes this above the
                 // floor, so forced successes repay them.
-                if (Random.Range(0f, 1f) < Mathf.Clamp(-pool * (1 - CatchChance) * Mathf.CeilToInt((float)(step + 1) * 0.5f), minChance * 0.33f, 1f))
+                if (Random.Range(0f, 1f) < Mathf.Clamp(-pool * (1 - CatchChance) * Mathf.CeilToInt((step + 1) * 0.5f), minChance * 0.33f, 1f))
                 {
                     CanCatch = true;
                     pool += 1;

@@ -112,8 +112,7 @@ public class GuideUIManager
     {
         //将id完成引导集合记录该引导的进度加1
         PersistentMode.instance.taskManager.tasks[curGuideId].taskData.currentProcessIndex++;
-        int nextId = PersistentMode.instance.taskManager.tasks[curGuideId].taskData.nextTaskID;//取下一条引导的id
-        curGuideId = nextId;
+        curGuideId = PersistentMode.instance.taskManager.tasks[curGuideId].taskData.nextTaskID;//取下一条引导的id
         if (save)
         {
             PersistentMode.instance.taskManager.SaveActiveTask(curGuideId);

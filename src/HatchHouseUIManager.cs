@@ -624,7 +624,6 @@ public class HatchHouseUIManager
 
 				public void AddHatchery ()
 				{
-								HatcheryData up;
 				}
 
 				//关闭孵化仓显示面板
@@ -918,8 +917,7 @@ public class HatchHouseUIManager
 
 								// Scales to 1.3 over 0.2 s, then yoyos back: two loops, 0.4 s in
 								// all.
-								DG.Tweening.TweenSettingsExtensions.OnComplete<DG.Tweening.Tweener> (DG.Tweening.TweenSettingsExtensions.SetLoops<DG.Tweening.Tweener> (warehouseCom.TweenScale (new Vector2 (1.3f, 1.3f), 0.2f), 2, DG.Tweening.LoopType.Yoyo), () => {
-								});
+								warehouseCom.TweenScale (new Vector2 (1.3f, 1.3f), 0.2f).SetLoops (2, LoopType.Yoyo);
 				}
 
 				#endregion

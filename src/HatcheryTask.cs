@@ -146,7 +146,7 @@ public class HatcheryTask : BaseTask
 
     private void ShowGuide()
     {
-        GObject basePos = (GObject)HatchHouseUIManager.Instance.dollList.GetChildAt(0);
+        GObject basePos = HatchHouseUIManager.Instance.dollList.GetChildAt(0);
         GuideMaskManager.Instance.ShowFinger(basePos, new Vector2(-20, 0));// 孵化第一个娃娃
         HatchHouseUIManager.Instance.dollList.touchable = true;
     }

@@ -104,7 +104,6 @@ public class ItemManager : StateMachineBehaviour
 		if (HasLoadData == false)
 		{
 			stateFullPath = stateInfo.fullPathHash;
-			DollManager dollManager = animator.GetComponent<DollManager>();
 			InitItemManager(animator, stateInfo);
 			InitSoundData(animator, stateInfo);
 			this.effectItemManager = animator.GetComponent<EffectItemManager>();

@@ -99,7 +99,7 @@ public class MachineMaker : MonoBehaviour {
     {
         // The prefab comes from the preloaded PersistentMode reference, which must be set before
         // spawning.
-        GameObject Machine = Instantiate(MachinePrefab) as GameObject;
+        GameObject Machine = Instantiate(MachinePrefab);
 
         //添加组件
         Machine.AddComponent<MachineManager>().Initialize(); //初始化
@@ -137,7 +137,7 @@ public class MachineMaker : MonoBehaviour {
     /// </summary>
     public void InitializeMachine(Vector3 position)
     {
-        GameObject Machine = Instantiate(MachinePrefab, position, Quaternion.identity) as GameObject;
+        GameObject Machine = Instantiate(MachinePrefab, position, Quaternion.identity);
         SkinnedMeshRenderer[] renderers = Machine.GetComponentsInChildren<SkinnedMeshRenderer>();
         for (int i = 0; i < renderers.Length; i++)
         {

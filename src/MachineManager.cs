@@ -344,8 +344,7 @@ public class MachineManager : MonoBehaviour
             yield return null;
         }
         // This machine's own claw, not the first CatchManager in the scene.
-        var catcherManager = selfCatcher;
-        catcherManager.SetBackMaterial();
+        selfCatcher.SetBackMaterial();
         yield return new WaitForSeconds(1);
         havePlayedStartAnim = true;
     }
@@ -362,7 +361,6 @@ public class MachineManager : MonoBehaviour
     /// </summary>
     public IEnumerator RotateCameraE()
     {
-        var startSize = Camera.main.orthographicSize;
         float waitTime = 1.5f;
 
         Vector3 axis = Vector3.zero;

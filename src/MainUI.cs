@@ -435,7 +435,6 @@ public class MainUI
 
 
 	public void Load(){//加载场景ui
-		GComponent root = GRoot.inst;
 		GRoot.inst.AddChild (MainUIComp);
 		SetTouchable (true);
 		// Set after SetTouchable(true) so that the task flag wins for the back button.
@@ -587,7 +586,7 @@ public class MainUI
 
 
 	private Vector2 GetSliderTouchPos(Vector2 globalPos){
-		Vector2 touchPos = slider.GlobalToLocal(new Vector2(globalPos.x,globalPos.y));
+		Vector2 touchPos = slider.GlobalToLocal(globalPos);
 		if (Math.Abs (touchPos.x) > 419f) {
 			// Only x is clamped. y passes through unchanged.
 			touchPos.x = Math.Sign (touchPos.x) * 419;

@@ -34,7 +34,7 @@ public class ShelfTest : MonoBehaviour
         Shelf.Instance.load();
         for(int i=0;i<  124; i++)
         {
-            int index = Mathf.RoundToInt(Random.Range(0,prefabs.Length));
+            int index = Random.Range(0,prefabs.Length);
             Shelf.Instance.addItem("66",prefabs[index]);
         }
         bMove = false;

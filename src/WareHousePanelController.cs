@@ -126,8 +126,7 @@ public class WareHousePanelController : PanelController
             dollListpanel.GetChildAt(i).Dispose();
         }
 
-        ScrollPane s = dollListpanel.scrollPane;
-        s.SetPosY(0f, false);
+        dollListpanel.scrollPane.SetPosY(0f, false);
         dollListpanel.itemRenderer = rendererListItem;
 
         dollListpanel.numItems = dollList.Count;
@@ -509,8 +508,7 @@ public class WareHousePanelController : PanelController
         // visit.
         for (int i = dollListpanel.numItems - 1; i >= 0; i--)
         {
-            GObject G = dollListpanel.GetChildAt(i);
-            G.Dispose();
+            dollListpanel.GetChildAt(i).Dispose();
         }
 
         base.CloseTipPanel(closeAll);
