@@ -53,22 +53,22 @@ public class ARGameState : AbstractGameState
                     // A machine is spawned only when this mode has none yet; a re-placement moves the
                     // existing one.
                     bool hasARMachine = GameManager.instance.arMachine != null;
-                    GameObject gm = hasARMachine ? GameManager.instance.arMachine.gameObject : machineMaker.SpawnMachine();
+                    GameObject machine = hasARMachine ? GameManager.instance.arMachine.gameObject : machineMaker.SpawnMachine();
                     var sessionConfig = machineMaker.CancelPlaneconfig;
-                    Vector3 Pos = UnityARMatrixOps.GetPosition(hitResults[0].worldTransform);
+                    Vector3 hitPosition = UnityARMatrixOps.GetPosition(hitResults[0].worldTransform);
                     //如果用户没有布置机器则布置机器，否则恢复检测平面
                     if (!hasARMachine)
                     {
-                        gm.transform.position = Pos;
-                        gm.transform.rotation = Quaternion.Euler(0, 180, 0);
-                        gm.SetActive(true);
-                        gm.GetComponent<Animator>().enabled = true;
+                        machine.transform.position = hitPosition;
+                        machine.transform.rotation = Quaternion.Euler(0, 180, 0);
+                        machine.SetActive(true);
+                        machine.GetComponent<Animator>().enabled = true;
                         GameObject Wyingzi = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Role/NpcModel/WWJ_yingzi")) as GameObject;
                         Wyingzi.transform.localScale = Vector3.one * 1.5f;
-                        Wyingzi.transform.SetParent(gm.transform);
+                        Wyingzi.transform.SetParent(machine.transform);
                         Wyingzi.transform.localPosition = Vector3.zero;
                         GameObject lightGm = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Role/NpcModel/Lights")) as GameObject;
-                        lightGm.transform.position = Pos;
+                        lightGm.transform.position = hitPosition;
                         // Rerunning the session removes the existing anchors, which ends plane
                         // detection after placement.
                         UnityARSessionNativeInterface.GetARSessionNativeInterface().RunWithConfigAndOptions(sessionConfig, UnityARSessionRunOption.ARSessionRunOptionRemoveExistingAnchors);
@@ -79,12 +79,12 @@ public class ARGameState : AbstractGameState
                     else
                     {
                         UnityARSessionNativeInterface.GetARSessionNativeInterface().RunWithConfigAndOptions(sessionConfig, UnityARSessionRunOption.ARSessionRunOptionRemoveExistingAnchors);
-                        GameManager.instance.ActiveMachine.PutDownMachine(Pos);
+                        GameManager.instance.ActiveMachine.PutDownMachine(hitPosition);
                     }
 
                     // Rescale happens on both first placement and re-placement, scaled about the
                     // machine position.
-                    SetCameraScale(gm.transform.position, machineMaker.scale);
+                    SetCameraScale(machine.transform.position, machineMaker.scale);
                     machineMaker.DisableArrangeMahchine();
                     GameManager.instance.ARGenPlan.RemovePlaneAnchors();
                 }
@@ -99,12 +99,12 @@ public class ARGameState : AbstractGameState
         CoroutineTask task = CoroutineTask.GetInitialCoroutineTask(machineManager, machineManager.ShowEffect()).DoTask();
 
         //摆放娃娃，先挪到机器外面再放进去，先等一会再挪
-        CoroutineTask taskAfter25Sec = new TimeBasedCoroutineTask(new CoroutineTask(machineManager, machineManager.FirstTimeSpawnDollsE(), task.InitialTask), 2.7f);
-        taskAfter25Sec.SetNextTask(new TimeBasedCoroutineTask(new CoroutineTask(machineManager, machineManager.ShowCatcherE(), task.InitialTask), 1f));
-        taskAfter25Sec.DoTask();
+        CoroutineTask spawnDollsTask = new TimeBasedCoroutineTask(new CoroutineTask(machineManager, machineManager.FirstTimeSpawnDollsE(), task.InitialTask), 2.7f);
+        spawnDollsTask.SetNextTask(new TimeBasedCoroutineTask(new CoroutineTask(machineManager, machineManager.ShowCatcherE(), task.InitialTask), 1f));
+        spawnDollsTask.DoTask();
 
         // The wind is disabled 9 s after the start, apart from the spawn chain.
-        CoroutineTask taskAfter29Sec = new TimeBasedCoroutineTask(new CoroutineTask(machineManager, machineManager.DisableWindE(), task.InitialTask), 9f).DoTask();
+        CoroutineTask disableWindTask = new TimeBasedCoroutineTask(new CoroutineTask(machineManager, machineManager.DisableWindE(), task.InitialTask), 9f).DoTask();
 
         task.AddOnAllTaskEnd(() =>
         {

@@ -87,14 +87,14 @@ public abstract class AbstractGameState
             if (Physics.Raycast(ray, out hit, 1000, layer) &&
                 dollAndMachineHandler.prevObj == hit.collider.transform) {
                 dollAndMachineHandler.selectedBallAppearanceTrans = hit.collider.transform;
-                var temppball = hit.collider.GetComponent<BallAppearance>();
+                var tappedBall = hit.collider.GetComponent<BallAppearance>();
 
-                if (!temppball.IsHighlighted)
+                if (!tappedBall.IsHighlighted)
                 {
                     dollAndMachineHandler.ShowSelected();
                     // An older highlight on another ball is cleared only while the catcher has no
                     // stick input, so a highlight in use during movement is left alone.
-                    if (MachineManager.ActiveInstance.SelfCatcher.CurrentInput == Vector2.zero && temppball != MachineManager.ActiveInstance.SelfCatcher.highlightedBall && MachineManager.ActiveInstance.SelfCatcher.highlightedBall!=null)
+                    if (MachineManager.ActiveInstance.SelfCatcher.CurrentInput == Vector2.zero && tappedBall != MachineManager.ActiveInstance.SelfCatcher.highlightedBall && MachineManager.ActiveInstance.SelfCatcher.highlightedBall!=null)
                     {
                         MachineManager.ActiveInstance.SelfCatcher.highlightedBall.CancelHighlight();
                         MachineManager.ActiveInstance.SelfCatcher.highlightedBall = null;

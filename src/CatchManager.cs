@@ -265,8 +265,8 @@ public class CatchManager : AbstractCatchManager
         // Each subscription here has a matching removal in OnDisable. Keep both lists in step so
         // handlers are not added twice.
         GameManager.instance.onGameStart += OnGameStart;
-        MainUI.Instance.OnPickBtnClick += OnPickBtnClick1;
-        MainUI.Instance.OnTouchUp += OnTouchUp1;
+        MainUI.Instance.OnPickBtnClick += HandlePickBtnClick;
+        MainUI.Instance.OnTouchUp += HandleTouchUp;
 
         MainUI.Instance.arrowUp.onTouchBegin.Add(OnPressUp);
         MainUI.Instance.arrowDown.onTouchBegin.Add(OnPressDown);
@@ -287,8 +287,8 @@ public class CatchManager : AbstractCatchManager
     private void OnDisable()
     {
         GameManager.instance.onGameStart -= OnGameStart;
-        MainUI.Instance.OnPickBtnClick -= OnPickBtnClick1;
-        MainUI.Instance.OnTouchUp -= OnTouchUp1;
+        MainUI.Instance.OnPickBtnClick -= HandlePickBtnClick;
+        MainUI.Instance.OnTouchUp -= HandleTouchUp;
 
         MainUI.Instance.arrowUp.onTouchBegin.Remove(OnPressUp);
         MainUI.Instance.arrowDown.onTouchBegin.Remove(OnPressDown);
@@ -404,10 +404,10 @@ public class CatchManager : AbstractCatchManager
     /// </summary>
     public void InitRope(GameObject startEnd, MachineData machineData)
     {
-        GameObject @object = new GameObject();
-        @object.name = "Rope";
-        @object.transform.SetParent(transform);
-        UltimateRope ultimateRope = @object.AddComponent<UltimateRope>();
+        GameObject ropeObject = new GameObject();
+        ropeObject.name = "Rope";
+        ropeObject.transform.SetParent(transform);
+        UltimateRope ultimateRope = ropeObject.AddComponent<UltimateRope>();
         ultimateRope.RopeStart = startEnd;
         ultimateRope.RopeDiameter = 0.01f;
         ultimateRope.RopeNodes = new List<UltimateRope.RopeNode>();
@@ -440,7 +440,7 @@ public class CatchManager : AbstractCatchManager
     /// <summary>
     /// 按抓取键
     /// </summary>
-    private void OnPickBtnClick1()
+    private void HandlePickBtnClick()
     {
         PersistentMode.instance.taskManager.DispatchEvent(TaskEvent.GetDoll,
 
@@ -542,7 +542,7 @@ public class CatchManager : AbstractCatchManager
         IsTouchingMoveButton = false;
     }
 
-    private void OnTouch1(Vector2 input)
+    private void HandleTouch(Vector2 input)
     {
         currentInput = input;
         isShootingRay = true;
@@ -551,7 +551,7 @@ public class CatchManager : AbstractCatchManager
     /// <summary>
     /// 抬起鼠标
     /// </summary>
-    private void OnTouchUp1()
+    private void HandleTouchUp()
     {
         isShootingRay = false;
     }
@@ -1126,9 +1126,9 @@ public class CatchManager : AbstractCatchManager
             yield return new WaitForFixedUpdate();
         }
 
-        RaycastHit hitB;
+        RaycastHit topHit;
         // A phase 1 failure lets go only if a prize is still under the claw at the top.
-        if (Physics.Raycast(transform.position, Vector3.down, out hitB, maxDistance, dollMask))
+        if (Physics.Raycast(transform.position, Vector3.down, out topHit, maxDistance, dollMask))
         {
             if (!currentCatchChanceController.CanCatch && loosePhase == 1)
             {
@@ -1185,9 +1185,9 @@ public class CatchManager : AbstractCatchManager
         // seconds.
         if (!currentCatchChanceController.CanCatch && loosePhase == 2)
         {
-            float fixedLooseTime = (ZhuQintTingTrans.position - originTrans.position).magnitude - MachineManager.ActiveInstance.MachineD.holeRadius * baseFactor;
+            float looseDistance = (ZhuQintTingTrans.position - originTrans.position).magnitude - MachineManager.ActiveInstance.MachineD.holeRadius * baseFactor;
 
-            float totalTime = Mathf.Max(0f, fixedLooseTime / moveSpeed-0.5f);
+            float totalTime = Mathf.Max(0f, looseDistance / moveSpeed-0.5f);
             looseTime = UnityEngine.Random.Range(0f, totalTime);
         }
 
@@ -1382,12 +1382,12 @@ public class CatchManager : AbstractCatchManager
             bodys[i].material.SetFloat("_Outline", 0f);
             bodys[i].material.SetVector("_CutPosition", new Vector4(0f, MachineManager.ActiveInstance.transform.position.y + catcherData.thresholdY, 0f, 0f));
         }
-        SkinnedMeshRenderer bodyR18 = ZhuQintTingTrans.GetComponentInChildren<SkinnedMeshRenderer>();
-        bodyR18.sharedMaterial.shader = Shader.Find("Cum/卡通/Detail Outlined Arise");
-        bodyR18.material.renderQueue = 4000;
-        bodyR18.material.SetFloat("_Outline", 0f);
+        SkinnedMeshRenderer zhuQingTingBody = ZhuQintTingTrans.GetComponentInChildren<SkinnedMeshRenderer>();
+        zhuQingTingBody.sharedMaterial.shader = Shader.Find("Cum/卡通/Detail Outlined Arise");
+        zhuQingTingBody.material.renderQueue = 4000;
+        zhuQingTingBody.material.SetFloat("_Outline", 0f);
         // The body cut height is 0.1 higher than the claw and rope cut height.
-        bodyR18.material.SetVector("_CutPosition", new Vector4(0f, MachineManager.ActiveInstance.transform.position.y + catcherData.thresholdY + 0.1f, 0f, 0f));
+        zhuQingTingBody.material.SetVector("_CutPosition", new Vector4(0f, MachineManager.ActiveInstance.transform.position.y + catcherData.thresholdY + 0.1f, 0f, 0f));
     }
 
     public void SetBackMaterial()

@@ -25,7 +25,7 @@ public class DollBehaviourController : MonoBehaviour
     private int isWalkId = Animator.StringToHash("CanWalk");
     private int isIdelId = Animator.StringToHash("CanIdle");
     private int isRestId = Animator.StringToHash("CanRest"); 
-    private int canPlayShow = Animator.StringToHash("CanShow");
+    private int canShowId = Animator.StringToHash("CanShow");
     public Animator anim;
     private NavMeshAgent agent;
 
@@ -58,7 +58,7 @@ public class DollBehaviourController : MonoBehaviour
     /// <summary>
     /// 由娃娃管理类（DollManager）初始化
     /// </summary>
-    public void Init(Transform t,PlayerDollData pdd)
+    public void Init(Transform wanderCenter,PlayerDollData pdd)
     {
         this.pdd = pdd;
         anim = GetComponent<Animator>();
@@ -70,9 +70,9 @@ public class DollBehaviourController : MonoBehaviour
         agent.radius = pdd.dollData.aiData.radius;
         agent.height = pdd.dollData.aiData.height;
 
-        center = t;
+        center = wanderCenter;
 
-        anim.SetBool(canPlayShow,false);
+        anim.SetBool(canShowId,false);
     }
     void Update()
     {
@@ -176,15 +176,15 @@ public class DollBehaviourController : MonoBehaviour
     void SetCurrentHomeDollState()
     {
         //获取随机的值
-        float temp = UnityEngine.Random.Range(0.0f, 1.0f);
+        float roll = UnityEngine.Random.Range(0.0f, 1.0f);
         // walkP and restP are cumulative shares of [0, 1]; e.g. walkP 0.5 and restP 0.3 give Walk
         // 50%, Rest 30%, Idle 20%.
-        if(temp < pdd.dollData.aiData.walkP)
+        if(roll < pdd.dollData.aiData.walkP)
         {
             //走路状态
             curDollState = HomeDollState.Walk;
         }
-        else if(temp < pdd.dollData.aiData.walkP + pdd.dollData.aiData.restP)
+        else if(roll < pdd.dollData.aiData.walkP + pdd.dollData.aiData.restP)
         {
             //判断周边是不是有娃娃
             var list = HomeController.Instance.dollObjList;
@@ -278,8 +278,8 @@ public class DollBehaviourController : MonoBehaviour
         RaycastHit hit;
         // The box is the collider's size cast forward from the collider's height, reaching
         // avoidRadius ahead.
-        bool flag = Physics.BoxCast(transform.position + new Vector3(0,bocCollider.center.y,0),bocCollider.size/2 , transform.forward, out hit,transform.rotation,pdd.dollData.aiData.avoidRadius);
-        if(flag)
+        bool blockedAhead = Physics.BoxCast(transform.position + new Vector3(0,bocCollider.center.y,0),bocCollider.size/2 , transform.forward, out hit,transform.rotation,pdd.dollData.aiData.avoidRadius);
+        if(blockedAhead)
         {
             // Another pet or the main camera ahead triggers a new target; both checks can fire in
             // one frame.
@@ -338,21 +338,21 @@ public class DollBehaviourController : MonoBehaviour
         //获取随机的一个目标点,并保证镜头看不到这个目标点
         while (!GetTargetPos(out destinationPosition,isJudgePos)) ;
 
-        Vector3 y = destinationPosition - transform.position;
+        Vector3 toDestination = destinationPosition - transform.position;
 
         // The offset is moved into the pet's local frame so the angle below is a turn relative to
         // its facing.
-        Vector3 localTarget = Quaternion.Inverse(transform.rotation) * y;
+        Vector3 localTarget = Quaternion.Inverse(transform.rotation) * toDestination;
 
         // Signed yaw in degrees; e.g. local (1, 0, 1) gives 45, a right turn.
         float angle = Mathf.Atan2(localTarget.x, localTarget.z) * Mathf.Rad2Deg;
 
         // Turn time is angle over angularSpeed, e.g. 90 degrees at 180 per second takes 0.5 s.
-        float speed = Mathf.Abs(angle / pdd.dollData.aiData.angularSpeed);
+        float rotateDuration = Mathf.Abs(angle / pdd.dollData.aiData.angularSpeed);
 
         Vector3 targetAngle = transform.eulerAngles + Vector3.up * angle;
 
-        rotateTweener = transform.DORotate(targetAngle, speed);
+        rotateTweener = transform.DORotate(targetAngle, rotateDuration);
         rotateTweener.OnComplete(()=> {
             // Walking resumes only after the turn, re-enabling the agent before SetDestination
             // since a disabled agent cannot take a destination.
@@ -388,14 +388,14 @@ public class DollBehaviourController : MonoBehaviour
             return true;
         }
         // Subtracting (0, -10, 0) raises the point 10 units before the upward ray is cast.
-        Vector3 cameraPos = pos - new Vector3(0, -10, 0);
-        RaycastHit hit1;
-        Ray ray = new Ray(cameraPos, Vector3.up);
-        bool isSee =Physics.Raycast(ray,out hit1,Mathf.Infinity);
+        Vector3 rayOrigin = pos - new Vector3(0, -10, 0);
+        RaycastHit upHit;
+        Ray ray = new Ray(rayOrigin, Vector3.up);
+        bool isSee =Physics.Raycast(ray,out upHit,Mathf.Infinity);
         if (isSee)
         {
             // Only a hit tagged MainCamera rejects the point; any other hit above it is accepted.
-            if (hit1.transform.CompareTag("MainCamera"))
+            if (upHit.transform.CompareTag("MainCamera"))
                 return false;
         }
         return true;

@@ -68,7 +68,7 @@ public class DollData
             isNew = isNew,
             dollObj = dollObj,
             dollSkillList = dollSkillList
-                .Select((DollSkillData) => DollSkillData.DeepClone())
+                .Select((skill) => skill.DeepClone())
                 .ToList(),
             soundDatas = soundDatas.Select(x => x.DeepClone()).ToList(),
             aiData = aiData.DeepClone(),

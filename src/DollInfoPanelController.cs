@@ -101,9 +101,9 @@ public class DollInfoPanelController : PanelController
         GameObject doll = Object.Instantiate(Resources.Load("Prefabs/Role/Charactar/" + playerDoll.dollData.assetName)) as GameObject;
         doll.AddComponent<DollManager>().InitPlayerDoll(playerDoll);
         SkinnedMeshRenderer[] skinnedRenderers = DollUtility.FindSkinnedMeshRenderers(doll);
-        GGraph GGraph = dollBallCom.GetChild("holder").asGraph;
+        GGraph holder = dollBallCom.GetChild("holder").asGraph;
         GoWrapper wrapper;
-        SkinnedMeshRenderer srcMesh = skinnedRenderers[DollUtility.ShowDollInUI(doll, DIAMETER_OF_DOLL_INFO_BALL, GGraph, playerDoll.dollData, out wrapper, 1000)];
+        SkinnedMeshRenderer srcMesh = skinnedRenderers[DollUtility.ShowDollInUI(doll, DIAMETER_OF_DOLL_INFO_BALL, holder, playerDoll.dollData, out wrapper, 1000)];
         // Shifts the doll by the offset between its root and the chosen mesh's bounds centre, so
         // that centre ends up mirrored about the root instead of staying where it was.
         Vector3 deltaPosition = doll.transform.position - srcMesh.bounds.center;

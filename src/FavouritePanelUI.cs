@@ -50,7 +50,7 @@ public class FavouritePanelUI
                 upperDollsList = panelCom.GetChild("n5").asList;
                 controller = panelCom.GetController("c1");
                 submitButton = panelCom.GetChild("n6").asButton;
-                backButton1 = panelCom.GetChild("n11").asButton;
+                panelBackButton = panelCom.GetChild("n11").asButton;
                 skipDollButton = panelCom.GetChild("n12").asCom;
                 prevDollButton = panelCom.GetChild("n13").asCom;
                 UIUtility.AdjustScreenSize(panelCom, true);
@@ -105,7 +105,7 @@ public class FavouritePanelUI
     private GButton submitButton;
     private GComponent skipDollButton;
     private GComponent prevDollButton;
-    public GButton backButton1;
+    public GButton panelBackButton;
     private float upperDiameter = 470;
     private int lowerDollListLeftOffset = 2;
     private int lowerDollListRightOffset = 2;
@@ -185,7 +185,7 @@ public class FavouritePanelUI
             isInFavouritePanel = true;
         }
         PanelCom.GetChild("n10").visible = false;
-        backButton1.visible = false;
+        panelBackButton.visible = false;
         hasPlayedIdleBiaoYanList = new List<bool>();
         for (int i = 0; i < DollsNum; i++)
         {
@@ -231,10 +231,10 @@ public class FavouritePanelUI
             submitButton.visible = isRechosen;
             submitButton.GetChild("n4").visible = !isRechosen;
         }
-        backButton1.touchable = !TaskState.Instance.disableRetrunButton;
+        panelBackButton.touchable = !TaskState.Instance.disableRetrunButton;
         // The flag is cleared before ClosePanel so the music-stop cue plays. Nulling instance
         // makes the next Instance access build a fresh panel after scene 0 loads.
-        backButton1.onClick.Set(() => {
+        panelBackButton.onClick.Set(() => {
             isInFavouritePanel = false;
             SoundManager.Instance.PlaySfxEvent(SoundInfo.UI_ANJIAN3);
             SoundManager.Instance.PlaySfxEvent(SoundInfo.ZHANSHI_TINGZHI);

@@ -276,7 +276,7 @@ public class GameManager : MonoBehaviour
         MainUI.Instance.IsSkiping = false;    //重置状态
         CurrentGameState.SwitchCamera(this);
         MainUI.Instance.Load();
-        MainUI.Instance.OnBackBtnClick += this.OnBackBtnClick1;
+        MainUI.Instance.OnBackBtnClick += this.HandleBackBtnClick;
         MainUI.Instance.HideAll();
         gameObject.AddComponent<DollAndMachineHandler>();
  
@@ -395,11 +395,11 @@ public class GameManager : MonoBehaviour
     void OnDisable()
     {
         MainUI.Instance.Unload();
-        MainUI.Instance.OnBackBtnClick -= this.OnBackBtnClick1;
+        MainUI.Instance.OnBackBtnClick -= this.HandleBackBtnClick;
         CurrentGameScene = GameScene.None;
     }
 
-    private void OnBackBtnClick1()
+    private void HandleBackBtnClick()
     {
         SoundManager.Instance.PlaySfxEvent(SoundInfo.UI_ANJIAN3);
         HatchHouseUIManager.Instance.IsLoadHomeScene = false;

@@ -68,15 +68,15 @@ public class GetDollController : MonoBehaviour
     private void OnMsgResCatchDollReceived(int id, byte[] sequence, int offset)
     {
         Debug.LogFormat("抓取娃娃receive! message id: {0}", id);
-        MsgResCatchDoll sReqCatch = NetworkManager.Instance.ParseMessage<MsgResCatchDoll>(sequence);
-        if (sReqCatch.Errcode == 0)
+        MsgResCatchDoll resCatchDoll = NetworkManager.Instance.ParseMessage<MsgResCatchDoll>(sequence);
+        if (resCatchDoll.Errcode == 0)
         {
-            if (sReqCatch.Flag)
+            if (resCatchDoll.Flag)
             {
                 TalkingDataGA.OnEvent("获得娃娃", new Dictionary<string, object>()
                 {
                     {"玩家ID", PersistentMode.instance.Guid },
-                    {"娃娃名称",sReqCatch.DollName }
+                    {"娃娃名称",resCatchDoll.DollName }
                 });
 
 
@@ -84,7 +84,7 @@ public class GetDollController : MonoBehaviour
                 //talkingdata埋点
                 TalkingDataManager.Instance.SendCustomEvent("抓取结果统计", new Dictionary<string, object>()
                 {
-                    { "娃娃名称",sReqCatch.DollName}
+                    { "娃娃名称",resCatchDoll.DollName}
                 });
 
                 Debug.LogFormat("抓取娃娃成功！");

@@ -32,8 +32,8 @@ public class GuideUIManager
         set { curGuideId = value; }
     }
 
-    private Dictionary<int, BaseTask> dictionary1 = new Dictionary<int, BaseTask>();
-    private Dictionary<CurrentPanelState,List<int>> dictionary2 = new Dictionary<CurrentPanelState, List<int>>();
+    private Dictionary<int, BaseTask> tasksById = new Dictionary<int, BaseTask>();
+    private Dictionary<CurrentPanelState,List<int>> taskIdsByPanel = new Dictionary<CurrentPanelState, List<int>>();
     
     private static GuideUIManager instance;
     public static GuideUIManager Instance
@@ -90,13 +90,13 @@ public class GuideUIManager
 	    }
 
         // Ids are not checked for duplicates, so registering the same task twice adds it twice.
-        if (dictionary2.ContainsKey(curPanelState))
+        if (taskIdsByPanel.ContainsKey(curPanelState))
 	    {
-	        dictionary2[curPanelState].Add(taskData.taskID);
+	        taskIdsByPanel[curPanelState].Add(taskData.taskID);
 	    }
 	    else
 	    {
-	        dictionary2.Add(curPanelState,new List<int>()
+	        taskIdsByPanel.Add(curPanelState,new List<int>()
 	        {
 	            {taskData.taskID}
 	        });
@@ -295,7 +295,7 @@ public class GuideUIManager
     {
       List<int> taskList;
       // For a screen with no registered tasks, taskList stays null.
-      dictionary2.TryGetValue(curPanelStata, out taskList);
+      taskIdsByPanel.TryGetValue(curPanelStata, out taskList);
         if (taskList!=null&&taskList.Count>0)
         {
             // True only when the current guide id was registered for this screen.

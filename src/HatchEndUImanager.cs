@@ -74,11 +74,11 @@ public class HatchEndUImanager
         currentPlayerDoll = playerDollData;
         this.warehouseObj = warehouseObj;
 
-        GameObject prefab = GameObject.Instantiate(PersistentMode.instance.PreloadDollsPrefab.Find(x => x.name == playerDollData.dollData.assetName));
+        GameObject dollObj = GameObject.Instantiate(PersistentMode.instance.PreloadDollsPrefab.Find(x => x.name == playerDollData.dollData.assetName));
 
-        prefab.AddComponent<DollManager>().InitPlayerDoll(playerDollData);
+        dollObj.AddComponent<DollManager>().InitPlayerDoll(playerDollData);
 
-        DollUtility.ShowDollInUIFromCenterToBottom(prefab, HATCH_END_DIAMETER, holder, playerDollData.dollData, 900);
+        DollUtility.ShowDollInUIFromCenterToBottom(dollObj, HATCH_END_DIAMETER, holder, playerDollData.dollData, 900);
 
         // Page 0 shows no stars; the movie is stopped so it restarts from its first frame.
         starController.selectedIndex = 0;

@@ -402,12 +402,12 @@ public class HatchHouseUIManager
 								// The info panel for a new doll opens here rather than on the
 								// click, and only after the server accepts.
 								if (message.Errcode == 0) {
-												UnhatchedDollData playerDoll = PersistentMode.instance.PlayerData.unhatchedInventoryData.GetUnhatchedPlayerDollByName (message.DollName);
-												playerDoll.IsNew = false;
+												UnhatchedDollData unhatchedDoll = PersistentMode.instance.PlayerData.unhatchedInventoryData.GetUnhatchedPlayerDollByName (message.DollName);
+												unhatchedDoll.IsNew = false;
 					
 												RefreshDollList ();
 				
-												ShowDollInfoPanelFromDolls (playerDoll.PlayerDollData);
+												ShowDollInfoPanelFromDolls (unhatchedDoll.PlayerDollData);
 												PersistentMode.instance.taskManager.DispatchEvent (TaskEventType.LobbyEvent, new object[] {"clickDoll"});
 								}
 								

@@ -54,8 +54,8 @@ public class HatcheryReturnTask : BaseTask
             // default shares the step 0 branch, so any unexpected index points the finger at the
             // return button again.
             default:
-                GObject closeButton = HatchHouseUIManager.Instance.returnButton;
-                GuideMaskManager.Instance.ShowFinger(closeButton, new Vector2(0f, 0f));
+                GObject returnButton = HatchHouseUIManager.Instance.returnButton;
+                GuideMaskManager.Instance.ShowFinger(returnButton, new Vector2(0f, 0f));
                 taskManager.SaveActiveTask();
                 break;
             case 1:

@@ -146,8 +146,8 @@ public class HatcheryTask : BaseTask
 
     private void ShowGuide()
     {
-        GObject basePos = HatchHouseUIManager.Instance.dollList.GetChildAt(0);
-        GuideMaskManager.Instance.ShowFinger(basePos, new Vector2(-20, 0));// 孵化第一个娃娃
+        GObject firstDollItem = HatchHouseUIManager.Instance.dollList.GetChildAt(0);
+        GuideMaskManager.Instance.ShowFinger(firstDollItem, new Vector2(-20, 0));// 孵化第一个娃娃
         HatchHouseUIManager.Instance.dollList.touchable = true;
     }
     private void OnHatchTimeEnd(GComponent hatcheryCom)

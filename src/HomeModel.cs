@@ -31,29 +31,29 @@ public class HomeModel
                 continue;
             }
 
-            HomeData HomeData = new HomeData();
+            HomeData homeData = new HomeData();
             string[] columns = rows[i].Trim().Split(',');
             // Column indices are resolved against the header in rows[0], so each field is looked
             // up by its header name rather than by fixed position.
-            HomeData.homeName = columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.HomeName, idDefination)];
-            HomeData.homePrefabPath = columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.HomePrefabPath, idDefination)];
+            homeData.homeName = columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.HomeName, idDefination)];
+            homeData.homePrefabPath = columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.HomePrefabPath, idDefination)];
             // Vector cells use ';' between components because ',' already separates columns, e.g.
             // "1;2;3" for a Vector3.
-            HomeData.cameraInitialPosition = CsvDictionaries.ParseStringToVector3(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.CameraInitialPosition, idDefination)], ';');
-            HomeData.cameraInitialEulerAngles = CsvDictionaries.ParseStringToVector3(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.CameraInitialEulerAngles, idDefination)], ';');
-            HomeData.homeInitialPosition = CsvDictionaries.ParseStringToVector3(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.HomeInitialPosition, idDefination)], ';');
-            HomeData.homeInitialEulerAngles = CsvDictionaries.ParseStringToVector3(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.HomeInitialEulerAngles, idDefination)], ';');
-            HomeData.dollMaxCount = int.Parse(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.DollMaxCount, idDefination)]);
-            HomeData.dollInteractionCameraMoveTime = float.Parse(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.DollInteractionCameraMoveTime, idDefination)]);
-            HomeData.homeInitialFov = float.Parse(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.HomeInitialFov, idDefination)]);
-            HomeData.zoom = CsvDictionaries.ParseStringToVector2(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.Zoom, idDefination)], ';');
-            HomeData.horizontalSlid = CsvDictionaries.ParseStringToVector2(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.HorizontalSlid, idDefination)], ';');
-            HomeData.verticalSlid = CsvDictionaries.ParseStringToVector2(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.VerticalSlid, idDefination)], ';');
-            HomeData.zoomSpeed = float.Parse(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.ZoomSpeed, idDefination)]);
+            homeData.cameraInitialPosition = CsvDictionaries.ParseStringToVector3(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.CameraInitialPosition, idDefination)], ';');
+            homeData.cameraInitialEulerAngles = CsvDictionaries.ParseStringToVector3(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.CameraInitialEulerAngles, idDefination)], ';');
+            homeData.homeInitialPosition = CsvDictionaries.ParseStringToVector3(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.HomeInitialPosition, idDefination)], ';');
+            homeData.homeInitialEulerAngles = CsvDictionaries.ParseStringToVector3(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.HomeInitialEulerAngles, idDefination)], ';');
+            homeData.dollMaxCount = int.Parse(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.DollMaxCount, idDefination)]);
+            homeData.dollInteractionCameraMoveTime = float.Parse(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.DollInteractionCameraMoveTime, idDefination)]);
+            homeData.homeInitialFov = float.Parse(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.HomeInitialFov, idDefination)]);
+            homeData.zoom = CsvDictionaries.ParseStringToVector2(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.Zoom, idDefination)], ';');
+            homeData.horizontalSlid = CsvDictionaries.ParseStringToVector2(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.HorizontalSlid, idDefination)], ';');
+            homeData.verticalSlid = CsvDictionaries.ParseStringToVector2(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.VerticalSlid, idDefination)], ';');
+            homeData.zoomSpeed = float.Parse(columns[CsvDictionaries.GetIndexOfDic(CsvDictionaries.homeDataDict, HomeDataEnum.ZoomSpeed, idDefination)]);
 
             // Dictionary.Add throws on a duplicate homeName, so each home name must appear once in
             // the sheet.
-            homeModel.homeInitialDataDict.Add(HomeData.homeName, HomeData);
+            homeModel.homeInitialDataDict.Add(homeData.homeName, homeData);
         }
 
         foreach (HomeData homeInitialData in homeModel.homeInitialDataDict.Values)

@@ -78,11 +78,11 @@ public class HomeUIManager{
 	/// </summary>
 	private void CreateHomeController()
 	{
-		GameObject HomeController = new GameObject ();
-		HomeController.name = "HomeController";
-		HomeController.AddComponent<HomeController> ();
+		GameObject homeControllerObj = new GameObject ();
+		homeControllerObj.name = "HomeController";
+		homeControllerObj.AddComponent<HomeController> ();
 		//主控制器
-		homeController = HomeController.GetComponent<HomeController>();
+		homeController = homeControllerObj.GetComponent<HomeController>();
 		homeController.ShowHome();
 	}
 	/// <summary>

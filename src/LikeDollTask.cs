@@ -104,7 +104,7 @@ public class LikeDollTask : BaseTask
                         // Re-choosing is blocked until confirm, then unlocked again at step 3.
                         FavouritePanelUI.Instance.reChooseButton.touchable = false;
                     }
-                    FavouritePanelUI.Instance.backButton1.touchable = true;
+                    FavouritePanelUI.Instance.panelBackButton.touchable = true;
                 }
                 else
                 {

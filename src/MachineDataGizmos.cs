@@ -38,7 +38,7 @@ public class MachineDataGizmos : MonoBehaviour {
                     // restored afterwards.
                     Matrix4x4 oldMatrix = Gizmos.matrix;
                     Gizmos.matrix = transform.localToWorldMatrix;
-                    Vector3 origin = machineData.startEndPos;
+                    Vector3 previousPos = machineData.startEndPos;
                     Vector3 startPos = machineData.startEndPos;
                     // Segments are about 0.01 radians each, roughly 629 per circle. The circle is
                     // centred on the local origin, not on startEndPos.
@@ -53,12 +53,12 @@ public class MachineDataGizmos : MonoBehaviour {
                         }
                         else
                         {
-                            Gizmos.DrawLine(origin, endPos);
+                            Gizmos.DrawLine(previousPos, endPos);
                         }
-                        origin = endPos;
+                        previousPos = endPos;
                     }
                     // Closes the last gap back to the first point.
-                    Gizmos.DrawLine(startPos, origin);
+                    Gizmos.DrawLine(startPos, previousPos);
                     Gizmos.matrix = oldMatrix;
                     break;
                 }

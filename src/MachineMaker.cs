@@ -99,24 +99,24 @@ public class MachineMaker : MonoBehaviour {
     {
         // The prefab comes from the preloaded PersistentMode reference, which must be set before
         // spawning.
-        GameObject Machine = Instantiate(MachinePrefab);
+        GameObject machine = Instantiate(MachinePrefab);
 
         //添加组件
-        Machine.AddComponent<MachineManager>().Initialize(); //初始化
-        GameManager.instance.GetComponent<DollAndMachineHandler>().CurrentMachine = Machine.transform;
+        machine.AddComponent<MachineManager>().Initialize(); //初始化
+        GameManager.instance.GetComponent<DollAndMachineHandler>().CurrentMachine = machine.transform;
 
         //保存
         if (GameManager.instance.GMode == GameMode.Normal)
         {
-            GameManager.instance.normalMachine = Machine.GetComponent<MachineManager>();
+            GameManager.instance.normalMachine = machine.GetComponent<MachineManager>();
         }
         else
         {
-            GameManager.instance.arMachine = Machine.GetComponent<MachineManager>();
+            GameManager.instance.arMachine = machine.GetComponent<MachineManager>();
         }
 
         //添加碰撞体
-        SkinnedMeshRenderer[] renderers = Machine.GetComponentsInChildren<SkinnedMeshRenderer>();
+        SkinnedMeshRenderer[] renderers = machine.GetComponentsInChildren<SkinnedMeshRenderer>();
         for(int i = 0; i < renderers.Length; i++)
         {
             // Only renderers without a collider get one. Each new collider uses the skinned shared
@@ -128,7 +128,7 @@ public class MachineMaker : MonoBehaviour {
                 renderers[i].gameObject.layer = LayerInfo.MACHINE_LAYER;
             }
         }
-        return Machine;
+        return machine;
     }
 
     /// <summary>
@@ -137,8 +137,8 @@ public class MachineMaker : MonoBehaviour {
     /// </summary>
     public void InitializeMachine(Vector3 position)
     {
-        GameObject Machine = Instantiate(MachinePrefab, position, Quaternion.identity);
-        SkinnedMeshRenderer[] renderers = Machine.GetComponentsInChildren<SkinnedMeshRenderer>();
+        GameObject machine = Instantiate(MachinePrefab, position, Quaternion.identity);
+        SkinnedMeshRenderer[] renderers = machine.GetComponentsInChildren<SkinnedMeshRenderer>();
         for (int i = 0; i < renderers.Length; i++)
         {
             if (!renderers[i].GetComponent<MeshCollider>())

@@ -336,11 +336,11 @@ public class MachineManager : MonoBehaviour
         float waitTime = 3f;
         // Speed is distance over 3 seconds, so the rope top always takes about 3 seconds to lower,
         // whatever the distance.
-        float differ = (targetPos - beginPos).magnitude / waitTime;
+        float speed = (targetPos - beginPos).magnitude / waitTime;
         // MoveTowards reaches the target exactly, so this epsilon test does end.
         while (Vector3.SqrMagnitude(zhuQingTingGo.transform.position - targetPos) > Mathf.Epsilon)
         {
-            zhuQingTingGo.transform.position = Vector3.MoveTowards(zhuQingTingGo.transform.position, targetPos, differ * Time.deltaTime);
+            zhuQingTingGo.transform.position = Vector3.MoveTowards(zhuQingTingGo.transform.position, targetPos, speed * Time.deltaTime);
             yield return null;
         }
         // This machine's own claw, not the first CatchManager in the scene.

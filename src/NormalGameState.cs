@@ -16,11 +16,11 @@ public class NormalGameState : AbstractGameState
         // 普通模式不需要点选平面，第一次直接出生机器；从AR切回时机器已在
         if (!machineMaker.HasArrangeMachine)
         {
-            GameObject gm = machineMaker.SpawnMachine();
-            gm.transform.position = Vector3.zero;
-            gm.transform.rotation = Quaternion.Euler(0, 180, 0);
-            gm.SetActive(true);
-            gm.GetComponent<Animator>().enabled = true;
+            GameObject machine = machineMaker.SpawnMachine();
+            machine.transform.position = Vector3.zero;
+            machine.transform.rotation = Quaternion.Euler(0, 180, 0);
+            machine.SetActive(true);
+            machine.GetComponent<Animator>().enabled = true;
             MainUI.Instance.ShowSkipButton();
             machineMaker.SetMachineArranged();
         }

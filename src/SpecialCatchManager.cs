@@ -67,8 +67,8 @@ public class SpecialCatchManager : AbstractCatchManager
 
 	void OnEnable()
 	{
-		MainUI.Instance.OnPickBtnClick += OnPickBtnClick1;
-		MainUI.Instance.OnCutBtnClick += OnCutBtnClick1;
+		MainUI.Instance.OnPickBtnClick += HandlePickBtnClick;
+		MainUI.Instance.OnCutBtnClick += HandleCutBtnClick;
 		IsHandleable = true;
 		// These events are built but bound to no button.
 		Button.ButtonClickedEvent a1 = new Button.ButtonClickedEvent();
@@ -79,16 +79,16 @@ public class SpecialCatchManager : AbstractCatchManager
 
 	void OnDisable()
 	{
-		MainUI.Instance.OnPickBtnClick -= OnPickBtnClick1;
-		MainUI.Instance.OnCutBtnClick -= OnCutBtnClick1;
+		MainUI.Instance.OnPickBtnClick -= HandlePickBtnClick;
+		MainUI.Instance.OnCutBtnClick -= HandleCutBtnClick;
 	}
 
-	void OnPickBtnClick1()
+	void HandlePickBtnClick()
 	{
 		Shot();
 	}
 
-	void OnCutBtnClick1()
+	void HandleCutBtnClick()
 	{
 		Cut();
 	}
