@@ -68,19 +68,19 @@ public class NetworkMessageParser
         {
             string[] warehouseDollListArr = warehouseDollList.Split(',');
             //三元一组表示一种萌物：名称、数量、是否为新
-            int num = 3;
+            int fieldsPerDoll = 3;
             int warehouseStartIndex = 0;
             // Integer division drops an incomplete trailing group, so 7 fields give 2 dolls and
             // the last field is ignored.
-            int count = (warehouseDollListArr.Length - warehouseStartIndex) / num;
+            int count = (warehouseDollListArr.Length - warehouseStartIndex) / fieldsPerDoll;
             for (int i = 0; i < count; i++)
             {
-                string dollName = warehouseDollListArr[i * num + warehouseStartIndex].Trim();
-                int num3 = Convert.ToInt32(warehouseDollListArr[i * num + warehouseStartIndex + 1]);
+                string dollName = warehouseDollListArr[i * fieldsPerDoll + warehouseStartIndex].Trim();
+                int dollCount = Convert.ToInt32(warehouseDollListArr[i * fieldsPerDoll + warehouseStartIndex + 1]);
                 // Any nonzero flag counts as new, not just 1.
-                bool isNew = (int.Parse(warehouseDollListArr[i * num + warehouseStartIndex + 2])) == 0 ? false : true;
+                bool isNew = (int.Parse(warehouseDollListArr[i * fieldsPerDoll + warehouseStartIndex + 2])) == 0 ? false : true;
                 var data = new WarehouseDollData();
-                data.Count = num3;
+                data.Count = dollCount;
                 data.DollData = PersistentMode.instance.AllDollsData.GetDollDataByName(dollName).CopySelf();
                 data.IsNew = isNew;
                 // Dictionary.Add throws on a repeated doll name, which stops the rest of the list
@@ -102,9 +102,9 @@ public class NetworkMessageParser
             for (int i = 0; i < homeDollListArr.Length; i++)
             {
                 // Each entry is "name,id"; a missing or non-numeric id throws.
-                string[] com = homeDollListArr[i].Split(',');
-                string dollName = com[0];
-                int uniqueId = Convert.ToInt32(com[1]);
+                string[] fields = homeDollListArr[i].Split(',');
+                string dollName = fields[0];
+                int uniqueId = Convert.ToInt32(fields[1]);
                 var homeDollData = new PlayerDollData(uniqueId);
                 homeDollData.dollData = PersistentMode.instance.AllDollsData.GetDollDataByName(dollName).CopySelf();
                 if(dictHomeDoll !=null)

@@ -105,10 +105,10 @@ public class PickAndDropMachine : MonoBehaviour
         // renderers.
         for (int i = 1; i < transform.childCount; i++)
         {
-            Renderer[] r = MachineManager.ActiveInstance.transform.GetChild(i).GetComponentsInChildren<Renderer>();
-            for(int j = 0; j < r.Length; j++)
+            Renderer[] renderers = MachineManager.ActiveInstance.transform.GetChild(i).GetComponentsInChildren<Renderer>();
+            for(int j = 0; j < renderers.Length; j++)
             {
-                r[j].enabled = true;
+                renderers[j].enabled = true;
             }
         }
 
@@ -224,10 +224,10 @@ public class PickAndDropMachine : MonoBehaviour
     {
         for (int i = 1; i < transform.childCount; i++)
         {
-            Renderer[] r = MachineManager.ActiveInstance.transform.GetChild(i).GetComponentsInChildren<Renderer>();
-            for (int j = 0; j < r.Length; j++)
+            Renderer[] renderers = MachineManager.ActiveInstance.transform.GetChild(i).GetComponentsInChildren<Renderer>();
+            for (int j = 0; j < renderers.Length; j++)
             {
-                r[j].enabled = true;
+                renderers[j].enabled = true;
             }
         }        
 
@@ -322,10 +322,10 @@ public class PickAndDropMachine : MonoBehaviour
 
         for (int i = 1; i < MachineManager.ActiveInstance.transform.childCount; i++)
         {
-            Renderer[] r = MachineManager.ActiveInstance.transform.GetChild(i).GetComponentsInChildren<Renderer>();
-            for (int j = 0; j < r.Length; j++)
+            Renderer[] renderers = MachineManager.ActiveInstance.transform.GetChild(i).GetComponentsInChildren<Renderer>();
+            for (int j = 0; j < renderers.Length; j++)
             {
-                r[j].enabled = false;
+                renderers[j].enabled = false;
             }
         }        
 

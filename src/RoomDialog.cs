@@ -29,10 +29,10 @@ public class RoomDialog {
     public void Load(bool enableARBtn)
     {
         GRoot.inst.AddChild(menu);
-        GButton btn1 = dialog.GetChild("arBtnTable").asButton;
-        GButton btn2 = dialog.GetChild("arBtnLand").asButton;
-        btn1.enabled = enableARBtn;
-        btn2.enabled = enableARBtn;
+        GButton tableButton = dialog.GetChild("arBtnTable").asButton;
+        GButton landButton = dialog.GetChild("arBtnLand").asButton;
+        tableButton.enabled = enableARBtn;
+        landButton.enabled = enableARBtn;
         confirmBtn.visible = true;
         if(!enableARBtn)
         {

@@ -38,15 +38,15 @@ public class Shelf
     {
         capsules = new GameObject();
         capsules.name = "Capsules";
-        UIPanel panel1 = capsules.AddComponent<UIPanel>();
-        panel1.packageName = "娃娃机";
-        panel1.componentName = "柜子太空舱层";
-        panel1.container.renderMode = RenderMode.WorldSpace;
-        panel1.container.renderCamera = Camera.main;
-        panel1.fitScreen = FitScreen.FitHeightAndSetCenter;
-        panel1.sortingOrder = 1;
-        panel1.CreateUI();
-        capsulesUI = panel1.ui;
+        UIPanel capsulesPanel = capsules.AddComponent<UIPanel>();
+        capsulesPanel.packageName = "娃娃机";
+        capsulesPanel.componentName = "柜子太空舱层";
+        capsulesPanel.container.renderMode = RenderMode.WorldSpace;
+        capsulesPanel.container.renderCamera = Camera.main;
+        capsulesPanel.fitScreen = FitScreen.FitHeightAndSetCenter;
+        capsulesPanel.sortingOrder = 1;
+        capsulesPanel.CreateUI();
+        capsulesUI = capsulesPanel.ui;
         capsulesUI.scale = new Vector2(0.25f, 0.25f);
 
         uiObj = new GameObject();
@@ -177,10 +177,10 @@ public class Shelf
 
     void addToy(GameObject prefab, float x, float y)
     {
-        Vector2 pos2 = GRoot.inst.LocalToGlobal(new Vector2(x, y));
+        Vector2 screenPos = GRoot.inst.LocalToGlobal(new Vector2(x, y));
         // FairyGUI measures y down from the top and Unity screen space measures it up from the
         // bottom, so y is flipped.
-        pos2.y = Screen.height - pos2.y;
+        screenPos.y = Screen.height - screenPos.y;
         GameObject gameObject = GameObject.Instantiate<GameObject>(prefab);
         SphereCollider col = gameObject.AddComponent<SphereCollider>();
         col.radius = 0.15f;
@@ -188,7 +188,7 @@ public class Shelf
 
         Transform model = gameObject.transform;
         model.forward = -uiObj.transform.forward;
-        Ray ray = Camera.main.ScreenPointToRay(pos2);
+        Ray ray = Camera.main.ScreenPointToRay(screenPos);
         // A point 15 units along the ray is nearer the camera than the capsules at 19 and the
         // shelf at 20.
         model.position = ray.GetPoint(15);

@@ -60,15 +60,15 @@ public class ShelfTest : MonoBehaviour
             {
                 bMove = false;
                 float endX = Input.mousePosition.x;
-                float abs = endX - startX;
+                float deltaX = endX - startX;
 
                 // The threshold is a tenth of the screen width in pixels, using integer division.
                 // On a 1080-pixel-wide screen, a drag over 108 px turns the page and a shorter one
                 // counts as a tap.
-                if (Mathf.Abs(abs) > Screen.width/10)
+                if (Mathf.Abs(deltaX) > Screen.width/10)
                 {
                     // Dragging right shows the previous page and dragging left shows the next.
-                    if (abs > 0)
+                    if (deltaX > 0)
                     {
                         Shelf.Instance.prePage();
                     }

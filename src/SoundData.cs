@@ -27,15 +27,15 @@ public class SoundData
         var dataLineArr = SoundDataText.text.Split('\n');
         for (int i = 2; i < dataLineArr.Length; ++i)
         {
-            string[] lines = dataLineArr[i].Split(',');
+            string[] columns = dataLineArr[i].Split(',');
             // If no row matches, the returned object has null fields rather than failing.
-            if (lines[0] == soundName)
+            if (columns[0] == soundName)
             {
-                data.soundName = lines[0];
-                data.eventName = lines[1];
-                data.animationNames = lines[2].Trim().Split(';').ToList();
+                data.soundName = columns[0];
+                data.eventName = columns[1];
+                data.animationNames = columns[2].Trim().Split(';').ToList();
                 // Only the exact text "TRUE" counts as true; any other value is false.
-                data.isStart = (lines[3].Trim() == "TRUE") ? true : false;
+                data.isStart = (columns[3].Trim() == "TRUE") ? true : false;
                 break;
             }
         }

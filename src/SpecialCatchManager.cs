@@ -71,10 +71,10 @@ public class SpecialCatchManager : AbstractCatchManager
 		MainUI.Instance.OnCutBtnClick += HandleCutBtnClick;
 		IsHandleable = true;
 		// These events are built but bound to no button.
-		Button.ButtonClickedEvent a1 = new Button.ButtonClickedEvent();
-		a1.AddListener(AddAmp);
-		Button.ButtonClickedEvent a2 = new Button.ButtonClickedEvent();
-		a2.AddListener(SubAmp);
+		Button.ButtonClickedEvent addAmpEvent = new Button.ButtonClickedEvent();
+		addAmpEvent.AddListener(AddAmp);
+		Button.ButtonClickedEvent subAmpEvent = new Button.ButtonClickedEvent();
+		subAmpEvent.AddListener(SubAmp);
 	}
 
 	void OnDisable()

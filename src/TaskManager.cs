@@ -39,33 +39,33 @@ public class TaskManager
     private void InitData()
     {
         // The table's first line is split into column names, the second line is skipped and data
-        // rows start at the third. Columns: 0 task id, 2 sub-task id, 3 tips split by ';', 4 UI
-        // data, 5 the Unopened flag. A non-integer in column 0 or a non-bool in column 5 throws.
+        // rows start at the third. Columns: 0 task id, 2 next task id, 3 tips split by ';', 4 UI
+        // data, 5 the isNative flag. A non-integer in column 0 or a non-bool in column 5 throws.
         var taskDataText = Resources.Load<TextAsset>(ResourcePathInfo.CREATEROLE_CONFIG_PATH+ "GuideData").text.Trim().Split('\n');
-        var desPaths = taskDataText[0].Trim().Split(',');
+        var columnNames = taskDataText[0].Trim().Split(',');
         for (int i = 2; i < taskDataText.Length; i++)
         {
-            var text = taskDataText[i].Trim().Split(',');
-            int taskId = int.Parse(text[0]);
-            int subTaskId = 0;
-            // A blank or non-numeric sub-task id leaves 0 instead of throwing.
-            int.TryParse(text[2], out subTaskId);
-            var tips = text[3].Trim().Split(';').ToList();
-            bool Unopened= bool.Parse(text[5].Trim());
-            var taskData = new TaskData(taskId, tips, subTaskId, 0);
-            GuideUIManager.Instance.ParseTaskData(taskData, text[4].Trim());
+            var columns = taskDataText[i].Trim().Split(',');
+            int taskId = int.Parse(columns[0]);
+            int nextTaskId = 0;
+            // A blank or non-numeric next task id leaves 0 instead of throwing.
+            int.TryParse(columns[2], out nextTaskId);
+            var tips = columns[3].Trim().Split(';').ToList();
+            bool isNative= bool.Parse(columns[5].Trim());
+            var taskData = new TaskData(taskId, tips, nextTaskId, 0);
+            GuideUIManager.Instance.ParseTaskData(taskData, columns[4].Trim());
             // Each task registers itself through this manager, so the result is not stored here.
             // Ids with no special class fall back to BaseTask.
             if(taskId == 1)
-                new LikeDollTask(this, taskData, Unopened);
+                new LikeDollTask(this, taskData, isNative);
             else if (taskId == 2)
-                new CatchDollTask(this, taskData, Unopened);
+                new CatchDollTask(this, taskData, isNative);
             else if (taskId == 3)
-                new HatcheryTask(this, taskData, Unopened);
+                new HatcheryTask(this, taskData, isNative);
             else if (taskId == 9)
-                new HatcheryReturnTask(this, taskData, Unopened);
+                new HatcheryReturnTask(this, taskData, isNative);
             else
-                new BaseTask(this, taskData, Unopened);
+                new BaseTask(this, taskData, isNative);
         }
         // With no save file the tutorial starts at task 1. Otherwise each saved id is resumed at
         // its saved step index, which relies on taskIDs and taskProcessIndexes having equal
@@ -270,15 +270,15 @@ public class TaskManager
         {
             File.Delete(guidePath);
         }
-        var path = Path.Combine(Application.persistentDataPath, "login.txt");
-        if (File.Exists(path))
+        var loginPath = Path.Combine(Application.persistentDataPath, "login.txt");
+        if (File.Exists(loginPath))
         {
-            File.Delete(path);
+            File.Delete(loginPath);
         }
-        var path2 = Path.Combine(Application.persistentDataPath, "taskState.json");
-        if (File.Exists(path2))
+        var taskStatePath = Path.Combine(Application.persistentDataPath, "taskState.json");
+        if (File.Exists(taskStatePath))
         {
-            File.Delete(path2);
+            File.Delete(taskStatePath);
         }
     }
 

@@ -33,19 +33,19 @@ public class TimeBasedEffectManager : MonoBehaviour
     /// </summary>
     public void ArrangeEffect(TimeBasedEffectData data)
     {
-        var temp = Instantiate(Resources.Load("Prefabs/Effect/" + data.assetName)) as GameObject;
+        var effectObj = Instantiate(Resources.Load("Prefabs/Effect/" + data.assetName)) as GameObject;
 
-        var effectBeh = temp.AddComponent<TimeBasedEffectBehaviour>();
+        var effectBeh = effectObj.AddComponent<TimeBasedEffectBehaviour>();
         effectBeh.lifeTime = data.lifeTime;
 
         // Only an empty path parents the effect to this object; otherwise startPos and rotation
         // apply in world space.
         if (data.parentPath == string.Empty)
         {
-            temp.transform.SetParent(transform);
+            effectObj.transform.SetParent(transform);
         }
 
-        temp.transform.localPosition = data.startPos;
-        temp.transform.localRotation = Quaternion.Euler(data.startRotEuler);
+        effectObj.transform.localPosition = data.startPos;
+        effectObj.transform.localRotation = Quaternion.Euler(data.startRotEuler);
     }
 }

@@ -94,9 +94,9 @@ public class TipUIManager
     }
 
     //关闭面板
-    public void ClosePanel(bool closeIter)
+    public void ClosePanel(bool closeAll)
     {
-        if (closeIter)
+        if (closeAll)
         {
             while (activePanelControllers.Count > 0)
             {

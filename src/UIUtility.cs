@@ -87,14 +87,14 @@ public class UIUtility
     public static void AdjustList(GList gList, int itemWidth, int targetGap)
     {
         //向下取整 能添加进列表的数量
-        int num = 0;
+        int columnCount = 0;
         // Counts item-plus-gap slots while width remains, then steps back one. Width 500, item
         // 100, gap 20 gives 4 columns and a gap of (500-400)/4 = 25.
-        for (; (gList.width - ((itemWidth + targetGap) * num)) > 0; num++);
-        num--;
+        for (; (gList.width - ((itemWidth + targetGap) * columnCount)) > 0; columnCount++);
+        columnCount--;
 
-        float totalGap = gList.width - (itemWidth * num);
-        gList.columnCount = num;
-        gList.columnGap = (int)(totalGap / num);
+        float totalGap = gList.width - (itemWidth * columnCount);
+        gList.columnCount = columnCount;
+        gList.columnGap = (int)(totalGap / columnCount);
     }
 }

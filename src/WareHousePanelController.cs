@@ -112,9 +112,9 @@ public class WareHousePanelController : PanelController
 
         selfCom.GetChild("n4").asTextField.text = pdd.dollData.name;
 
-        GameObject cur = PersistentMode.instance.PreloadDollsPrefab.Find(x => pdd.dollData.assetName == x.name);
+        GameObject dollPrefab = PersistentMode.instance.PreloadDollsPrefab.Find(x => pdd.dollData.assetName == x.name);
 
-        GameObject doll = GameObject.Instantiate(cur);
+        GameObject doll = GameObject.Instantiate(dollPrefab);
         DollManager dm = doll.AddComponent<DollManager>();
         dm.InitPlayerDoll(pdd);
         DollUtility.ShowDollInUI(doll, 300, npcGraph, pdd.dollData, out gw, 900f);
@@ -222,16 +222,16 @@ public class WareHousePanelController : PanelController
                 // The gesture fires once, after longPressTime seconds. onBegin sets isLongPress,
                 // and OnClickItemBtn checks that flag so the release after a long press does not
                 // also open or close the row.
-                LongPressGesture l = new LongPressGesture(skill);
-                l.once = true;
-                l.trigger = longPressTime;
+                LongPressGesture longPress = new LongPressGesture(skill);
+                longPress.once = true;
+                longPress.trigger = longPressTime;
 
-                l.onBegin.Set(() =>
+                longPress.onBegin.Set(() =>
                 {
                     isLongPress = true;
                 });
 
-                l.onAction.Set(() =>
+                longPress.onAction.Set(() =>
                 {
                     ShowSkillInfo(skill, dollSkillData);
                 });
@@ -278,7 +278,7 @@ public class WareHousePanelController : PanelController
         dollListPdd = dollList[index];
         dollListGObj = dollListpanel.GetChildAt(index);
         dollListIndex = index;
-        int temp_dollID = dollListPdd.identifier;
+        int dollId = dollListPdd.identifier;
         dollListName = dollListPdd.dollData.name;
 
         if (isPut)
@@ -295,9 +295,9 @@ public class WareHousePanelController : PanelController
             Dollmachine.MsgReqLayToHomeland msg = new Dollmachine.MsgReqLayToHomeland();
             msg.Uid = PersistentMode.instance.Guid;
             msg.DollName = dollListName;
-            msg.DollID = temp_dollID;
+            msg.DollID = dollId;
 
-            Debug.LogFormat("发送加入家园的娃娃数据给服务器 加入的娃娃名称为：{0}，ID为：{1}", dollListName, temp_dollID);
+            Debug.LogFormat("发送加入家园的娃娃数据给服务器 加入的娃娃名称为：{0}，ID为：{1}", dollListName, dollId);
 
             NetworkManager.Instance.SendMessage(head, msg);
         }
@@ -386,13 +386,13 @@ public class WareHousePanelController : PanelController
         {
             WareHouseUIManager.Instance.RefershShowPanel();
             TipUIManager.Instance.maskGraph.TweenFade(0, 0.3f);
-            SkinnedMeshRenderer[] smrr = gw.wrapTarget.GetComponentsInChildren<SkinnedMeshRenderer>();
-            for (int i = 0; i < smrr.Length; i++)
+            SkinnedMeshRenderer[] skinnedRenderers = gw.wrapTarget.GetComponentsInChildren<SkinnedMeshRenderer>();
+            for (int i = 0; i < skinnedRenderers.Length; i++)
             {
-                Material[] matt = smrr[i].materials;
-                for (int j = 0; j < matt.Length; j++)
+                Material[] materials = skinnedRenderers[i].materials;
+                for (int j = 0; j < materials.Length; j++)
                 {
-                    matt[j].DOFade(0, 0.3f);
+                    materials[j].DOFade(0, 0.3f);
                 }
             }
 
@@ -648,8 +648,8 @@ public class WareHousePanelController : PanelController
                 // button.
                 guideTask.currentProcessIndex += 1;
                 GuideUIManager.Instance.ChangeGuideText(guideTask.descriptions[guideTask.currentProcessIndex]);
-                GObject object2 = itemObj.asCom.GetChild("n5");
-                GuideMaskManager.Instance.ShowFinger(object2, new Vector2(object2.width / 2, object2.height / 2));
+                GObject putButton = itemObj.asCom.GetChild("n5");
+                GuideMaskManager.Instance.ShowFinger(putButton, new Vector2(putButton.width / 2, putButton.height / 2));
             }
             isOpenComplete = true;
             isCanOnclick = true;
@@ -717,8 +717,8 @@ public class WareHousePanelController : PanelController
             {
                 GComponent item = dollListpanel.GetChildAt(i).asCom;
                 float toMoveY = item.y - openOrCloseMoveY;
-                Tweener open = item.TweenMoveY(toMoveY, openOrCloseTime);
-                closeTweenerList.Add(open);
+                Tweener close = item.TweenMoveY(toMoveY, openOrCloseTime);
+                closeTweenerList.Add(close);
             }
             closeTweenerList[closeTweenerList.Count - 1].OnComplete(() =>
             {
@@ -758,9 +758,9 @@ public class WareHousePanelController : PanelController
             isOpenComplete = true;
             // Offsets go back to zero only after the open transition, so they must not be reused
             // before then.
-            for (int i1 = 0; i1 < moveYList.Count; i1++)
+            for (int i = 0; i < moveYList.Count; i++)
             {
-                moveYList[i1] = 0;
+                moveYList[i] = 0;
             }
         });
 
