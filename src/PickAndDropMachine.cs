@@ -72,6 +72,10 @@ public class PickAndDropMachine : MonoBehaviour
     {
         // Restores touch in case the object is destroyed mid-move while buttons are disabled.
         MainUI.Instance.SetButtonTouchable(true);
+        // Its trail particles go with it, so none arrives at a machine that is gone.
+        foreach (ParticleMovement particle in particles)
+            if (particle != null)
+                Destroy(particle.gameObject);
     }
 
     IEnumerator PickUpComplete()

@@ -100,10 +100,8 @@ public class ARTests : GameTest
         return machine.transform.GetChild(0).GetComponentInChildren<SkinnedMeshRenderer>().materials[0].color;
     }
 
-    // A player past the tutorial (its buttons are not hidden): the pick-up button (n37) fades the machine out and
-    // pauses play, then offers the put-down button (n32), which brings the machine back where it stood and resumes.
-    [Fact]
-    public void The_AR_machine_is_picked_up_and_put_down_again()
+    // A player past the tutorial (its buttons are not hidden) with the AR machine placed and dropped.
+    MachineManager PlacedPastTheGuide()
     {
         Directory.CreateDirectory(DataFolder);
         File.WriteAllText(Path.Combine(DataFolder, "taskState.json"), "{\"isGuideComplete\": true}");
@@ -114,6 +112,15 @@ public class ARTests : GameTest
         PlaceInMiddle();
         MachineManager machine = GameManager.instance.arMachine;
         RunUntilDropped(machine);
+        return machine;
+    }
+
+    // The pick-up button (n37) fades the machine out and pauses play, then offers the put-down button (n32), which
+    // brings the machine back where it stood and resumes.
+    [Fact]
+    public void The_AR_machine_is_picked_up_and_put_down_again()
+    {
+        MachineManager machine = PlacedPastTheGuide();
         Controller pack = MainUI.Instance.MainUIComp.GetController("c1");
         Assert.Equal(1, pack.selectedIndex);
         Color color = BodyColor(machine);
@@ -139,5 +146,32 @@ public class ARTests : GameTest
         Assert.Equal(color, BodyColor(machine));
         Assert.Equal(Color.cyan, glass.materials[1].GetColor("_RimColor"));
         Assert.True(Vector3.Distance(ScreenMiddleOnPlane, machine.transform.position) < 1e-3f);
+    }
+
+    // Back to normal while the put-down's trails still fly: the AR machine is destroyed, and its trails with it, so
+    // none arrives at the gone machine (each such arrival threw, every frame from then on).
+    [Fact]
+    public void Switching_back_to_normal_while_the_machine_is_put_down_throws_nothing()
+    {
+        PlacedPastTheGuide();
+        Tap("主界面/n37");
+        Step(10 * 60);
+        Tap("主界面/n32");
+        Step(2 * 60);
+
+        TextWriter console = System.Console.Out;
+        StringWriter log = new StringWriter();
+        System.Console.SetOut(log);
+        try
+        {
+            ChooseMode("n20");
+            Step(4 * 60);
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        Assert.Equal(GameMode.Normal, GameManager.instance.GMode);
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 }
